@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Caches tile textures by byte key. The plain key is the base texture, key+100 the "n" variant and
+/// key+200 the "_lz" variant.
+/// </summary>
+public class ResHelper : MonoBehaviour
+{
+    private static Dictionary<byte, Texture> MjRes = new Dictionary<byte, Texture>();
+
+    private static bool mjInited = false;
+
+    private static readonly byte[] mjkey = new byte[42]
+    {
+        1, 2, 3, 4, 5, 6, 7, 10, 11, 12,
+        13, 14, 15, 16, 17, 18, 21, 22, 23, 24,
+        25, 26, 27, 28, 29, 32, 33, 34, 35, 36,
+        37, 38, 39, 40, 46, 47, 48, 49, 50, 51,
+        52, 53
+    };
+
+    /// <summary>
+    /// Loads each texture once. Dictionary.Add would throw on a second pass, and the mjInited flag
+    /// prevents one.
+    /// </summary>
+    private static void InitMjRes()
+    {
+        if (mjInited)
+            return;
+        foreach (byte key in mjkey)
+        {
+            string instancePath1 = key.ToString();
+            MjRes.Add(key, (Texture)Resources.Load("mjTexture/" + instancePath1));
+            string instancePath2 = (object)key + "n";
+            // The largest key plus 200 still fits in a byte, so the three ranges do not overlap.
+            ResHelper.MjRes.Add((byte)((uint)key + 100U), (Texture)Resources.Load("mjTexture/" + instancePath2));
+            string instancePath3 = (object)key + "_lz";
+            ResHelper.MjRes.Add((byte)((uint)key + 200U), (Texture)Resources.Load("mjTexture/" + instancePath3));
+        }
+        ResHelper.mjInited = true;
+    }
+
+    /// <summary>
+    /// Picks a key from the table. 10000 is not a multiple of 42, so the lowest entries are
+    /// slightly more likely.
+    /// </summary>
+    public static byte TestRandomPai()
+    {
+        return ResHelper.mjkey[Random.Range(0, 10000) % ResHelper.mjkey.Length];
+    }
+
+    /// <summary>
+    /// Missing keys give null, not an exception. A value of 0 never gets the +200 offset.
+    /// </summary>
+    public static Texture GetMJRes(bool isLaizi, byte val, bool isNormal)
+    {
+        ResHelper.InitMjRes();
+        if (isNormal)
+            val += (byte)100;
+        if ((int)val > 0 && isLaizi)
+            val += (byte)200;
+        if (ResHelper.MjRes.ContainsKey(val))
+            return ResHelper.MjRes[val];
+        return (Texture)null;
+    }
+
+    public static TextAsset ChinestString()
+    {
+        TextAsset textAsset = (TextAsset)Resources.Load("Chinese/chineseString");
+        if ((Object)textAsset == (Object)null)
+            Debug.Log((object)" load Chinese/chineseString  false");
+        return textAsset;
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+
+public class RoomType
+{
+    public List<Limit_RoomCoin> LimitCoin = new List<Limit_RoomCoin>();
+
+    public int RoomIndex;
+    public int RoomId;
+    public byte roomtype;
+    public int CoinType;
+    public int MjPlayType;
+    public string RoomName;
+    public long DiJin;
+    public int CurrNum;
+
+    public int RoomPower;
+    public bool IsCreate;
+    public byte IsFengDing;
+    public byte RoomState;
+   
+    public int max_Dijing = 1;
+    public int Limit_Level;
+    public string roomDesc1 = String.Empty;
+    public string roomDesc2 = String.Empty;
+    public string roomDesc3 = String.Empty;
+
+
+   
+}
