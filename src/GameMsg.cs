@@ -111,8 +111,20 @@ public class GameMsg : MonoBehaviour
                 case 22:          //抢杠等待标记
                     DealMsg_4_22(msg);
                     break;
+                case 23:
+                    DealMsg_4_23(msg);
+                    break;
+                case 24:          //开始等待标记（握住双手）
+                    DealMsg_4_24(msg);
+                    break;
                 case 25:          //听牌信息
                     DealMsg_4_25(msg);
+                    break;
+                case 26:          //显示结算结果
+                    DealMsg_4_26(msg);
+                    break;
+                case 27:          //听牌玩家的手牌
+                    DealMsg_4_27(msg);
                     break;
                 case 49:          //录像，开始发牌
                     DealMsg_4_49(msg);
@@ -120,8 +132,20 @@ public class GameMsg : MonoBehaviour
                 case 50:          //录像，结算
                     DealMsg_4_50(msg);
                     break;
+                case 51:          //录像4_51  结算消息
+                    DealMsg_4_51(msg);
+                    break;
+                case 52:
+                    DealMsg_4_52(msg);
+                    break;
+                case 53:          //码牌
+                    DealMsg_4_53(msg);
+                    break;
                 case 55:          //录像，数据
                     DealMsg_4_55(msg);
+                    break;
+                case 58:          //录像--标注方案
+                    DealMsg_4_58(msg);
                     break;
                 case 90:          //服务器出牌
                     DealMsg_4_90(msg);
@@ -131,6 +155,9 @@ public class GameMsg : MonoBehaviour
                     break;
                 case 62:          //房间信息,频桌
                     DealMsg_4_62(msg);
+                    break;
+                case 85:          //暂停、恢复、解散牌局
+                    DealMsg_4_85(msg);
                     break;
                 case 100:
                     DealMsg_4_100(msg);

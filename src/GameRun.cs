@@ -839,7 +839,7 @@ public class GameRun : GlobalConstant
                 {
                     mjHelper.AddLai(pai);
                 }
-                MyDaojiShi.Self.StartMyDaojs(GameRun.CaoZuoTime);
+                MyDaojiShi.Self.StartMyDaojs(CaoZuoTime);
 
                 UIOperHelper.Self.Hide();
                 UIHuTips.Self.ShowHuUI(false);
@@ -871,7 +871,7 @@ public class GameRun : GlobalConstant
                 return;
             }
 
-            MyDaojiShi.Self.StartMyDaojs(GameRun.CaoZuoTime);
+            MyDaojiShi.Self.StartMyDaojs(CaoZuoTime);
             //自动检测当前的操作，摸到牌之后。
             mjHelper.CheckOperQiPai(oper, playerIndex, playerHandsPai.MyPaiArr[0].PaiVal, IsWallEnd,huflag);
             if (FaHandPaiAniEnd)
@@ -1933,7 +1933,7 @@ public class GameRun : GlobalConstant
         }
     }
 
-    IEnumerator GameEndAni(List<byte> WinSeat, List<byte> lefpai, byte chuIndex)
+    public IEnumerator GameEndAni(List<byte> WinSeat, List<byte> lefpai, byte chuIndex)
     {
         yield return new WaitForSeconds(0.2f);
         for (int i = 0; i < WinSeat.Count; i++)

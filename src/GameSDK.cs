@@ -8,8 +8,7 @@ using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using LitJson;
-using ConstString;
-using DCET.GalsaNiaAccout;
+using static ConstString;
 
 /// <summary>
 /// 机器管理工具
@@ -547,14 +546,14 @@ public static class GameSDK
 	public static string GetLevelNameByLevel(int level)
 	{
 		int lvl = level <= 29 ? level / 5 : 5;
-		return Constring.LevelName[lvl];
+		return LevelName[lvl];
 	}
 
 	public static string GetLevelNameByCoin6(long Coin6)
 	{
 		int level = GetVIPLevel(Coin6);
 		int vipLvl = level <= 29 ? level / 5 : 5;
-		return Constring.LevelName[vipLvl];
+		return LevelName[vipLvl];
 	}
 
 	/// <summary>

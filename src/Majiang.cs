@@ -686,7 +686,7 @@ public class Majiang : MonoBehaviour
 
 
     //欺骗 的麻将牌飞过来的动画
-    public void PlayQiPaiAni(Majiang target,float time)
+    public void PlayQiPaiAni(Majiang target,float time = 0.3f)
     {
         Visible = true;
         transform.position = target.transform.position;

@@ -130,7 +130,7 @@ public static class MessageManage
             int count = 0;
             // The Socket check is repeated because a handler may clear the socket while the loop
             // is running.
-            for (MessageDate msg = Socket.pre_Decode(); msg != null && Socket != null; msg = Socket.pre_Decode())
+            for (MessageDate msg = Socket.pre_Decode(); msg != null && Socket != null; msg = Socket?.pre_Decode())
             {
                 Debug.Log("DecodeMsg_" + msg.MessageCmd + "_" + msg.MessageSCmd + ",size= " + msg.MessageSize.ToString() + "  order = " + msg.MessageOrder.ToString() + " time=" + DateTime.Now.ToString());
                 if (event_MessageArrivaled != null)

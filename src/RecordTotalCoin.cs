@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Game.Message;
 using UnityEngine;
 public class RecordTotalCoin : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Game.Message;
 using UnityEngine;
 public class ReplayChangeView : MonoBehaviour
 {

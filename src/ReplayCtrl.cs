@@ -554,7 +554,7 @@ public class ReplayCtrl : MonoBehaviour
             playerIndex = previousOptId == -1 ? this.m_zhuangIndex : Desk.GetPlayerIdxBySiteId((byte)this.zjMsg.zj_opt[previousOptId].site);
         }
         Debug.Log((object)("PlayerOpt-->num = " + (object)num + ",m_leftPaiNum = " + (object)this.m_leftPaiNum + ",paiOper = " + (object)paiOper + ",pai = " + (object)pai + "pitype=" + (object)isPlay));
-        GameRun.Self.G_Oper(playerIndexBySiteId1, playerIndex, isPlay, paiOper, pai, (byte[])null);
+        GameRun.Self.G_Oper(playerIndexBySiteId1, playerIndex, isPlay, paiOper, pai, null);
         switch (paiOper)
         {
             case PaiOper.OPER_RUANZIMO:

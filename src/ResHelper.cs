@@ -53,7 +53,7 @@ public class ResHelper : MonoBehaviour
     /// <summary>
     /// Missing keys give null, not an exception. A value of 0 never gets the +200 offset.
     /// </summary>
-    public static Texture GetMJRes(bool isLaizi, byte val, bool isNormal)
+    public static Texture GetMJRes(bool isLaizi, byte val, bool isNormal = false)
     {
         ResHelper.InitMjRes();
         if (isNormal)

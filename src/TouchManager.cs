@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common;
 
 /// <summary>
 /// Touch input for the local player's hand. Update runs only in the game view and outside replay;

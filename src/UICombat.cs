@@ -90,7 +90,7 @@ public class UICombat : MonoBehaviour
     /// The time argument is ignored; the wait always lasts 15 seconds. With no callback, timing out
     /// just hides the wait panel.
     /// </summary>
-    public void ShowLoading(float time, ExeFunction callback)
+    public void ShowLoading(float time, ExeFunction callback = null)
     {
         if (null == callback)
         {

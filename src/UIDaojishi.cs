@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using MsgEnum;
 
 /// <summary>
 /// Two-digit countdown drawn by shifting texture offsets. The first instance becomes Self; later

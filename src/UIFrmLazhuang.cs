@@ -1,5 +1,4 @@
 using UnityEngine;
-using MsgEnum;
 
 /// <summary>
 /// 懒庄

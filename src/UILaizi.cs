@@ -44,9 +44,8 @@ public class UILaizi : MonoBehaviour
         UIEventListener.Get(laiziBg).onClick = btnlaiziOnClick;
         UIEventListener.Get(Mask).onClick = OnClickMask;
 
-        // Tile back colour is read from a fixed key, not the per-player "Pai" key that UIGameSet
-        // writes.
-        SetBackColor(PlayerPrefs.GetInt("lorvivia_Pai", 0));
+        // Tile back colour is read from the key UISettings writes, as the other tile views do.
+        SetBackColor(PlayerPrefs.GetInt("gahhmajiang_Pai", 0));
     }
     /// <summary>
     /// 点击背景 关闭按钮

@@ -33,7 +33,7 @@ public class UILoadWait : MonoBehaviour
         HideUI();
     }
 
-    public void ShowWaitingMsg(string tipMsg, float waitTime, ExeFunction timeoutCall)
+    public void ShowWaitingMsg(string tipMsg, float waitTime, ExeFunction timeoutCall = null)
     {
         tipMsgLabel.text = tipMsg;
         // The text is updated even if the spinner is already running, but the timer is not

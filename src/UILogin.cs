@@ -121,7 +121,7 @@ public class UILogin : MonoBehaviour
 
                         // When no minimum version is sent, the current version is used in its
                         // place.
-                        string minVersion = data["dversion"] != null
+                        string minVersion = GameSDK.Has(data, "dversion")
                             ? data["dversion"].ToString()
                             : currVersion;
 

@@ -110,7 +110,7 @@ public class UIMatchCombat : MonoBehaviour {
 							itemData.stime = string.Empty;
 							// stime can be missing, which leaves it empty; the other fields are
 							// read without that check.
-							LitJson.JsonData stime = recordData["stime"];
+							LitJson.JsonData stime = GameSDK.Has(recordData, "stime") ? recordData["stime"] : null;
 							if(stime != null){
 								itemData.stime = stime.ToString();
 							}

@@ -78,7 +78,7 @@ public class UIMsgInfo : MonoBehaviour
     /// </summary>
     /// <param name="showTip"></param>
     /// <param name="QueryFun"></param>
-    public static void ShowMsgBox(string showTip, ExeFunction QueryFun, ExeFunction CancelFun, string spName1, string spName2, string btnstr1, string btnstr2, Color32 color1, Color32 color2, bool showClose)
+    public static void ShowMsgBox(string showTip, ExeFunction QueryFun, ExeFunction CancelFun, string spName1, string spName2, string btnstr1, string btnstr2, Color32 color1, Color32 color2, bool showClose = true)
     {
 
         SetAct(true);
@@ -105,7 +105,7 @@ public class UIMsgInfo : MonoBehaviour
 
     }
 
-    public static void ShowMsgBox(string showTip, ExeFunction QueryFun, string spName1, string btnstr1, Color32 color1, bool showClose)
+    public static void ShowMsgBox(string showTip, ExeFunction QueryFun, string spName1, string btnstr1, Color32 color1, bool showClose = false)
     {
 
         SetAct(true);

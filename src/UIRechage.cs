@@ -313,7 +313,7 @@ public class UIRechage : MonoBehaviour
                     item.price = int.Parse(good["price"].ToString());
                     item.sort = int.Parse(good["sort"].ToString());
                     item.diamond = int.Parse(good["amount"].ToString());
-                    var bonus = good["bonus"];
+                    var bonus = GameSDK.Has(good, "bonus") ? good["bonus"] : null;
                     item.saleNum = 0;
                     // With no bonus value, saleNum stays 0 and the bonus label is hidden.
                     if (bonus != null)

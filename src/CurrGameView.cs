@@ -1,0 +1,6 @@
+public enum CurrGameView
+{
+    Login = 0,
+    Hall,
+    Game,
+}

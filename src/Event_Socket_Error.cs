@@ -1,0 +1,1 @@
+public delegate void Event_Socket_Error(clientSocket socket, string error);

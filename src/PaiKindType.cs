@@ -1,0 +1,5 @@
+// 4_21 paiType: 1 = the pizi meld took the last discard (as currPizigState == 1, GameRun.cs:1493).
+public enum PaiKindType
+{
+    KIND_PZ_1FT = 1,
+}

@@ -1,0 +1,35 @@
+// 牌操作码 (a byte on the wire: 4_20, 4_21, the 4-byte reconnect/observer records and the replay opt).
+// Fixed by the code: NULL=0 (empty record), CHUPAI=3 (GameRun.cs:883), MOPAI=20 (ReplayCtrl.cs:479),
+// the gangs {8,9,10,12} (ReplayCtrl.cs:489-532), LAIZIG=12 (4_50 slot type, GameMsg.cs:1128).
+// FAPAI equals NULL so that replay draws take G_Qipai's head-draw path (GameRun.cs:847-862).
+public enum PaiOper
+{
+    OPER_NULL = 0,
+    OPER_FAPAI = OPER_NULL,
+    OPER_GUO = 1,
+    OPER_CHUPAI = 3,
+    OPER_CHI_L = 4,
+    OPER_CHI_M = 5,
+    OPER_CHI_R = 6,
+    OPER_PENG = 7,
+    OPER_MGANG = 8,
+    OPER_BGANG = 9,
+    OPER_AGANG = 10,
+    OPER_PIZI = 11,
+    OPER_LAIZIG = 12,
+    OPER_LAIZPAI = OPER_LAIZIG,
+    OPER_TING = 13,
+    OPER_JIABEI = 14,
+    OPER_HU = 15,
+    OPER_ZIMO = 16,
+    OPER_QIANGGANG = 17,
+    OPER_QIANGGANGHU = 18,
+    OPER_HAIDILAO = 19,
+    OPER_MOPAI = 20,
+    OPER_ZHAHU = 21,
+    OPER_BUHUA = 22,
+    OPER_YINGLAIYOU = 38,
+    OPER_RUANLAIYOU = 39,
+    OPER_YINGZIMO = 40,
+    OPER_RUANZIMO = 41,
+}

@@ -1,0 +1,1 @@
+public delegate void RegistResult(Reg_Type regType, int result);

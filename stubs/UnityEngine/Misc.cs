@@ -1,0 +1,60 @@
+// Stand-in for the Unity engine (UnityEngine): Screen, Input (nothing pressed) and the debug GUI (draws nothing).
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width => 1280;
+        public static int height => 720;
+        public static Resolution[] resolutions => new[] { new Resolution { width = 1280, height = 720 } };
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Escape = 27
+    }
+
+    public static class Input
+    {
+        public static int touchCount => 0;
+        public static Vector3 mousePosition => Vector3.zero;
+
+        public static Touch GetTouch(int index)
+        {
+            throw new System.ArgumentException("Index out of bounds.");
+        }
+
+        public static bool GetKeyDown(KeyCode key) => false;
+        public static bool GetMouseButtonDown(int button) => false;
+    }
+
+    public sealed class GUIStyleState
+    {
+        public Color textColor { get; set; }
+    }
+
+    public sealed class GUIStyle
+    {
+        public GUIStyleState normal { get; set; } = new GUIStyleState();
+    }
+
+    public sealed class GUISkin
+    {
+        public GUIStyle label { get; set; } = new GUIStyle();
+    }
+
+    public static class GUI
+    {
+        public static GUISkin skin { get; set; } = new GUISkin();
+
+        public static bool Button(Rect position, string text) => false;
+
+        public static void Box(Rect position, string text)
+        {
+        }
+
+        public static void Label(Rect position, string text)
+        {
+        }
+    }
+}
