@@ -9,6 +9,7 @@ using UnityEngine;
 public static class Program
 {
     static readonly BlockingCollection<string> commands = new BlockingCollection<string>();
+    static float waitUntil;
 
     public static int Main(string[] args)
     {
@@ -41,30 +42,21 @@ public static class Program
 
         var clock = Stopwatch.StartNew();
         double next = 0;
-        float waitUntil = 0;
         while (true)
         {
             while (Time.time >= waitUntil && commands.TryTake(out string line))
             {
                 string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-                if (words.Length == 0 || words[0].StartsWith("#"))
+                if (words.Length == 0)
                 {
                     continue;
                 }
-                string rest = words.Length > 1 ? words[1] : "";
                 if (words[0] == "quit")
                 {
                     Console.Out.Flush();
                     Environment.Exit(0);
                 }
-                else if (words[0] == "wait")
-                {
-                    waitUntil = Time.time + float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture);
-                }
-                else
-                {
-                    Execute(words[0], rest);
-                }
+                Execute(words[0], words.Length > 1 ? words[1] : "");
             }
             EngineHost.Tick();
             next += EngineHost.FrameTime;
@@ -127,6 +119,9 @@ public static class Program
                         }
                         break;
                     }
+                case "wait":
+                    waitUntil = Time.time + float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture);
+                    break;
                 case "show":
                     foreach (GameObject root in EngineHost.Roots)
                     {
@@ -161,7 +156,7 @@ public static class Program
     // GetComponent would add a missing component; this only looks.
     static T Existing<T>(GameObject go) where T : class
     {
-        foreach (T c in go.GetComponentsInChildren<T>(true))
+        foreach (T c in go.GetComponentsInChildren<T>())
         {
             if (((Component)(object)c).gameObject == go)
             {

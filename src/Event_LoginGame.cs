@@ -1,2 +1,2 @@
-// MessageLogic.event_LoginGame: ret 1 = logged in (p = Desk.Me); otherwise the failure code and null.
+// MessageLogic.event_LoginGame: ret 1 = logged in (p = Desk.Me); 0 and null = failed.
 public delegate void Event_LoginGame(int ret, Player p);

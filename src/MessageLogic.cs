@@ -103,9 +103,9 @@ public class MessageLogic : MonoBehaviour
     // Set on the socket's thread, turned into a reconnect by Update.
     private static volatile bool socketLost;
     // No reconnect after LogOff or Clear, until the next Login_server.
-    private static bool loggedOff;
+    private bool loggedOff;
     // A connect is running, so a second reconnect is not started.
-    private static bool isConnecting;
+    private bool isConnecting;
 
     void Awake()
     {
@@ -574,9 +574,10 @@ public class MessageLogic : MonoBehaviour
         Debug.Log("DealMsg_1_1, ret=" + ret);
         if (ret != 0)
         {
+            // UILogin reads 1 as success, and ErrCode starts at 1, so a failure is raised as 0.
             if (event_LoginGame != null)
             {
-                event_LoginGame(ret, null);
+                event_LoginGame(0, null);
             }
             ShowError(ret);
             UILogin.Self.ShowLoginBtn();
@@ -868,12 +869,6 @@ public class MessageLogic : MonoBehaviour
         GameRun.Self.ShowTopLeftAndTopRight();
         TableInfo.Instace.ShowTableKey(Desk.TableKey, Desk.BaseRate.ToString());
         UIChat.Instance.ShowChatBtn(true);
-        ShowObBtn.Self.ShowOBBtn(Desk.Me.IsOb);
-        if (Room.currRoomInfo.IsInMatch == 1)
-        {
-            MatchDeskInfo.Self.MatchDeskSucc();
-            UIRealtimeMatch.Self.Show();
-        }
         if (Desk.Me.IsOb)
         {
             // Observers get the 4_62 snapshot instead of 4_60.
@@ -884,6 +879,12 @@ public class MessageLogic : MonoBehaviour
             UISeatManager.Self.UpdateFreeView(mySite);
             GameMsg.Self.SendMsg_4_60();
         }
+        if (Room.currRoomInfo.IsInMatch == 1)
+        {
+            MatchDeskInfo.Self.MatchDeskSucc();
+            UIRealtimeMatch.Self.Show();
+        }
+        ShowObBtn.Self.ShowOBBtn(Desk.Me.IsOb);
     }
 
     // n b, n x PLAYER; the seats not listed are empty.
