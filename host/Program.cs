@@ -68,7 +68,7 @@ public static class Program
         }
     }
 
-    static void Execute(string command, string rest)
+    public static void Execute(string command, string rest)
     {
         try
         {

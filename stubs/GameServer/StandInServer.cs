@@ -25,6 +25,9 @@ public sealed class StandInServer : IDisposable
     private ushort order;
     private volatile bool disposed;
 
+    /// <summary>The loopback address listened on (any of 127.0.0.0/8, so runs side by side don't clash).</summary>
+    public static IPAddress Address = IPAddress.Loopback;
+
     /// <param name="scriptPath">script file, or null for none</param>
     /// <param name="webDir">folder the HTTPS ports answer from, or null for no HTTPS</param>
     public StandInServer(int tcpPort, string scriptPath, string webDir)
@@ -53,10 +56,10 @@ public sealed class StandInServer : IDisposable
         {
             LoadScript(File.ReadAllLines(scriptPath));
         }
-        listener = new TcpListener(IPAddress.Loopback, tcpPort);
+        listener = new TcpListener(Address, tcpPort);
         listener.Start();
         StartThread(AcceptLoop);
-        Log("listen tcp 127.0.0.1:" + tcpPort);
+        Log("listen tcp " + Address + ":" + tcpPort);
         if (webDir != null)
         {
             web = new WebServer(webDir, line =>

@@ -38,11 +38,11 @@ internal sealed class WebServer : IDisposable
         certificate = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
         foreach (int port in Ports)
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+            TcpListener listener = new TcpListener(StandInServer.Address, port);
             listener.Start();
             listeners.Add(listener);
             StandInServer.StartThread(() => AcceptLoop(listener, port));
-            StandInServer.Log("listen https 127.0.0.1:" + port + " from " + Path.GetFullPath(dir));
+            StandInServer.Log("listen https " + StandInServer.Address + ":" + port + " from " + Path.GetFullPath(dir));
         }
     }
 

@@ -1,0 +1,171 @@
+// Test helper: a fresh start of the program as the host runs it (scene, frames, touch commands),
+// against the stand-in server playing a script and answering web requests from files.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+public sealed class Harness : IDisposable
+{
+    // The login answer of stubs/GameServer/example/script.txt: uid 10001, nick 玩家10001.
+    public const string LoginBlock = "on 1_1\nsend 1 1 b:0 i:10001 i:777 s36:玩家10001 b:1 l:10 i:1700000000 i:2130706433 i:3 i:2 l:0 b:0\n";
+    // The loopback address of this run (MJ_TEST_HOST, default 127.0.0.1): runs side by side take others.
+    public static readonly string Host = Environment.GetEnvironmentVariable("MJ_TEST_HOST") ?? "127.0.0.1";
+    public static readonly string Version = "{\"result\":200,\"data\":{\"version\":\"1.0.0\",\"dversion\":\"1.0.0\",\"force\":\"0\",\"push\":\"0\",\"download\":\"\",\"domain\":\"" + Host + "\",\"port\":\"4000\"}}";
+
+    public readonly string Data = Directory.CreateTempSubdirectory("mj-data").FullName;
+    public readonly string WebDir = Directory.CreateTempSubdirectory("mj-web").FullName;
+    public readonly List<string> Errors = new List<string>();
+    public StandInServer Server;
+    readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    // script: the server's blocks beside the login; login: a stored visitor account logs in at start.
+    public Harness(string script = "", bool login = true, string version = null)
+    {
+        EngineHost.Reset();
+        FreshStatics();
+        MessageManage.Clear();
+        EngineHost.SetDataFolder(Data);
+        EngineHost.Error += OnError;
+        Web("Poker/Game/getVersionConfig.json", version ?? Version);
+        string scriptPath = Path.Combine(Data, "script.txt");
+        File.WriteAllText(scriptPath, LoginBlock + script);
+        StandInServer.Address = System.Net.IPAddress.Parse(Host);
+        Server = new StandInServer(4000, scriptPath, WebDir);
+        Server.Start();
+        GameConfig.currLoginHost = Host;
+        if (login)
+        {
+            PlayerPrefs.SetString(Host + "_1_VISITORUID", "xxp-30000010001");
+            PlayerPrefs.SetString(Host + "_1_VISITORPWD", "123456");
+        }
+        Console.SetOut(output);
+        Scene.Load();
+        if (login)
+        {
+            RunUntil(() => MessageLogic.CurrView == CurrGameView.Hall);
+        }
+        else
+        {
+            EngineHost.Tick();
+        }
+    }
+
+    void OnError(string e)
+    {
+        lock (Errors)
+        {
+            Errors.Add(e);
+        }
+    }
+
+    // A web answer: the file the stand-in server returns for this path.
+    public void Web(string path, string text)
+    {
+        string file = Path.Combine(WebDir, path);
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, text);
+    }
+
+    // One host command (click, press, input, show); returns what it printed.
+    public string Do(string line)
+    {
+        string[] words = line.Split(' ', 2);
+        lock (output)
+        {
+            output.GetStringBuilder().Clear();
+            Program.Execute(words[0], words.Length > 1 ? words[1] : "");
+            string said = output.ToString();
+            output.GetStringBuilder().Clear();
+            return said;
+        }
+    }
+
+    public GameObject Find(string path)
+    {
+        return GameObject.Find(path);
+    }
+
+    public bool Shown(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        return go != null && go.activeInHierarchy;
+    }
+
+    public string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    // Frames in real time until the condition holds (the network answers on its own threads).
+    public void RunUntil(Func<bool> done, double seconds = 10)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        while (!done())
+        {
+            if (DateTime.UtcNow > end)
+            {
+                throw new TimeoutException("condition not met in " + seconds + " s");
+            }
+            EngineHost.Tick();
+            Thread.Sleep(5);
+        }
+    }
+
+    // Frames without waiting: game time for animations and timers.
+    public void Frames(float seconds)
+    {
+        EngineHost.RunFor(seconds);
+    }
+
+    // Waits for the client to send <cmd>_<scmd>; returns its payload hex.
+    public string Sent(string cmd, double seconds = 10)
+    {
+        string found = null;
+        RunUntil(() => (found = Server.Received.FindLast(l => l == "recv " + cmd || l.StartsWith("recv " + cmd + " "))) != null, seconds);
+        return found.Length > 5 + cmd.Length ? found.Substring(6 + cmd.Length) : "";
+    }
+
+    // Pushes one message in the script's send syntax and lets the client read it.
+    public void Push(string sendLine)
+    {
+        Server.Send(sendLine);
+        Thread.Sleep(50);
+        EngineHost.Tick();
+        EngineHost.Tick();
+    }
+
+    public static string Hex(string text, int size)
+    {
+        byte[] b = new byte[size];
+        System.Text.Encoding.UTF8.GetBytes(text, 0, text.Length, b, 0);
+        return Convert.ToHexString(b).ToLowerInvariant();
+    }
+
+    // A new process starts with no subscriber on a static event: drop the ones of the last run.
+    static void FreshStatics()
+    {
+        foreach (Type t in typeof(MessageLogic).Assembly.GetTypes())
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.IsLiteral)
+                {
+                    f.SetValue(null, null);
+                }
+            }
+        }
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        EngineHost.Error -= OnError;
+        MessageManage.Clear();
+        Server.Dispose();
+        EngineHost.Reset();
+    }
+}
