@@ -23,14 +23,32 @@ public sealed class Harness : IDisposable
     readonly TextWriter console = Console.Out;
 
     // script: the server's blocks beside the login; login: a stored visitor account logs in at start.
-    public Harness(string script = "", bool login = true, string version = null)
+    // web: writes web answers that the start itself requests (h.Web calls), before the scene loads.
+    public Harness(string script = "", bool login = true, string version = null, Action<Harness> web = null)
+    {
+        try
+        {
+            Start(script, login, version, web);
+        }
+        catch
+        {
+            Dispose();
+            throw;
+        }
+    }
+
+    void Start(string script, bool login, string version, Action<Harness> web)
     {
         EngineHost.Reset();
         FreshStatics();
         MessageManage.Clear();
+        // The version answer adds the login servers to these lists: a new process starts with none.
+        GameConfig.loginHosts.Clear();
+        GameConfig.loginPorts.Clear();
         EngineHost.SetDataFolder(Data);
         EngineHost.Error += OnError;
         Web("Poker/Game/getVersionConfig.json", version ?? Version);
+        web?.Invoke(this);
         string scriptPath = Path.Combine(Data, "script.txt");
         File.WriteAllText(scriptPath, LoginBlock + script);
         StandInServer.Address = System.Net.IPAddress.Parse(Host);
@@ -108,7 +126,8 @@ public sealed class Harness : IDisposable
         {
             if (DateTime.UtcNow > end)
             {
-                throw new TimeoutException("condition not met in " + seconds + " s");
+                string log = output.ToString();
+                throw new TimeoutException("condition not met in " + seconds + " s; log: " + log.Substring(Math.Max(0, log.Length - 3000)));
             }
             EngineHost.Tick();
             Thread.Sleep(5);
@@ -145,16 +164,29 @@ public sealed class Harness : IDisposable
         return Convert.ToHexString(b).ToLowerInvariant();
     }
 
-    // A new process starts with no subscriber on a static event: drop the ones of the last run.
+    // A new process starts with the game's statics as their initialisers set them: clear every
+    // static field of the game's own types, then run their static initialisers again.
     static void FreshStatics()
     {
         foreach (Type t in typeof(MessageLogic).Assembly.GetTypes())
         {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            if (t.ContainsGenericParameters)
             {
-                if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.IsLiteral)
+                continue;
+            }
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsLiteral && !f.IsInitOnly)
                 {
-                    f.SetValue(null, null);
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                }
+            }
+            if (t.TypeInitializer != null)
+            {
+                // The runtime runs a static constructor once; its code is called here directly.
+                unsafe
+                {
+                    ((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())();
                 }
             }
         }
@@ -165,7 +197,7 @@ public sealed class Harness : IDisposable
         Console.SetOut(console);
         EngineHost.Error -= OnError;
         MessageManage.Clear();
-        Server.Dispose();
+        Server?.Dispose();
         EngineHost.Reset();
     }
 }
