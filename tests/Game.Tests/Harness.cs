@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -168,9 +169,10 @@ public sealed class Harness : IDisposable
     // static field of the game's own types, then run their static initialisers again.
     static void FreshStatics()
     {
-        foreach (Type t in typeof(MessageLogic).Assembly.GetTypes())
+        // The engine resets itself (EngineHost.Reset); the other stand-ins start as new too.
+        foreach (Type t in typeof(MessageLogic).Assembly.GetTypes().Concat(typeof(UILabel).Assembly.GetTypes()))
         {
-            if (t.ContainsGenericParameters)
+            if (t.ContainsGenericParameters || t.Namespace == "UnityEngine")
             {
                 continue;
             }
