@@ -102,11 +102,15 @@ public static class Scene
         Add<UIBuyDiamond>(ui);
         UILogin login = Add<UILogin>(ui);
         login.transform.Find("Bottom/wechat/btnClause").gameObject.AddComponent<UIToggle>().value = true; // the terms box starts ticked
-        Add<UIHall>(ui);
+        Transform match = Add<UIHall>(ui).transform.Find("Center/Match");
+        match.Find("rank").gameObject.SetActive(false); // both tabs' panels start hidden: UIMatch.TabSelect shows one
+        match.Find("reward").gameObject.SetActive(false);
         Add<UICreatDesk>(ui);
         Add<UIJoinDesk>(ui);
+        Add<UICreateDeskTips>(ui);
         Add<UIAgent>(ui);
-        Add<UICombat>(ui);
+        UICombat combat = Add<UICombat>(ui);
+        combat.transform.Find("contents/friendCon/checkReplay/InputJuhao").gameObject.AddComponent<UIInput>().defaultText = "请输入回放码!"; // the prompt counts as empty
         Add<UIMessage>(ui);
         Add<UIShare>(ui);
         Add<UIRoomCardRule>(ui);
@@ -128,12 +132,19 @@ public static class Scene
         Add<UIApplyDisband>(ui);
         Add<UISuanFen>(ui);
         Add<GamblingSunfen>(ui);
-        Add<UIChat>(ui);
+        UIChat chat = Add<UIChat>(ui);
+        for (int i = 1; i <= 12; i++)
+        {
+            chat.transform.Find("Window/Expressions/" + i); // the expression buttons, named by their number
+        }
         Add<UIVoice>(ui);
         Add<StopGame>(ui);
         Add<UIRealtimeMatch>(ui);
+        MatchDeskInfo matchDesk = Add<MatchDeskInfo>(ui);
+        matchDesk.matchAni = game.Find("MatchAni").gameObject; // the 3D seat animation (Plane0..3)
         Add<ReplayChangeView>(ui);
         Add<UISeatManager>(ui);
+        Add<ShowObBtn>(ui);
     }
 
     // A new object at parent/path (the missing part of the path is created) with a component T.

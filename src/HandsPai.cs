@@ -572,7 +572,7 @@ public class HandsPai : PaiArr
     }
 
     /// <summary>
-    /// 摸牌放到0号位；自己摸牌后检测能否胡、杠、朝天并显示按钮
+    /// 摸牌放到0号位；自己摸牌后检测能否胡、杠、朝天并显示按钮，标出能听牌的牌
     /// </summary>
     public void Qipai(byte playerIndex, PaiOper oper, byte pai, bool isWallEnd, byte huflag)
     {
@@ -588,6 +588,8 @@ public class HandsPai : PaiArr
             {
                 GameRun.Self.mjHelper.CheckOperQiPai(oper, 0, pai, isWallEnd, huflag);
                 UIOperHelper.Self.ShowMyOperBtns(false);
+                // 4_25在摸牌消息之前到
+                UITingPai.Self.ShowTingPai(GameRun.Self.canoutPai);
             }
         }
     }

@@ -681,6 +681,9 @@ public class MessageLogic : MonoBehaviour
             ShowError(ret);
             return;
         }
+        // The observer's turned view and seat panels give way to the seated ones.
+        ReplayChangeView.Self.ResetPlayingView();
+        Desk.Update_deskPlayer(new bool[Desk.DeskPlayerNum]);
         EnterDesk(msg);
     }
 
@@ -862,6 +865,12 @@ public class MessageLogic : MonoBehaviour
         Desk.Me.Siteid = mySite;
         Desk.Me.IsOb = mySite == 255;
         Desk.Players[0].Siteid = Desk.Me.IsOb ? (byte)0 : mySite;
+        if (!Desk.Me.IsOb)
+        {
+            // Turns the view to my seat and clears the seat panels, so it comes before the
+            // players fill them (their panels show only when a seat is enabled).
+            UISeatManager.Self.UpdateFreeView(mySite);
+        }
         ReadPlayers(msg);
         Debug.Log("EnterDesk, deskId=" + Desk.Deskid + ",key=" + Desk.TableKey + ",mySite=" + mySite);
 
@@ -876,7 +885,6 @@ public class MessageLogic : MonoBehaviour
         }
         else
         {
-            UISeatManager.Self.UpdateFreeView(mySite);
             GameMsg.Self.SendMsg_4_60();
         }
         if (Room.currRoomInfo.IsInMatch == 1)

@@ -38,7 +38,7 @@ namespace UnityEngine
         public static event Action<string> Error;
 
         // One frame: the scene wakes on the first one; then Start, Update, coroutines, Invoke timers,
-        // LateUpdate, end-of-frame coroutines and the deferred Destroy. Time advances 1/30 s.
+        // LateUpdate, OnGUI, end-of-frame coroutines and the deferred Destroy. Time advances 1/30 s.
         public static void Tick()
         {
             Time.Advance(FrameTime);
@@ -60,6 +60,9 @@ namespace UnityEngine
             foreach (Component c in comps.ToArray())
                 if (c is MonoBehaviour mb && Runs(mb))
                     Send(mb, "LateUpdate");
+            foreach (Component c in comps.ToArray())
+                if (c is MonoBehaviour mb && Runs(mb))
+                    Send(mb, "OnGUI");
             foreach (Coroutine co in routines.ToArray())
                 if (!co.done && co.endOfFrame)
                     Step(co);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Screen, Input (nothing pressed) and the debug GUI (draws nothing).
+// Stand-in for the Unity engine (UnityEngine): Screen, Input (nothing pressed) and the debug GUI (draws nothing; buttons report the presses queued by the host).
 namespace UnityEngine
 {
     public static class Screen
@@ -47,7 +47,10 @@ namespace UnityEngine
     {
         public static GUISkin skin { get; set; } = new GUISkin();
 
-        public static bool Button(Rect position, string text) => false;
+        // The host's presses: a button whose text heads the queue reports one click.
+        public static readonly System.Collections.Generic.Queue<string> Presses = new System.Collections.Generic.Queue<string>();
+
+        public static bool Button(Rect position, string text) => Presses.Count > 0 && Presses.Peek() == text && Presses.Dequeue() != null;
 
         public static void Box(Rect position, string text)
         {

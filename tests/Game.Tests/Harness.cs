@@ -20,7 +20,22 @@ public sealed class Harness : IDisposable
     public readonly string WebDir = Directory.CreateTempSubdirectory("mj-web").FullName;
     public readonly List<string> Errors = new List<string>();
     public StandInServer Server;
-    readonly StringWriter output = new StringWriter();
+    readonly Output output = new Output();
+
+    // What the program prints; counts the messages the client has taken from the socket.
+    sealed class Output : StringWriter
+    {
+        public int Decoded;
+
+        public override void WriteLine(string line)
+        {
+            if (line != null && line.StartsWith("[log] DecodeMsg_"))
+            {
+                Interlocked.Increment(ref Decoded);
+            }
+            base.WriteLine(line);
+        }
+    }
     readonly TextWriter console = Console.Out;
 
     // script: the server's blocks beside the login; login: a stored visitor account logs in at start.
@@ -43,9 +58,6 @@ public sealed class Harness : IDisposable
         EngineHost.Reset();
         FreshStatics();
         MessageManage.Clear();
-        // The version answer adds the login servers to these lists: a new process starts with none.
-        GameConfig.loginHosts.Clear();
-        GameConfig.loginPorts.Clear();
         EngineHost.SetDataFolder(Data);
         EngineHost.Error += OnError;
         Web("Poker/Game/getVersionConfig.json", version ?? Version);
@@ -152,9 +164,9 @@ public sealed class Harness : IDisposable
     // Pushes one message in the script's send syntax and lets the client read it.
     public void Push(string sendLine)
     {
+        int before = output.Decoded;
         Server.Send(sendLine);
-        Thread.Sleep(50);
-        EngineHost.Tick();
+        RunUntil(() => output.Decoded > before);
         EngineHost.Tick();
     }
 
