@@ -61,6 +61,8 @@ public sealed class Harness : IDisposable
         EngineHost.SetDataFolder(Data);
         EngineHost.Error += OnError;
         Web("Poker/Game/getVersionConfig.json", version ?? Version);
+        // The hall asks for the leaderboard on every start: an empty one unless the test gives another.
+        Web("Poker/Majiang/getRank.json", "{\"result\":\"200\",\"data\":[]}");
         web?.Invoke(this);
         string scriptPath = Path.Combine(Data, "script.txt");
         File.WriteAllText(scriptPath, LoginBlock + script);

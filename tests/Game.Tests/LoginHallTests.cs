@@ -60,7 +60,7 @@ public class LoginHallTests
     [Fact]
     public void StartSetsEverySingletonAndLoadsTheDataFiles()
     {
-        using (Harness h = new Harness(web: w => w.Web("Poker/Majiang/getRank.json", "{\"result\":200,\"data\":[]}")))
+        using (Harness h = new Harness())
         {
             Thread.Sleep(300);
             h.Frames(1);

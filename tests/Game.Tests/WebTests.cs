@@ -27,15 +27,6 @@ public class WebTests
         return HttpUtility.ParseQueryString(form ? line.Substring(f + 6) : line.Substring(q + 7, f - q - 7));
     }
 
-    // A fresh start; the hall's leaderboard request at start gets an empty list.
-    static Harness Start(string script = "", System.Action<Harness> web = null)
-    {
-        return new Harness(script, web: w =>
-        {
-            w.Web("Poker/Majiang/getRank.json", """{"result":"200","data":[]}""");
-            web?.Invoke(w);
-        });
-    }
 
     // Every log line from now on (the Android and ShareSDK stand-ins log their calls).
     static List<string> Logs()
@@ -66,7 +57,7 @@ public class WebTests
     [Fact]
     public void J7_AnnouncementRollsAndSystemMessageShows()
     {
-        using (Harness h = Start(web: w => w.Web("Poker/Majiang/getScrollMsg.json",
+        using (Harness h = new Harness(web: w => w.Web("Poker/Majiang/getScrollMsg.json",
             """{"result":200,"data":[{"context":"新春活动开始啦"}]}""")))
         {
             Shows(h, "UI Root/UIHall/Top/rollText/Label", "新春活动开始啦");
@@ -89,7 +80,7 @@ public class WebTests
     [Fact]
     public void J11_BindInviterCodeAndApplyForAgent()
     {
-        using (Harness h = Start())
+        using (Harness h = new Harness())
         {
             string bind = "UI Root/UIAgent/bindContent/";
             h.Do("click UI Root/UIHall/Right/BtnDaili");
@@ -139,7 +130,7 @@ public class WebTests
     [Fact]
     public void J12_RechargeListsGoodsAndRecordsAndBuyingCreditsNothing()
     {
-        using (Harness h = Start("on 2_109\nsend 2 109 l:8\n"))
+        using (Harness h = new Harness("on 2_109\nsend 2 109 l:8\n"))
         {
             h.Web("Api/Pay/getGoodList.json", """{"data":[{"product_id":"p1","id":7,"name":"10元宝","description":"","price":600,"sort":1,"amount":10,"bonus":3}]}""");
             h.Web("Api/Pay/getPayRecord.json", "{\"data\":[" + string.Join(",", new[] { (1, 0), (0, 10234), (7, 0) }.Select((r, i) =>
@@ -290,7 +281,7 @@ public class WebTests
     [Fact]
     public void J17_J18_CombatRecordDetailsShareAndReplay()
     {
-        using (Harness h = Start())
+        using (Harness h = new Harness())
         {
             SetupCombat(h);
             string row = Combat + "ScrollView/Grid/Item(Clone)/";
@@ -332,7 +323,7 @@ public class WebTests
     [Fact]
     public void J18_ReplayByCode()
     {
-        using (Harness h = Start())
+        using (Harness h = new Harness())
         {
             SetupCombat(h);
             string check = Combat + "checkReplay/";
@@ -356,7 +347,7 @@ public class WebTests
     [Fact]
     public void J19_MatchRecordAndRanking()
     {
-        using (Harness h = Start())
+        using (Harness h = new Harness())
         {
             h.Web("Poker/Majiang/getCombatRace.json", """{"result":200,"data":[{"autoid":9,"bsname":"周赛","apptimes":2,"stime":"12-01","etime":"12-07","maxjifen":88,"maxtime":1700000000,"ranknum":3,"reward":50,"uid":10001}]}""");
             h.Web("Poker/Majiang/getCombatRaceDetail.json", """{"result":200,"data":[{"uid":10009,"nick":"冠军","apptimes":1,"maxjifen":120,"maxtime":1700000000,"ranknum":1,"reward":200}]}""");
