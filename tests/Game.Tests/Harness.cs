@@ -133,6 +133,12 @@ public sealed class Harness : IDisposable
         return GameObject.Find(path).GetComponent<UILabel>().text;
     }
 
+    // Waits until the label at the path is shown with the text.
+    public void Shows(string path, string text)
+    {
+        RunUntil(() => Shown(path) && Label(path) == text);
+    }
+
     // Frames in real time until the condition holds (the network answers on its own threads).
     public void RunUntil(Func<bool> done, double seconds = 10)
     {

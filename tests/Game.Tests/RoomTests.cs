@@ -30,12 +30,6 @@ public class RoomTests
         Assert.Equal("", string.Join("\n", h.Errors.Where(e => e.Contains("Exception"))));
     }
 
-    // A pushed message is read on the client's next frames after it arrives: waits until the label shows the text.
-    static void Shows(Harness h, string path, string text)
-    {
-        h.RunUntil(() => h.Shown(path) && h.Label(path) == text, 5);
-    }
-
     // The local player (玩家10001) sits at seat 1, so seats and the client's player indexes differ.
     static readonly string[] Four = { P(0, "阿北"), P(1, "玩家10001"), P(2, "阿南"), P(3, "阿西") };
 
@@ -142,12 +136,12 @@ public class RoomTests
             Assert.False(h.Shown(Join + "errorLabel"));
 
             h.Push("send 2 106 b:18");
-            Shows(h, "UI Root/UIMsgInfo/Msg", "[7D2F00FF]房间已满[-]");
+            h.Shows("UI Root/UIMsgInfo/Msg", "[7D2F00FF]房间已满[-]");
             h.Push("send 2 106 b:12");
-            Shows(h, "UI Root/UICreateDeskTips/Content", "您当前元宝不足，不能创建房间。");
+            h.Shows("UI Root/UICreateDeskTips/Content", "您当前元宝不足，不能创建房间。");
             h.Do("click " + Join + "Close");
             h.Push("send 2 106 b:30");
-            Shows(h, "UI Root/UIMsgInfo/Msg", "[7D2F00FF]此房间已解散！[-]");
+            h.Shows("UI Root/UIMsgInfo/Msg", "[7D2F00FF]此房间已解散！[-]");
             NoExceptions(h);
         }
     }
@@ -222,7 +216,7 @@ public class RoomTests
             h.Do("click " + Vote + "/btnAgree");
             Assert.Equal("01", h.Sent("3_73"));
             h.Push("send 3 73 b:0 b:1");
-            Shows(h, Vote + "/player3/state", "[147F16FF]同意[-]");
+            h.Shows(Vote + "/player3/state", "[147F16FF]同意[-]");
             h.Push("send 3 73 b:2 b:0");
             h.RunUntil(() => !h.Shown(Vote), 5);
             Assert.Contains("阿南", h.Label("UI Root/UIMsgInfo/Msg"));
@@ -287,7 +281,7 @@ public class RoomTests
         using (Harness h = new Harness())
         {
             h.Push("send 2 109 l:25");
-            Shows(h, "UI Root/UIHall/Left/Yuanbao", "25");
+            h.Shows("UI Root/UIHall/Left/Yuanbao", "25");
             Assert.Equal(25, Desk.Me.FangCard);
         }
     }

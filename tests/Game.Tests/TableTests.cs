@@ -71,17 +71,6 @@ public class TableTests
         return h.Sent(cmd);
     }
 
-    // Pushes one message and waits until the client has read it: the 4_8 pushed after it is echoed
-    // (GameMsg.DealMsg_4_8).
-    static void Push(Harness h, string line)
-    {
-        Sends(h, "4_8", () =>
-        {
-            h.Server.Send(line);
-            h.Server.Send("send 4 8 b:0");
-        });
-    }
-
     // A touch on a hand tile, as TouchManager ends it (the engine stand-in has no touch input).
     static void Tap(byte val)
     {
@@ -95,19 +84,19 @@ public class TableTests
     {
         using (Harness h = Seated())
         {
-            Push(h, "send 4 10 s15:J1 b:0 b:0 b:3 b:4 b:0 b:0 b:0 b:14 b:10 b:11 b:12 b:13 b:14 b:15 b:16 b:17 b:18 b:26 b:26 b:32 b:33 b:35 i:1 i:8 b:24 b:25");
+            h.Push("send 4 10 s15:J1 b:0 b:0 b:3 b:4 b:0 b:0 b:0 b:14 b:10 b:11 b:12 b:13 b:14 b:15 b:16 b:17 b:18 b:26 b:26 b:32 b:33 b:35 i:1 i:8 b:24 b:25");
             h.Frames(12);
             Assert.Equal("00", h.Sent("4_10"));
             AssertSortedHand(14);
-            Push(h, "send 4 20 b:0 i:0 b:0 i:83 b:0");
+            h.Push("send 4 20 b:0 i:0 b:0 i:83 b:0");
             Assert.Equal("00032300", Sends(h, "4_21", () => Tap(35)));
             AssertSortedHand(13);
-            Push(h, "send 4 21 b:0 b:3 b:35 b:0 b:0 b:0");
-            Push(h, "send 4 20 b:1 i:0 b:5 i:82 b:0");
-            Push(h, "send 4 21 b:1 b:3 b:26 b:1 b:0 b:0");
+            h.Push("send 4 21 b:0 b:3 b:35 b:0 b:0 b:0");
+            h.Push("send 4 20 b:1 i:0 b:5 i:82 b:0");
+            h.Push("send 4 21 b:1 b:3 b:26 b:1 b:0 b:0");
             Assert.True(h.Shown(Btn + "peng"));
             Assert.Equal("00071a00", Sends(h, "4_21", () => h.Do("click " + Btn + "peng/Btn")));
-            Push(h, "send 4 21 b:0 b:7 b:26 b:1 b:0 b:0");
+            h.Push("send 4 21 b:0 b:7 b:26 b:1 b:0 b:0");
             AssertSortedHand(11);
             Assert.Equal("00032000", Sends(h, "4_21", () => h.Push("send 4 90 b:0 b:3 b:32")));
             AssertSortedHand(10);
@@ -132,7 +121,7 @@ public class TableTests
     {
         using (Harness h = Seated())
         {
-            Push(h, Snapshot(Hand13, 0));
+            h.Push(Snapshot(Hand13, 0));
             Action<string> act = a =>
             {
                 if (a.StartsWith("tap "))
@@ -141,7 +130,7 @@ public class TableTests
                 }
                 else if (a.StartsWith("4 "))
                 {
-                    Push(h, "send " + a);
+                    h.Push("send " + a);
                 }
                 else
                 {
@@ -173,7 +162,7 @@ public class TableTests
     {
         using (Harness h = Seated())
         {
-            Push(h, Snapshot("12 25 10 10 12 12 24 24 32 33 36 37 38 12", 1));
+            h.Push(Snapshot("12 25 10 10 12 12 24 24 32 33 36 37 38 12", 1));
             Assert.Equal(new byte[] { 25, 10, 10, 12, 12, 12, 24, 24, 32, 33, 36, 37, 38 }, Mine.Skip(1).Where(m => m.Visible).Select(m => m.PaiVal));
             Assert.Equal(12, Mine[0].PaiVal);
             Assert.Equal("AGANG:12", Ops);
@@ -189,9 +178,9 @@ public class TableTests
     {
         using (Harness h = Seated())
         {
-            Push(h, Snapshot("10 10 12 12 12 24 24 32 33 34 36 37 38", 0));
-            Push(h, "send 4 25 b:1 b:36 b:2 b:14 b:3 b:17 b:1 b:0 b:0");
-            Push(h, "send 4 20 b:0 i:0 b:36 i:50 b:0");
+            h.Push(Snapshot("10 10 12 12 12 24 24 32 33 34 36 37 38", 0));
+            h.Push("send 4 25 b:1 b:36 b:2 b:14 b:3 b:17 b:1 b:0 b:0");
+            h.Push("send 4 20 b:0 i:0 b:36 i:50 b:0");
             Majiang tile = Mine.First(m => m.Visible && m.PaiVal == 36);
             Assert.True(tile.isCanting);
             tile.G_OnMouseEnter();
@@ -219,17 +208,17 @@ public class TableTests
     {
         using (Harness h = Seated())
         {
-            Push(h, Snapshot(Hand13, 0));
-            Push(h, "send 4 15 b:8 b:1 l:6 l:0 l:0 b:1 b:0 l:-6 l:0");
+            h.Push(Snapshot(Hand13, 0));
+            h.Push("send 4 15 b:8 b:1 l:6 l:0 l:0 b:1 b:0 l:-6 l:0");
             Assert.Equal("+6", h.Label("UI Root/ShowUserFen/root1/user_gfen1/gangfen"));
             Assert.Equal("-6", h.Label("UI Root/ShowUserFen/root0/user_gfen0/gangfen"));
-            Push(h, "send 4 16 b:2 b:1 b:1 l:12 l:0 l:0 b:14 l:16 b:2 b:14 b:14 b:3 b:0 l:-4 l:0 b:0 b:2 l:-4 l:0 b:0 b:3 l:-4 l:0 b:0");
+            h.Push("send 4 16 b:2 b:1 b:1 l:12 l:0 l:0 b:14 l:16 b:2 b:14 b:14 b:3 b:0 l:-4 l:0 b:0 b:2 l:-4 l:0 b:0 b:3 l:-4 l:0 b:0");
             h.Frames(5);
             Assert.Equal("02", h.Sent("4_16"));
-            Push(h, "send 4 49 b:0 b:1 b:1 b:14 l:16 b:1 b:2 b:5 b:6 b:0");
+            h.Push("send 4 49 b:0 b:1 b:1 b:14 l:16 b:1 b:2 b:5 b:6 b:0");
             h.Frames(6);
             Assert.Equal("00", h.Sent("4_49"));
-            Push(h, Score(0, new long[] { -4, 12, -4, -4 }, new long[] { -4, 12, -4, -4 }));
+            h.Push(Score(0, new long[] { -4, 12, -4, -4 }, new long[] { -4, 12, -4, -4 }));
             Assert.True(h.Shown("UI Root/UISuanFen/root/BtnNext"));
             Assert.False(h.Shown("UI Root/UISuanFen/root/BtnOver"));
             h.Do("click UI Root/UISuanFen/root/BtnNext");
@@ -248,8 +237,8 @@ public class TableTests
         {
             List<string> logLines = new List<string>();
             Application.RegisterLogCallback((m, st, t) => { lock (logLines) logLines.Add(m); });
-            Push(h, Snapshot(Hand13, 0));
-            Push(h, Score(1, new long[] { 12, -4, -4, -4 }, new long[] { 30, 0, -8, -22 }));
+            h.Push(Snapshot(Hand13, 0));
+            h.Push(Score(1, new long[] { 12, -4, -4, -4 }, new long[] { 30, 0, -8, -22 }));
             Assert.False(h.Shown("UI Root/UISuanFen/root/BtnNext"));
             Assert.True(h.Shown("UI Root/UISuanFen/root/BtnOver"));
             h.Do("click UI Root/UISuanFen/root/BtnOver");
@@ -276,12 +265,12 @@ public class TableTests
     {
         using (Harness h = Seated())
         {
-            Push(h, Snapshot(Hand13, 0));
-            Push(h, "send 4 85 b:1 b:0");
+            h.Push(Snapshot(Hand13, 0));
+            h.Push("send 4 85 b:1 b:0");
             Assert.True(h.Shown("UI Root/StopGame/Stop"));
             Assert.Equal("牌局暂停", h.Label("UI Root/StopGame/Stop/Info"));
             Assert.DoesNotContain(Mine, m => m.EventsEnable);
-            Push(h, "send 4 85 b:0 b:0");
+            h.Push("send 4 85 b:0 b:0");
             Assert.Equal("牌局开始", h.Label("UI Root/StopGame/Stop/Info"));
             h.Frames(2.1f);
             Assert.False(h.Shown("UI Root/StopGame/Stop"));

@@ -46,12 +46,6 @@ public class WebTests
         }
     }
 
-    // Waits until the label at the path is shown with the text.
-    static void Shows(Harness h, string path, string text)
-    {
-        h.RunUntil(() => h.Shown(path) && h.Label(path) == text);
-    }
-
     // J7: the announcement rolls across the hall's top strip (server broadcasts: ChatTests); the
     // system message fills its item, its sign being the MD5 the server computes (issue 6, GameMath).
     [Fact]
@@ -60,12 +54,12 @@ public class WebTests
         using (Harness h = new Harness(web: w => w.Web("Poker/Majiang/getScrollMsg.json",
             """{"result":200,"data":[{"context":"新春活动开始啦"}]}""")))
         {
-            Shows(h, "UI Root/UIHall/Top/rollText/Label", "新春活动开始啦");
+            h.Shows("UI Root/UIHall/Top/rollText/Label", "新春活动开始啦");
 
             h.Web("Poker/Majiang/getSystemMsg.json", """{"errorCode":"10000","data":[{"context":"第一行[ENTER]第二行","ctime":"2026-12-01 10:00:00","title":"维护公告"}]}""");
             h.Do("click UI Root/UIHall/Right/BtnMessage");
             string item = "UI Root/UIMessage/ScrollView/MsgItem/";
-            Shows(h, item + "title", "维护公告");
+            h.Shows(item + "title", "维护公告");
             Assert.Equal("2026-12-01", h.Label(item + "time"));
             Assert.Equal("第一行\n第二行", h.Label(item + "content"));
             NameValueCollection q = Request(h, "/Poker/Majiang/getSystemMsg");
@@ -88,7 +82,7 @@ public class WebTests
             h.Do("input " + bind + "Input 01234");
             h.Do("click " + bind + "NowBind");
             h.Do("click UI Root/UIMsgInfo/btnCancel"); // the button labelled 确定
-            Shows(h, bind + "errorLabel", "绑定失败，请确认邀请码是否正确！");
+            h.Shows(bind + "errorLabel", "绑定失败，请确认邀请码是否正确！");
             Assert.DoesNotContain(h.Server.Requests, l => l.Contains("insertAgent"));
 
             foreach ((string code, string said) in new[] { ("30002", "未查询到您输入的邀请码，请重新输入！"),
@@ -99,7 +93,7 @@ public class WebTests
                 h.Do("input " + bind + "Input 10234");
                 h.Do("click " + bind + "NowBind");
                 h.Do("click UI Root/UIMsgInfo/btnCancel");
-                Shows(h, bind + "errorLabel", said);
+                h.Shows(bind + "errorLabel", said);
             }
             Assert.Equal("10234", Request(h, "/Poker/Majiang/insertAgent", true)["agentid"]);
             Assert.True(h.Shown(bind + "Binded"));
@@ -109,14 +103,14 @@ public class WebTests
             string apply = "UI Root/UIAgent/applyContent/";
             h.Do("click UI Root/UIAgent/tab/apply");
             h.Do("click " + apply + "NowApply");
-            Shows(h, apply + "errorLabel", "姓名不可为空！");
+            h.Shows(apply + "errorLabel", "姓名不可为空！");
             h.Web("Poker/Majiang/insertAgentApply.json", """{"data":{"code":10000}}""");
             foreach (string field in new[] { "name 张三", "mobile 13800000000", "idcard 420100199001011234", "wechat wx1", "qq 10000", "desc 开店" })
             {
                 h.Do("input " + apply + "input_" + field);
             }
             h.Do("click " + apply + "NowApply");
-            Shows(h, apply + "errorLabel", "已提交申请信息，请等待审核！");
+            h.Shows(apply + "errorLabel", "已提交申请信息，请等待审核！");
             NameValueCollection form = Request(h, "/Poker/Majiang/insertAgentApply", true);
             Assert.Equal("张三", form["true_name"]);
             Assert.Equal("", h.Find(apply + "input_name").GetComponent<UIInput>().value);
@@ -138,7 +132,7 @@ public class WebTests
             h.Web("Api/Pay/weixinOrder.json", """{"act":"order","errorCode":0,"data":{"prepay_id":"wx1"}}""");
             h.Do("click UI Root/UIHall/Left/btnAdd");
             string good = "UI Root/UIRechage/Content1/ScrollView/Grid/Item1(Clone)/";
-            Shows(h, good + "Button/Price", "￥6");
+            h.Shows(good + "Button/Price", "￥6");
             Assert.Equal("10元宝", h.Label(good + "Diamond"));
             Assert.False(h.Shown(good + "saleNum")); // the bonus shows only with an inviter
             string records = null;
@@ -299,7 +293,7 @@ public class WebTests
             h.Do("click " + row + "Detail");
             string detail = Combat + "detail/";
             string round = detail + "ScrollView/Grid/Item(Clone)/";
-            Shows(h, round + "Jushu", "第1局");
+            h.Shows(round + "Jushu", "第1局");
             Assert.Equal(" 20:05", h.Label(round + "time"));
             Assert.Equal("-4", h.Label(round + "Score3"));
             Assert.Equal("丙", h.Label(detail + "player2"));
@@ -329,11 +323,11 @@ public class WebTests
             string check = Combat + "checkReplay/";
             h.Do("click " + Combat + "Left/BtnCheckJuhao");
             h.Do("click " + check + "btnOK");
-            Shows(h, check + "Tips", "请输入回放码!");
+            h.Shows(check + "Tips", "请输入回放码!");
             Replay(h, new byte[0]);
             h.Do("input " + check + "InputJuhao R0404");
             h.Do("click " + check + "btnOK");
-            Shows(h, check + "Tips", "回放码不存在!");
+            h.Shows(check + "Tips", "回放码不存在!");
             Replay(h, Record());
             h.Do("input " + check + "InputJuhao R0001");
             h.Do("click " + check + "btnOK");
@@ -354,7 +348,7 @@ public class WebTests
             h.Do("click UI Root/UIHall/Right/BtnRecord");
             h.Do("click UI Root/UICombat/tabs/matchTab/Sprite");
             string row = "UI Root/UICombat/contents/matchCon/ScrollView/MatchRecordItem(Clone)/";
-            Shows(h, row + "top/matchName", "周赛");
+            h.Shows(row + "top/matchName", "周赛");
             Assert.Equal("12-01至12-07", h.Label(row + "top/matchTime"));
             Assert.Equal("88", h.Label(row + "center/bestScore"));
 
