@@ -45,9 +45,14 @@ namespace cn.sharesdk.unity3d
             return id;
         }
 
+        private static string UserFile
+        {
+            get { return Path.Combine(Application.persistentDataPath, "sharesdk-user.json"); }
+        }
+
         private int AnswerUser(Func<EventHandler> handler, PlatformType type)
         {
-            string path = Path.Combine(Application.persistentDataPath, "sharesdk-user.json");
+            string path = UserFile;
             if (!File.Exists(path))
             {
                 return Answer(handler, ResponseState.Fail, type, new Hashtable { { "error_msg", "no user record " + path } });
@@ -89,7 +94,7 @@ namespace cn.sharesdk.unity3d
 
         public int Authorize(PlatformType platform)
         {
-            if (File.Exists(Path.Combine(Application.persistentDataPath, "sharesdk-user.json")))
+            if (File.Exists(UserFile))
             {
                 authorized.Add(platform);
             }

@@ -2,7 +2,7 @@
 // logged and return defaults; the WeChat Pay call (a billing service) therefore answers unpaid: nothing calls back.
 namespace UnityEngine
 {
-    public class AndroidJavaObject : System.IDisposable
+    public class AndroidJavaObject
     {
         readonly string className;
 
@@ -33,10 +33,6 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args)
         {
             Debug.Log("AndroidJavaObject call static " + className + "." + methodName + Args(args));
-        }
-
-        public void Dispose()
-        {
         }
 
         public override string ToString()

@@ -10,10 +10,7 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGB24 = 3
     }
 
     public class Texture2D : Texture
@@ -105,8 +102,6 @@ namespace UnityEngine
         [NonSerialized]
         bool own;
 
-        public bool enabled { get; set; } = true;
-
         // As in Unity, the first read gives this renderer its own copy of the material.
         public Material material
         {
@@ -124,12 +119,6 @@ namespace UnityEngine
                 shared = value;
                 own = true;
             }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return shared; }
-            set { shared = value; }
         }
     }
 
@@ -168,8 +157,7 @@ namespace UnityEngine
     public enum DepthTextureMode
     {
         None = 0,
-        Depth = 1,
-        DepthNormals = 2
+        Depth = 1
     }
 
     public class Camera : Behaviour
@@ -198,7 +186,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 p)
         {
-            return new Ray(ScreenToWorldPoint(p), transform.rotation * Vector3.forward);
+            return new Ray();
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -223,7 +211,6 @@ namespace UnityEngine
 
     public sealed class AnimationState
     {
-        public string name { get; internal set; }
         public float speed { get; set; } = 1f;
         public float normalizedTime { get; set; }
         public float time { get; set; }
@@ -244,7 +231,7 @@ namespace UnityEngine
             {
                 if (!states.TryGetValue(name, out AnimationState s))
                 {
-                    s = new AnimationState { name = name, clip = new AnimationClip { name = name } };
+                    s = new AnimationState { clip = new AnimationClip { name = name } };
                     states[name] = s;
                 }
                 return s;
@@ -262,7 +249,7 @@ namespace UnityEngine
 
         public void AddClip(AnimationClip clip, string newName)
         {
-            states[newName] = new AnimationState { name = newName, clip = clip };
+            states[newName] = new AnimationState { clip = clip };
         }
     }
 

@@ -7,8 +7,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error,
-        Assert,
-        Warning,
         Log,
         Exception
     }
@@ -18,10 +16,7 @@ namespace UnityEngine
         static readonly object gate = new object();
 
         public static void Log(object message) => Write(LogType.Log, message?.ToString() ?? "Null", "");
-        public static void LogWarning(object message) => Write(LogType.Warning, message?.ToString() ?? "Null", "");
         public static void LogError(object message) => Write(LogType.Error, message?.ToString() ?? "Null", "");
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
 
         public static void LogException(Exception exception)
         {
@@ -47,7 +42,7 @@ namespace UnityEngine
                     {
                     }
                 }
-                if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
+                if (type != LogType.Log)
                     EngineHost.RaiseError(text);
             }
         }
@@ -56,47 +51,37 @@ namespace UnityEngine
     public static class Time
     {
         static double now;
-        static double real;
         static float delta;
 
         internal static double timeD => now;
 
         public static float time => (float)now;
         public static float deltaTime => delta;
-        public static float realtimeSinceStartup => (float)real;
-        public static float timeScale { get; set; } = 1f;
+        public static float realtimeSinceStartup => (float)now;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float frame)
         {
             frameCount++;
-            delta = frame * timeScale;
-            now += delta;
-            real += frame;
+            delta = frame;
+            now += frame;
         }
 
         internal static void ResetTime()
         {
             now = 0;
-            real = 0;
             delta = 0;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         OSXWebPlayer = 3,
-        OSXDashboardPlayer = 4,
         WindowsWebPlayer = 5,
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
         WebGLPlayer = 17
     }
 

@@ -12,14 +12,12 @@ namespace UnityEngine
         internal sealed class InvokeTimer
         {
             internal readonly string method;
-            internal double time;
-            internal readonly float repeat;
+            internal readonly double time;
 
-            internal InvokeTimer(string method, double time, float repeat)
+            internal InvokeTimer(string method, double time)
             {
                 this.method = method;
                 this.time = time;
-                this.repeat = repeat;
             }
         }
 
@@ -50,29 +48,37 @@ namespace UnityEngine
                         Wake(c);
             }
             RunStarts();
-            foreach (Component c in comps.ToArray())
-                if (c is MonoBehaviour mb && Runs(mb))
-                    Send(mb, "Update");
+            // Components added later this frame have not started, so one snapshot serves every message.
+            Component[] started = comps.ToArray();
+            SendAll(started, "Update");
             foreach (Coroutine co in routines.ToArray())
                 if (Ready(co))
                     Step(co);
             RunInvokes();
-            foreach (Component c in comps.ToArray())
-                if (c is MonoBehaviour mb && Runs(mb))
-                    Send(mb, "LateUpdate");
-            foreach (Component c in comps.ToArray())
-                if (c is MonoBehaviour mb && Runs(mb))
-                    Send(mb, "OnGUI");
+            SendAll(started, "LateUpdate");
+            SendAll(started, "OnGUI");
             foreach (Coroutine co in routines.ToArray())
                 if (!co.done && co.endOfFrame)
                     Step(co);
-            var due = destroyQueue.Where(d => d.Value <= Time.timeD + 1e-6).ToArray();
-            destroyQueue.RemoveAll(d => d.Value <= Time.timeD + 1e-6);
+            var due = destroyQueue.FindAll(d => Due(d.Value));
+            destroyQueue.RemoveAll(d => Due(d.Value));
             foreach (var d in due)
                 DestroyNow(d.Key);
             comps.RemoveAll(c => c.destroyed);
             objects.RemoveAll(g => g.destroyed);
             routines.RemoveAll(co => co.done);
+        }
+
+        static void SendAll(Component[] list, string message)
+        {
+            foreach (Component c in list)
+                if (c is MonoBehaviour mb && Runs(mb))
+                    Send(mb, message);
+        }
+
+        static bool Due(double time)
+        {
+            return time <= Time.timeD + 1e-6;
         }
 
         public static void RunFor(float seconds)
@@ -223,15 +229,13 @@ namespace UnityEngine
         }
 
         // Calls a Unity message by name (private ones too); an exception is logged and the frame goes on.
-        static bool Send(Component c, string name)
+        static void Send(Component c, string name)
         {
             if (!(c is MonoBehaviour))
-                return false;
+                return;
             MethodInfo m = Message(c.GetType(), name);
-            if (m == null)
-                return false;
-            Call(c, m);
-            return true;
+            if (m != null)
+                Call(c, m);
         }
 
         static void Call(Component c, MethodInfo m)
@@ -263,13 +267,19 @@ namespace UnityEngine
                 return;
             c.awoken = true;
             Send(c, "Awake");
-            if (c is Behaviour b && !c.destroyed && b.enabledFlag && !b.enableCalled && c.go.activeInHierarchy)
+            Enable(c);
+            if (c is MonoBehaviour)
+                startQueue.Add(c);
+        }
+
+        // OnEnable, once, for an enabled behaviour on an active object.
+        static void Enable(Component c)
+        {
+            if (c is Behaviour b && b.enabledFlag && !b.enableCalled && !c.destroyed && c.go.activeInHierarchy)
             {
                 b.enableCalled = true;
                 Send(c, "OnEnable");
             }
-            if (c is MonoBehaviour)
-                startQueue.Add(c);
         }
 
         static void RunStarts()
@@ -333,11 +343,8 @@ namespace UnityEngine
                     return;
                 if (!c.awoken)
                     Wake(c);
-                else if (c is Behaviour b && b.enabledFlag && !b.enableCalled && !c.destroyed)
-                {
-                    b.enableCalled = true;
-                    Send(c, "OnEnable");
-                }
+                else
+                    Enable(c);
             }
             foreach (Transform t in g.transform.children.ToArray())
                 Activate(t.gameObject);
@@ -368,12 +375,9 @@ namespace UnityEngine
         {
             if (!b.awoken || b.destroyed || !b.go.activeInHierarchy)
                 return;
-            if (b.enabledFlag && !b.enableCalled)
-            {
-                b.enableCalled = true;
-                Send(b, "OnEnable");
-            }
-            else if (!b.enabledFlag && b.enableCalled)
+            if (b.enabledFlag)
+                Enable(b);
+            else if (b.enableCalled)
             {
                 b.enableCalled = false;
                 Send(b, "OnDisable");
@@ -443,14 +447,12 @@ namespace UnityEngine
 
         static bool Ready(Coroutine co)
         {
-            if (co.done || co.endOfFrame || Time.frameCount < co.resumeFrame || Time.timeD + 1e-6 < co.resumeTime)
+            if (co.done || co.endOfFrame || Time.frameCount < co.resumeFrame || !Due(co.resumeTime))
                 return false;
             switch (co.wait)
             {
                 case WWW w:
                     return w.isDone;
-                case AsyncOperation a:
-                    return a.isDone;
                 case Coroutine c:
                     return c.done;
                 default:
@@ -513,12 +515,8 @@ namespace UnityEngine
                     continue;
                 foreach (InvokeTimer t in mb.invokes.ToArray())
                 {
-                    if (mb.destroyed || !mb.invokes.Contains(t) || t.time > Time.timeD + 1e-6)
+                    if (mb.destroyed || !Due(t.time) || !mb.invokes.Remove(t))
                         continue;
-                    if (t.repeat > 0f)
-                        t.time += t.repeat;
-                    else
-                        mb.invokes.Remove(t);
                     MethodInfo m = Message(mb.GetType(), t.method);
                     if (m == null)
                         Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + t.method + " couldn't be called.");

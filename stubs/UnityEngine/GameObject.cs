@@ -13,10 +13,6 @@ namespace UnityEngine
         internal bool template;
         readonly Transform trans;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
         }

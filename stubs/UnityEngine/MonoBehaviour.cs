@@ -37,11 +37,6 @@ namespace UnityEngine
         {
             return go.GetComponent<T>();
         }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return go.GetComponentsInChildren<T>();
-        }
     }
 
     public class Behaviour : Component
@@ -130,12 +125,6 @@ namespace UnityEngine
                     EngineHost.StopRoutine(co);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this)
-                EngineHost.StopRoutine(routine);
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())
@@ -144,17 +133,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            invokes.Add(new EngineHost.InvokeTimer(methodName, Time.timeD + time, -1f));
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            invokes.Add(new EngineHost.InvokeTimer(methodName, Time.timeD + time, repeatRate));
-        }
-
-        public void CancelInvoke()
-        {
-            invokes.Clear();
+            invokes.Add(new EngineHost.InvokeTimer(methodName, Time.timeD + time));
         }
 
         public void CancelInvoke(string methodName)

@@ -80,12 +80,6 @@ namespace UnityEngine
             EngineHost.ScheduleDestroy(obj, Time.timeD + t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (obj != null)
-                EngineHost.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
         }

@@ -15,6 +15,7 @@ namespace UnityEngine
         }
 
         static readonly object gate = new object();
+        static readonly JsonSerializerOptions indented = new JsonSerializerOptions { WriteIndented = true };
         static Store store;
         static string file;
 
@@ -44,35 +45,20 @@ namespace UnityEngine
             Data.strings.Remove(key);
         }
 
-        public static void SetInt(string key, int value)
+        // A key holds one kind of value: the old one goes, the new one is written through.
+        static void Set(string key, System.Action<Store> put)
         {
             lock (gate)
             {
                 Remove(key);
-                Data.ints[key] = value;
+                put(Data);
                 Write();
             }
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            lock (gate)
-            {
-                Remove(key);
-                Data.floats[key] = value;
-                Write();
-            }
-        }
-
-        public static void SetString(string key, string value)
-        {
-            lock (gate)
-            {
-                Remove(key);
-                Data.strings[key] = value ?? "";
-                Write();
-            }
-        }
+        public static void SetInt(string key, int value) => Set(key, s => s.ints[key] = value);
+        public static void SetFloat(string key, float value) => Set(key, s => s.floats[key] = value);
+        public static void SetString(string key, string value) => Set(key, s => s.strings[key] = value ?? "");
 
         public static int GetInt(string key, int defaultValue = 0)
         {
@@ -107,15 +93,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteAll()
-        {
-            lock (gate)
-            {
-                store = new Store();
-                Write();
-            }
-        }
-
         public static void Save()
         {
             lock (gate)
@@ -125,7 +102,7 @@ namespace UnityEngine
         static void Write()
         {
             string tmp = file + ".tmp";
-            File.WriteAllText(tmp, JsonSerializer.Serialize(Data, new JsonSerializerOptions { WriteIndented = true }));
+            File.WriteAllText(tmp, JsonSerializer.Serialize(Data, indented));
             File.Move(tmp, file, true);
         }
     }

@@ -12,11 +12,6 @@ namespace UnityEngine
     {
         readonly byte[] data;
 
-        public TextAsset()
-        {
-            data = new byte[0];
-        }
-
         internal TextAsset(string name, byte[] data)
         {
             this.name = name;
@@ -24,12 +19,10 @@ namespace UnityEngine
         }
 
         public string text => Encoding.UTF8.GetString(data);
-        public byte[] bytes => data;
     }
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone => true;
     }
 
     public sealed class ResourceRequest : AsyncOperation

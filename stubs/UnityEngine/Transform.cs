@@ -37,17 +37,6 @@ namespace UnityEngine
                 p.children.Add(this);
         }
 
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.parentRaw != null)
-                    t = t.parentRaw;
-                return t;
-            }
-        }
-
         public int childCount
         {
             get { return children.Count; }

@@ -24,7 +24,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         static readonly HttpClient client = new HttpClient(new SocketsHttpHandler
         {
@@ -42,7 +42,7 @@ namespace UnityEngine
         string failure;
         Texture2D tex;
 
-        public WWW(string url) : this(url, (WWWForm)null)
+        public WWW(string url) : this(url, null)
         {
         }
 
@@ -51,12 +51,6 @@ namespace UnityEngine
             address = url;
             HttpContent content = form == null ? null : new FormUrlEncodedContent(form.fields);
             Task.Run(() => Fetch(content));
-        }
-
-        public WWW(string url, byte[] postData)
-        {
-            address = url;
-            Task.Run(() => Fetch(new ByteArrayContent(postData ?? new byte[0])));
         }
 
         static bool IsLoopback(SslStream s)
@@ -106,10 +100,6 @@ namespace UnityEngine
         }
 
         public AssetBundle assetBundle => null;
-
-        public void Dispose()
-        {
-        }
 
         public static string UnEscapeURL(string s)
         {

@@ -45,7 +45,6 @@ namespace Com.Yunva.Im.Sdk.Protocol
     public class ImDownLoadFileResp
     {
         public int result;
-        public string filename;
     }
 
     public class ImRecordStopResp

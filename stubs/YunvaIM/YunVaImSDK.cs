@@ -98,7 +98,7 @@ namespace YunvaIM
         public void DownLoadFileRequest(string url, string filePath, string fileId, Action<ImDownLoadFileResp> response)
         {
             Log("DownLoadFile " + url + " -> " + filePath);
-            Answer(response, new ImDownLoadFileResp { result = 0, filename = filePath });
+            Answer(response, new ImDownLoadFileResp { result = 0 });
         }
 
         public void RecordStartPlayRequest(string voicePath, string url, string ext, Action<ImRecordFinishPlayResp> response)
