@@ -191,7 +191,7 @@ public class HandsPai : PaiArr
     /// <summary>
     /// 一个操作从手牌里用掉的牌
     /// </summary>
-    static List<byte> OperPais(PaiOper oper, byte pai, bool isClaimed)
+    public static List<byte> OperPais(PaiOper oper, byte pai, bool isClaimed)
     {
         List<byte> vals = new List<byte>();
         int num = 0;
@@ -263,10 +263,8 @@ public class HandsPai : PaiArr
         }
     }
 
-    /// <summary>
-    /// 胡牌玩家的手牌：胡的牌放0号位，摊开
-    /// </summary>
-    void ShowHuHand(byte playerIndex, List<byte> hands, byte hupai)
+    //写上手牌，胡的牌放0号位
+    void SetHuHand(byte playerIndex, List<byte> hands, byte hupai)
     {
         List<byte> vals = new List<byte>(hands);
         if (hupai > 0)
@@ -280,6 +278,14 @@ public class HandsPai : PaiArr
         SetHand(playerIndex, vals, false);
         SetLaiziFlg(playerIndex, GameRun.Self.Laizi, GameRun.Self.Pizi);
         SortHandsPai(playerIndex, false);
+    }
+
+    /// <summary>
+    /// 胡牌玩家的手牌：胡的牌放0号位，摊开
+    /// </summary>
+    void ShowHuHand(byte playerIndex, List<byte> hands, byte hupai)
+    {
+        SetHuHand(playerIndex, hands, hupai);
         if (playerIndex == 0)
         {
             for (int k = 0; k < MyPaiArr.Count; k++)
@@ -721,18 +727,7 @@ public class HandsPai : PaiArr
             byte hupai = w >= 0 ? winHupai[w] : (byte)0;
             if (playerHandpai != null && playerHandpai[i] != null && playerHandpai[i].Count > 0)
             {
-                List<byte> vals = new List<byte>(playerHandpai[i]);
-                if (hupai > 0)
-                {
-                    if (vals.Count % 3 == 2)
-                    {
-                        vals.Remove(hupai);
-                    }
-                    vals.Add(hupai);
-                }
-                SetHand(i, vals, false);
-                SetLaiziFlg(i, GameRun.Self.Laizi, GameRun.Self.Pizi);
-                SortHandsPai(i, false);
+                SetHuHand(i, playerHandpai[i], hupai);
             }
             else if (hupai > 0)
             {

@@ -63,44 +63,28 @@ public class MJHelper
     /// </summary>
     public void Oper(PaiOper oper, byte pai, byte pzType)
     {
+        if (oper == PaiOper.OPER_CHUPAI || oper == PaiOper.OPER_TING)
+        {
+            handPai.Remove(pai);
+        }
+        List<byte> used = HandsPai.OperPais(oper, pai, pzType == (byte)PaiKindType.KIND_PZ_1FT);
+        for (int i = 0; i < used.Count; i++)
+        {
+            handPai.Remove(used[i]);
+        }
         switch (oper)
         {
-            case PaiOper.OPER_CHUPAI:
-            case PaiOper.OPER_TING:
-            case PaiOper.OPER_LAIZIG:
-            case PaiOper.OPER_BUHUA:
-                handPai.Remove(pai);
-                break;
             case PaiOper.OPER_CHI_L:
-                RemovePai((byte)(pai + 1), 1);
-                RemovePai((byte)(pai + 2), 1);
-                cpgList.Add(new OPERRet(oper, pai));
-                break;
             case PaiOper.OPER_CHI_M:
-                RemovePai(pai, 1);
-                RemovePai((byte)(pai + 2), 1);
-                cpgList.Add(new OPERRet(oper, pai));
-                break;
             case PaiOper.OPER_CHI_R:
-                RemovePai(pai, 1);
-                RemovePai((byte)(pai + 1), 1);
-                cpgList.Add(new OPERRet(oper, pai));
-                break;
             case PaiOper.OPER_PENG:
-                RemovePai(pai, 2);
-                cpgList.Add(new OPERRet(oper, pai));
-                break;
             case PaiOper.OPER_MGANG:
-                RemovePai(pai, 3);
-                cpgList.Add(new OPERRet(oper, pai));
-                break;
             case PaiOper.OPER_AGANG:
-                RemovePai(pai, 4);
+            case PaiOper.OPER_PIZI:
                 cpgList.Add(new OPERRet(oper, pai));
                 break;
             case PaiOper.OPER_BGANG:
             case PaiOper.OPER_QIANGGANG:
-                RemovePai(pai, 1);
                 for (int i = 0; i < cpgList.Count; i++)
                 {
                     if (cpgList[i].Oper == PaiOper.OPER_PENG && cpgList[i].Pai == pai)
@@ -110,20 +94,8 @@ public class MJHelper
                     }
                 }
                 break;
-            case PaiOper.OPER_PIZI:
-                RemovePai(pai, pzType == (byte)PaiKindType.KIND_PZ_1FT ? 2 : 3);
-                cpgList.Add(new OPERRet(oper, pai));
-                break;
         }
         CurrOper.Clear();
-    }
-
-    void RemovePai(byte pai, int num)
-    {
-        for (int i = 0; i < num; i++)
-        {
-            handPai.Remove(pai);
-        }
     }
 
     int PaiNum(byte pai)

@@ -1,6 +1,5 @@
 using System;
 using System.Buffers.Binary;
-using System.Security.Cryptography;
 using System.Text;
 
 /// <summary>
@@ -125,7 +124,6 @@ public class MessageDate
     /// </summary>
     public static string JalrevexPwdMd5(string text)
     {
-        byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(text));
-        return Convert.ToHexString(hash).ToLowerInvariant();
+        return GameSDK.Md5(text);
     }
 }
