@@ -25,11 +25,10 @@ public sealed class StandInServer : IDisposable
     private ushort order;
     private volatile bool disposed;
 
-    /// <summary>The loopback address listened on (any of 127.0.0.0/8, so runs side by side don't clash).</summary>
+    // The loopback address listened on (any of 127.0.0.0/8, so runs side by side don't clash).
     public static IPAddress Address = IPAddress.Loopback;
 
-    /// <param name="scriptPath">script file, or null for none</param>
-    /// <param name="webDir">folder the HTTPS ports answer from, or null for no HTTPS</param>
+    // scriptPath: script file, or null for none; webDir: folder the HTTPS ports answer from, or null for no HTTPS.
     public StandInServer(int tcpPort, string scriptPath, string webDir)
     {
         this.tcpPort = tcpPort;
@@ -37,19 +36,19 @@ public sealed class StandInServer : IDisposable
         this.webDir = webDir;
     }
 
-    /// <summary>Every `recv <cmd>_<scmd> <payload hex>` line so far (a copy).</summary>
+    // Every `recv <cmd>_<scmd> <payload hex>` line so far (a copy).
     public List<string> Received
     {
         get { lock (received) return new List<string>(received); }
     }
 
-    /// <summary>Every `https <port> <method> <path> query=<query> form=<body>` line so far (a copy).</summary>
+    // Every `https <port> <method> <path> query=<query> form=<body>` line so far (a copy).
     public List<string> Requests
     {
         get { lock (requests) return new List<string>(requests); }
     }
 
-    /// <summary>Reads the script (a bad line throws here), then listens.</summary>
+    // Reads the script (a bad line throws here), then listens.
     public void Start()
     {
         if (scriptPath != null)
@@ -71,7 +70,7 @@ public sealed class StandInServer : IDisposable
         }
     }
 
-    /// <summary>Sends one message, written as a script `send …` line, to every connected client.</summary>
+    // Sends one message, written as a script `send …` line, to every connected client.
     public void Send(string sendLine)
     {
         byte[] frame = Encode(sendLine);
@@ -226,11 +225,9 @@ public sealed class StandInServer : IDisposable
         Log(line);
     }
 
-    /// <summary>
-    /// `send <cmd> <scmd> <field> …`, fields b:&lt;byte&gt; h:&lt;int16&gt; i:&lt;int32&gt; l:&lt;int64&gt;
-    /// s&lt;N&gt;:&lt;text&gt; (UTF-8 NUL-padded to N bytes; "quotes" keep spaces); `#` starts a comment.
-    /// Returns the whole frame with uid and token 0.
-    /// </summary>
+    // `send <cmd> <scmd> <field> …`, fields b:<byte> h:<int16> i:<int32> l:<int64>
+    // s<N>:<text> (UTF-8 NUL-padded to N bytes; "quotes" keep spaces); `#` starts a comment.
+    // Returns the whole frame with uid and token 0.
     internal static byte[] Encode(string line)
     {
         List<string> words = Words(line);

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Com.Yunva.Im.Sdk.Protocol;
 using YunvaIM;
@@ -32,11 +31,6 @@ public class ChatTests
 
     static readonly string NoText = Harness.Hex("", 128);
 
-    static void WaitSent(Harness h, string cmd, int count)
-    {
-        h.RunUntil(() => h.Server.Received.Count(l => l.StartsWith("recv " + cmd)) == count);
-    }
-
     // J30: a phrase and an expression from the chat window go out as 3_10 (3,3) and (3,1); the same
     // broadcasts from seat 1 show the phrase's bubble (3 s) and the expression at that seat.
     [Fact]
@@ -51,8 +45,7 @@ public class ChatTests
             h.Do("click UI Root/UIChat/ChatRoot/ChatButton");
             h.Do("click UI Root/UIChat/Window/BtnExpress");
             h.Do("click UI Root/UIChat/Window/Expressions/4");
-            WaitSent(h, "3_10", 2);
-            Assert.Equal("0301" + "00000000" + "04000000" + NoText, h.Sent("3_10"));
+            Assert.Equal("0301" + "00000000" + "04000000" + NoText, h.Sent("3_10", 2));
 
             // The phrase's text is the prefab's.
             UIChat.Instance.transform.Find("Window/QuickText/DragContent/3/Text").GetComponent<UILabel>().text = "快点吧";
@@ -64,7 +57,7 @@ public class ChatTests
             h.Frames(3.2f);
             Assert.False(h.Shown("UI Root/UIChat/QuickText1"));
             Assert.False(h.Shown("UI Root/UIUserInfo/user1/bg/head/4"));
-            Assert.DoesNotContain(h.Errors, e => e.Contains("Exception"));
+            h.NoFaults();
         }
     }
 
@@ -89,7 +82,7 @@ public class ChatTests
             Assert.True(h.Shown("UI Root/UIChat/Bomb(Clone)"));
             h.Frames(3.5f);
             Assert.False(h.Shown("UI Root/UIChat/Bomb(Clone)"));
-            Assert.DoesNotContain(h.Errors, e => e.Contains("Exception"));
+            h.NoFaults();
         }
     }
 
@@ -118,7 +111,7 @@ public class ChatTests
             h.Do("click UI Root/UIUserInfo/user1/bg");
             h.Do("click UI Root/UIPlayerInfoCard/GameUI/lababg/btn");
             Assert.False(h.Shown("UI Root/UIPlayerInfoCard"));
-            Assert.DoesNotContain(h.Errors, e => e.Contains("Exception"));
+            h.NoFaults();
         }
     }
 

@@ -161,12 +161,56 @@ public sealed class Harness : IDisposable
         EngineHost.RunFor(seconds);
     }
 
-    // Waits for the client to send <cmd>_<scmd>; returns its payload hex.
-    public string Sent(string cmd, double seconds = 10)
+    // The payloads (hex) of every <cmd>_<scmd> the client has sent so far, in order.
+    public List<string> SentAll(string cmd)
     {
-        string found = null;
-        RunUntil(() => (found = Server.Received.FindLast(l => l == "recv " + cmd || l.StartsWith("recv " + cmd + " "))) != null, seconds);
-        return found.Length > 5 + cmd.Length ? found.Substring(6 + cmd.Length) : "";
+        return Server.Received.Where(l => l == "recv " + cmd || l.StartsWith("recv " + cmd + " "))
+            .Select(l => l.Substring(Math.Min(l.Length, 6 + cmd.Length))).ToList();
+    }
+
+    // Waits for the client to send <cmd>_<scmd> (n: its n-th, from 1); returns its payload hex (the last without n).
+    public string Sent(string cmd, int n = 0)
+    {
+        List<string> all = null;
+        RunUntil(() => (all = SentAll(cmd)).Count >= Math.Max(n, 1));
+        return all[(n > 0 ? n : all.Count) - 1];
+    }
+
+    // Runs the action and waits for the next <cmd> the client sends; returns its payload hex.
+    public string Sends(string cmd, Action act)
+    {
+        int before = SentAll(cmd).Count;
+        act();
+        return Sent(cmd, before + 1);
+    }
+
+    // No exception, nor a coroutine refused on an inactive object, was logged (other errors, e.g. a web
+    // request without an answer file, may be).
+    public void NoFaults()
+    {
+        lock (Errors)
+        {
+            Xunit.Assert.Equal("", string.Join("\n", Errors.Where(e => e.Contains("Exception") || e.Contains("inactive"))));
+        }
+    }
+
+    // Every log line from now on (the engine, Android and ShareSDK stand-ins log the program's calls).
+    public static List<string> Logs()
+    {
+        List<string> lines = new List<string>();
+#pragma warning disable 618
+        Application.RegisterLogCallback((text, stack, type) => { lock (lines) lines.Add(text); });
+#pragma warning restore 618
+        return lines;
+    }
+
+    // Whether a line logged holds every part.
+    public static bool Logged(List<string> lines, params string[] parts)
+    {
+        lock (lines)
+        {
+            return lines.Any(l => parts.All(l.Contains));
+        }
     }
 
     // Pushes one message in the script's send syntax and lets the client read it.

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 public class LoginHallTests
 {
@@ -20,21 +21,6 @@ public class LoginHallTests
 
     static string VersionJson(string version, string force, string push) => "{\"result\":200,\"data\":{\"version\":\"" + version + "\",\"force\":\"" + force + "\",\"push\":\"" + push
             + "\",\"download\":\"https://dl.example/mj.apk\",\"domain\":\"" + Harness.Host + "\",\"port\":\"4000\"}}";
-
-    // Every log line from now on.
-    static List<string> Logs()
-    {
-        List<string> lines = new List<string>();
-#pragma warning disable 618
-        Application.RegisterLogCallback((text, stack, type) => { lock (lines) lines.Add(text); });
-#pragma warning restore 618
-        return lines;
-    }
-
-    static bool Logged(List<string> lines, string part)
-    {
-        lock (lines) return lines.Any(l => l.Contains(part));
-    }
 
     static void Menu(Harness h, string button)
     {
@@ -55,7 +41,8 @@ public class LoginHallTests
     static string LaiziBack() =>
         UILaizi.Instance.transform.Find("Center/laizi/render").GetComponent<MeshFilter>().mesh?.name;
 
-    // Issues 13 and 11: every singleton the screens reach is set after the start and nothing is logged as an
+    // J1, J3, J6 and issues 13, 11: the version check passes, the stored visitor account logs in and the hall
+    // shows the player; every singleton the screens reach is set after the start and nothing is logged as an
     // error; the data files give the version label, the game id sent, the robot names and the game texts.
     [Fact]
     public void StartSetsEverySingletonAndLoadsTheDataFiles()
@@ -80,7 +67,10 @@ public class LoginHallTests
             }
             Assert.Equal("v1.0.0", UILogin.Self.transform.Find("Bottom/Label").GetComponent<UILabel>().text);
             Assert.Contains("gameid=1&", h.Server.Requests.First(r => r.Contains("getVersionConfig")));
-            Assert.EndsWith("01000000", h.Sent("1_1"));
+            Assert.Equal(Hex("xxp-30000010001", 36) + Hex("123456", 36) + "01000000", h.Sent("1_1"));
+            Assert.True(h.Shown("UI Root/UIHall"));
+            Assert.False(h.Shown(Login));
+            Assert.Contains("玩家10001", h.Do("show UI Root/UIHall"));
             Assert.Contains(ConstString.GetRobtName(7), ConstString.nameArr);
             Assert.Equal("底金:", GameString.cnString.Sf_dijin);
             Assert.Empty(h.Errors);

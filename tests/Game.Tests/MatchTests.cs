@@ -26,18 +26,6 @@ public class MatchTests
         h.RunUntil(() => h.Label(M + "NowMatch/title") != "元宝赛");
     }
 
-    // The payload of the n-th <cmd> the client sent (from 1), once it is sent.
-    static string SentNth(Harness h, string cmd, int n)
-    {
-        h.RunUntil(() => h.Server.Received.Count(l => l.StartsWith("recv " + cmd + " ")) >= n);
-        return h.Server.Received.Where(l => l.StartsWith("recv " + cmd + " ")).ElementAt(n - 1).Substring(6 + cmd.Length);
-    }
-
-    static void NoFaults(Harness h)
-    {
-        Assert.DoesNotContain(h.Errors, e => e.Contains("Exception") || e.Contains("inactive"));
-    }
-
     // J20: the match button logs in again with the match game id; the current match, its countdown
     // and the ranking show; back logs in with the game id and shows the main hall.
     [Fact]
@@ -46,7 +34,7 @@ public class MatchTests
         using (Harness h = new Harness(List + HallRank))
         {
             OpenMatchHall(h);
-            Assert.EndsWith("02000000", h.Server.Received.Last(l => l.StartsWith("recv 1_1 ")));
+            Assert.EndsWith("02000000", h.SentAll("1_1").Last());
             Assert.Equal("00000000", h.Sent("2_200"));
             Assert.Equal("010700000001000000", h.Sent("2_203"));
             Assert.False(h.Shown("UI Root/UIHall/Center/Main"));
@@ -63,9 +51,9 @@ public class MatchTests
 
             h.Do("click " + M + "backBtn");
             h.RunUntil(() => h.Shown("UI Root/UIHall/Center/Main"));
-            Assert.EndsWith("01000000", h.Server.Received.Last(l => l.StartsWith("recv 1_1 ")));
+            Assert.EndsWith("01000000", h.SentAll("1_1").Last());
             Assert.False(h.Shown(M.TrimEnd('/')));
-            NoFaults(h);
+            h.NoFaults();
         }
     }
 
@@ -96,7 +84,7 @@ public class MatchTests
             Assert.Contains("\"第1名\"", rows);
             Assert.Contains("\"第2名  ~  第10名\"", rows);
             Assert.Contains("\"20\"", rows);
-            NoFaults(h);
+            h.NoFaults();
         }
     }
 
@@ -113,11 +101,11 @@ public class MatchTests
             Assert.Equal("比赛开始倒计时", h.Label(M + "NowMatch/state"));
             Assert.Contains("no touchable object", h.Do("click " + M + "NowMatch/applyBtn"));
             h.Frames(2.5f);
-            h.RunUntil(() => h.Server.Received.Count(l => l.StartsWith("recv 2_200")) == 2);
+            h.Sent("2_200", 2);
             h.Push("send 2 200 b:0");
             Assert.Equal("新一轮的比赛暂未开始\n可以在战绩中查看之前的比赛战绩", h.Label(M + "emptyTip"));
             Assert.Equal("暂无比赛", h.Label(M + "NowMatch/state"));
-            NoFaults(h);
+            h.NoFaults();
         }
     }
 
@@ -147,7 +135,7 @@ public class MatchTests
             h.RunUntil(() => h.Shown(M + "NowMatch"));
             Assert.False(h.Shown("UI Root/MatchDeskInfo/MatchInfo"));
             Assert.Equal(0, Room.currRoomInfo.IsInMatch);
-            NoFaults(h);
+            h.NoFaults();
         }
     }
 
@@ -174,7 +162,7 @@ public class MatchTests
             Assert.Contains("您的筹码不足", h.Label("UI Root/UIMsgInfo/Msg"));
             Assert.Equal(0, Room.currRoomInfo.IsInMatch);
             Assert.True(h.Shown(M + "NowMatch"));
-            NoFaults(h);
+            h.NoFaults();
         }
     }
 
@@ -195,7 +183,7 @@ public class MatchTests
             Assert.False(h.Shown("UI Root/MatchDeskInfo/MatchInfo"));
 
             h.Do("click " + RT + "anchor/matchBtn");
-            Assert.Equal("02" + "07000000" + "01000000", SentNth(h, "2_203", 2));
+            Assert.Equal("02" + "07000000" + "01000000", h.Sent("2_203", 2));
             h.Push("send 2 203 b:2 " + MyRank + " b:1 " + Other);
             h.RunUntil(() => h.Find(RT + "rank/list/rankList/RankItem(Clone)") != null);
             Assert.Equal("高手", h.Label(RT + "rank/list/rankList/RankItem(Clone)/nick"));
@@ -208,7 +196,7 @@ public class MatchTests
             Assert.Equal("6", h.Label(RT + "rank/applyBtn/cost"));
             Assert.True(h.Shown(RT + "rank/backBtn"));
             h.Do("click " + RT + "rank/applyBtn");
-            Assert.Equal("0107000000", SentNth(h, "2_204", 2));
+            Assert.Equal("0107000000", h.Sent("2_204", 2));
             h.RunUntil(() => h.Shown("UI Root/MatchDeskInfo/MatchInfo"));
 
             h.Push(Desk);
@@ -217,7 +205,7 @@ public class MatchTests
             h.Do("click " + RT + "rank/backBtn");
             h.RunUntil(() => h.Shown(M + "NowMatch"));
             Assert.False(h.Shown(RT.TrimEnd('/')));
-            NoFaults(h);
+            h.NoFaults();
         }
     }
 
@@ -247,7 +235,7 @@ public class MatchTests
             Assert.Equal("0207000000", h.Sent("2_204"));
             h.RunUntil(() => h.Shown(M + "NowMatch"));
             Assert.False(h.Shown("UI Root/UIFrmTop"));
-            NoFaults(h);
+            h.NoFaults();
         }
     }
 }

@@ -24,12 +24,6 @@ public class RoomTests
         return " i:7 s6:" + key + " b:0 b:4 i:2 b:" + mySite + " b:" + players.Length + string.Concat(players);
     }
 
-    // The hall's own web requests may log errors (no answer file); exceptions are what the tests rule out.
-    static void NoExceptions(Harness h)
-    {
-        Assert.Equal("", string.Join("\n", h.Errors.Where(e => e.Contains("Exception"))));
-    }
-
     // The local player (玩家10001) sits at seat 1, so seats and the client's player indexes differ.
     static readonly string[] Four = { P(0, "阿北"), P(1, "玩家10001"), P(2, "阿南"), P(3, "阿西") };
 
@@ -73,7 +67,7 @@ public class RoomTests
             h.Do("click " + row + "btnObserve");
             Assert.Equal(Harness.Hex("654321", 6), h.Sent("2_106"));
             Assert.Equal("加载中...", h.Label("UI Root/UIFrmProgress/Label"));
-            NoExceptions(h);
+            h.NoFaults();
         }
     }
 
@@ -109,7 +103,7 @@ public class RoomTests
             Assert.Contains(h.Server.Requests, r => r.Contains("createTable") && r.Contains("arguments=5%232%2316%2340%232%230"));
             h.RunUntil(() => h.Shown("UI Root/TableInfo"));
             Assert.False(h.Shown("UI Root/UICreatDesk"));
-            NoExceptions(h);
+            h.NoFaults();
         }
     }
 
@@ -142,7 +136,7 @@ public class RoomTests
             h.Do("click " + Join + "Close");
             h.Push("send 2 106 b:30");
             h.Shows("UI Root/UIMsgInfo/Msg", "[7D2F00FF]此房间已解散！[-]");
-            NoExceptions(h);
+            h.NoFaults();
         }
     }
 
@@ -158,7 +152,7 @@ public class RoomTests
             Assert.Contains("123456", h.Label("UI Root/TableInfo/topLeft/roomInfo/Tabkey"));
             Assert.Contains("1[-][FFD200B2]/8", h.Label(Jushu));
             Assert.True(MessageLogic.IsDeskOwner);
-            NoExceptions(h);
+            h.NoFaults();
         }
     }
 
@@ -191,7 +185,7 @@ public class RoomTests
         using (Harness h = Seated(Four[0], Four[1]))
         {
             Assert.Contains("房号:123456(8局) 房主支付，底分:2，三缺一，就等你了！", h.Do("click UI Root/UISeatManager/root/BtnWeiXin"));
-            NoExceptions(h);
+            h.NoFaults();
         }
     }
 
@@ -221,7 +215,7 @@ public class RoomTests
             h.RunUntil(() => !h.Shown(Vote), 5);
             Assert.Contains("阿南", h.Label("UI Root/UIMsgInfo/Msg"));
             Assert.Contains("拒绝，房间解散失败", h.Label("UI Root/UIMsgInfo/Msg"));
-            NoExceptions(h);
+            h.NoFaults();
         }
     }
 
@@ -239,7 +233,7 @@ public class RoomTests
             h.RunUntil(() => h.Shown("UI Root/UIHall"), 5);
             Assert.False(h.Shown("UI Root/TableInfo"));
             Assert.Equal(0, Desk.Deskid);
-            NoExceptions(h);
+            h.NoFaults();
         }
     }
 
@@ -270,7 +264,7 @@ public class RoomTests
             Assert.Equal("阿北", h.Label("UI Root/UIUserInfo/user3/bg/name"));
             Assert.False(h.Shown("UI Root/ReplayChangeView"));
             Assert.False(h.Shown("UI Root/ShowObBtn"));
-            NoExceptions(h);
+            h.NoFaults();
         }
     }
 

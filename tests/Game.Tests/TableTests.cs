@@ -61,16 +61,6 @@ public class TableTests
         Assert.Equal(hand.OrderBy(m => m.isLaizi ? 0 : 1).ThenBy(m => m.PaiVal).Select(m => m.PaiVal), hand.Select(m => m.PaiVal));
     }
 
-    // Runs the action, waits for the client's next <cmd> message and returns its payload hex.
-    static string Sends(Harness h, string cmd, Action act)
-    {
-        Func<int> count = () => h.Server.Received.Count(l => l.StartsWith("recv " + cmd + " "));
-        int before = count();
-        act();
-        h.RunUntil(() => count() > before);
-        return h.Sent(cmd);
-    }
-
     // A touch on a hand tile, as TouchManager ends it (the engine stand-in has no touch input).
     static void Tap(byte val)
     {
@@ -89,16 +79,16 @@ public class TableTests
             Assert.Equal("00", h.Sent("4_10"));
             AssertSortedHand(14);
             h.Push("send 4 20 b:0 i:0 b:0 i:83 b:0");
-            Assert.Equal("00032300", Sends(h, "4_21", () => Tap(35)));
+            Assert.Equal("00032300", h.Sends("4_21", () => Tap(35)));
             AssertSortedHand(13);
             h.Push("send 4 21 b:0 b:3 b:35 b:0 b:0 b:0");
             h.Push("send 4 20 b:1 i:0 b:5 i:82 b:0");
             h.Push("send 4 21 b:1 b:3 b:26 b:1 b:0 b:0");
             Assert.True(h.Shown(Btn + "peng"));
-            Assert.Equal("00071a00", Sends(h, "4_21", () => h.Do("click " + Btn + "peng/Btn")));
+            Assert.Equal("00071a00", h.Sends("4_21", () => h.Do("click " + Btn + "peng/Btn")));
             h.Push("send 4 21 b:0 b:7 b:26 b:1 b:0 b:0");
             AssertSortedHand(11);
-            Assert.Equal("00032000", Sends(h, "4_21", () => h.Push("send 4 90 b:0 b:3 b:32")));
+            Assert.Equal("00032000", h.Sends("4_21", () => h.Push("send 4 90 b:0 b:3 b:32")));
             AssertSortedHand(10);
             Assert.Empty(h.Errors);
         }
@@ -148,7 +138,7 @@ public class TableTests
             Assert.Equal(ops.Contains("HU"), h.Shown(Btn + "hu"));
             if (action != "")
             {
-                Assert.Equal(sent, Sends(h, "4_21", () => act(action)));
+                Assert.Equal(sent, h.Sends("4_21", () => act(action)));
                 Assert.False(h.Shown(Btn + "BtnGuo"));
             }
             Assert.Empty(h.Errors);
@@ -189,7 +179,7 @@ public class TableTests
             Assert.Equal("1", h.Label("UI Root/UITingPai/root/bg/ZhangNum/num1"));
             Assert.False(h.Shown("UI Root/UITingPai/root/bg/ZhangNum/num2"));
             tile.G_OnMouseExit();
-            Assert.Equal("00032400", Sends(h, "4_21", () => tile.G_OnMouseDown()));
+            Assert.Equal("00032400", h.Sends("4_21", () => tile.G_OnMouseDown()));
             Assert.True(h.Shown("UI Root/UIHuTips/root/BtnHu/Hutips"));
             h.Do("click UI Root/UIHuTips/root/BtnHu/Hutips");
             Assert.True(h.Shown("UI Root/UITingPai/root"));
@@ -235,8 +225,7 @@ public class TableTests
     {
         using (Harness h = Seated())
         {
-            List<string> logLines = new List<string>();
-            Application.RegisterLogCallback((m, st, t) => { lock (logLines) logLines.Add(m); });
+            List<string> logLines = Harness.Logs();
             h.Push(Snapshot(Hand13, 0));
             h.Push(Score(1, new long[] { 12, -4, -4, -4 }, new long[] { 30, 0, -8, -22 }));
             Assert.False(h.Shown("UI Root/UISuanFen/root/BtnNext"));
@@ -302,10 +291,9 @@ public class TableTests
             {
                 GUI.Presses.Enqueue(t);
             }
-            h.RunUntil(() => h.Server.Received.Count(l => l.StartsWith("recv 4_1 ")) == 2);
+            h.Sent("4_1", 2);
             string hand = "21|22|23|24|25|26|27|28|29|32|33|34|10";
-            Assert.Equal(new[] { "recv 4_1 5a26" + Convert.ToHexString(System.Text.Encoding.ASCII.GetBytes(hand)).ToLowerInvariant(), "recv 4_1 14" },
-                h.Server.Received.Where(l => l.StartsWith("recv 4_1 ")));
+            Assert.Equal(new[] { "5a26" + Convert.ToHexString(System.Text.Encoding.ASCII.GetBytes(hand)).ToLowerInvariant(), "14" }, h.SentAll("4_1"));
             Assert.Empty(h.Errors);
         }
     }

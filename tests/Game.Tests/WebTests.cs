@@ -5,6 +5,7 @@ using System.Linq;
 using System.Web;
 using proto.mjvideo;
 using Xunit;
+using static Harness;
 
 // The hall's web jobs: the stand-in web server answers the files each test writes.
 public class WebTests
@@ -25,25 +26,6 @@ public class WebTests
         h.RunUntil(() => (line = h.Server.Requests.FindLast(l => l.Contains(" " + path + " "))) != null);
         int q = line.IndexOf(" query="), f = line.IndexOf(" form=");
         return HttpUtility.ParseQueryString(form ? line.Substring(f + 6) : line.Substring(q + 7, f - q - 7));
-    }
-
-
-    // Every log line from now on (the Android and ShareSDK stand-ins log their calls).
-    static List<string> Logs()
-    {
-        List<string> lines = new List<string>();
-#pragma warning disable 618
-        UnityEngine.Application.RegisterLogCallback((text, stack, type) => { lock (lines) lines.Add(text); });
-#pragma warning restore 618
-        return lines;
-    }
-
-    static bool Logged(List<string> lines, params string[] parts)
-    {
-        lock (lines)
-        {
-            return lines.Any(l => parts.All(l.Contains));
-        }
     }
 
     // J7: the announcement rolls across the hall's top strip (server broadcasts: ChatTests); the
