@@ -56,6 +56,26 @@ public class UISuanFen : MonoBehaviour
         suanfenRoot = transform.FindChild("root").gameObject;
         btnNext = transform.FindChild("root/BtnNext").gameObject;
         btnOver = transform.FindChild("root/BtnOver").gameObject;
+        //根据名字查找每个座位的一行
+        for (int i = 0; i < 4; i++)
+        {
+            Transform user = suanfenRoot.transform.FindChild("user" + i);
+            userKuang[i] = user.GetComponent<UISprite>();
+            userName[i] = user.FindChild("lbname").GetComponent<UILabel>();
+            userID[i] = user.FindChild("lbid").GetComponent<UILabel>();
+            headImg[i] = user.FindChild("head").GetComponent<UITexture>();
+            userFangwei[i] = user.FindChild("fangwei").GetComponent<UISprite>();
+            userPosition[i] = user.FindChild("fangwei/Label").GetComponent<UILabel>();
+            defen[i] = user.FindChild("lbdefen").GetComponent<UILabel>();
+            hupailb[i] = user.FindChild("hupailb").GetComponent<UILabel>();
+            hupaiFen[i] = user.FindChild("hupaiFen").GetComponent<UILabel>();
+            gangpailb[i] = user.FindChild("gangpailb").GetComponent<UILabel>();
+            gangpaiFen[i] = user.FindChild("gangpaiFen").GetComponent<UILabel>();
+            beiganglb[i] = user.FindChild("beiganglb").GetComponent<UILabel>();
+            beigangFen[i] = user.FindChild("beigangFen").GetComponent<UILabel>();
+            fangganglb[i] = user.FindChild("fangganglb").GetComponent<UILabel>();
+            fanggangFen[i] = user.FindChild("fanggangFen").GetComponent<UILabel>();
+        }
 
         UIEventListener.Get(btnNext).onClick = btnReadyOnClick;
         UIEventListener.Get(btnOver).onClick = btnTotalOnClick;
@@ -81,6 +101,14 @@ public class UISuanFen : MonoBehaviour
     }
     public void InitData()
     {
+        // A line the next result leaves out must not keep the last round's text.
+        for (int i = 0; i < 4; i++)
+        {
+            hupailb[i].text = hupaiFen[i].text = string.Empty;
+            gangpailb[i].text = gangpaiFen[i].text = string.Empty;
+            beiganglb[i].text = beigangFen[i].text = string.Empty;
+            fangganglb[i].text = fanggangFen[i].text = string.Empty;
+        }
     }
 
     /// <summary>
@@ -196,6 +224,7 @@ public class UISuanFen : MonoBehaviour
         if (Room.currRoomInfo.IsInMatch!=1)
         {
             ShowJieSuanUI(true);
+            StartCoroutine(playSuanfenAni(sf, type));
             btnNext.SetActive(type != 1);
             btnOver.SetActive(type == 1);
 

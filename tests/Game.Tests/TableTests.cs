@@ -43,7 +43,7 @@ public class TableTests
         string s = "send 4 50 b:0 b:" + type + " i:1 i:4 i:1 b:0 b:0 b:0 b:14 b:0 b:0 b:4";
         for (int i = 0; i < 4; i++)
         {
-            s += " l:0 i:0 i:0 i:0 l:0 l:0 l:0 l:0 l:" + hu[i] + " l:" + Math.Min(0, hu[i]) + " l:" + total[i] + " h:0 h:0"
+            s += " l:" + (hu[i] > 0 ? 40 : 0) + " i:0 i:0 i:0 l:0 l:0 l:0 l:0 l:" + hu[i] + " l:" + Math.Min(0, hu[i]) + " l:" + total[i] + " h:0 h:0"
                 + string.Concat(Enumerable.Repeat(" h:0", 33)) + " l:" + total[i] + " l:0 b:0 b:0 b:0 b:0 b:0";
         }
         return s + " i:1700000000";
@@ -211,9 +211,16 @@ public class TableTests
             h.Push(Score(0, new long[] { -4, 12, -4, -4 }, new long[] { -4, 12, -4, -4 }));
             Assert.True(h.Shown("UI Root/UISuanFen/root/BtnNext"));
             Assert.False(h.Shown("UI Root/UISuanFen/root/BtnOver"));
+            h.Frames(4);
+            Assert.Equal("P1", h.Label("UI Root/UISuanFen/root/user1/lbname"));
+            Assert.Equal("硬自摸 12", h.Label("UI Root/UISuanFen/root/user1/hupailb") + " " + h.Label("UI Root/UISuanFen/root/user1/hupaiFen"));
+            Assert.Equal("被胡 -4", h.Label("UI Root/UISuanFen/root/user2/hupailb") + " " + h.Label("UI Root/UISuanFen/root/user2/hupaiFen"));
+            Assert.Equal("+12", h.Label("UI Root/UISuanFen/root/user1/lbdefen"));
+            Assert.Equal("-4", h.Label("UI Root/UISuanFen/root/user0/lbdefen"));
             h.Do("click UI Root/UISuanFen/root/BtnNext");
             Assert.Equal("14", h.Sent("4_1"));
             Assert.False(h.Shown("UI Root/UISuanFen/root"));
+            Assert.Equal("", h.Label("UI Root/UISuanFen/root/user1/hupailb"));
             Assert.Empty(h.Errors);
         }
     }
