@@ -220,7 +220,7 @@ public class TableTests
             h.Do("click UI Root/UISuanFen/root/BtnNext");
             Assert.Equal("14", h.Sent("4_1"));
             Assert.False(h.Shown("UI Root/UISuanFen/root"));
-            Assert.Equal("", h.Label("UI Root/UISuanFen/root/user1/hupailb"));
+            Assert.Equal("", h.Find("UI Root/UISuanFen").transform.Find("root/user1/hupailb").GetComponent<UILabel>().text);
             Assert.Empty(h.Errors);
         }
     }
