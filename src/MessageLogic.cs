@@ -12,7 +12,8 @@ using System.Text;
  * failed ret are not sent.
  *
  * Blocks used below:
- *   PLAYER = site b, uid i, nick s36, sex b, state b, coin0 l, coin1 l, ip i, city s36
+ *   PLAYER = site b, uid i, nick s36, sex b, state b, coin0 l, coin1 l, ip i, city s36,
+ *            winNum i, loseNum i, registerTime i
  *   DESK   = deskId i, tableKey s6, coinType b, mjPlayType b, baseRate i,
  *            mySite b (255 = observer), n b, n x PLAYER (every seated player, the local one too)
  *   RANK   = uid i, nick s36, rankId i, jifen i, haveJoin b, canJoin b, rewardnum i, jftime i,
@@ -812,6 +813,8 @@ public class MessageLogic : MonoBehaviour
             Room.currRoomInfo.diJin = msg.ReadInt32();
             Room.currRoomInfo.roomName = ReadText(msg, 36);
             UIHall.Self.ShowHallView(false);
+            // The last session's result panel goes; the desk's 3_1 shows the panel again.
+            UIRealtimeMatch.Self.Hide();
             MatchDeskInfo.Self.StartMatchDesk();
         }
         else
@@ -892,7 +895,6 @@ public class MessageLogic : MonoBehaviour
             MatchDeskInfo.Self.MatchDeskSucc();
             UIRealtimeMatch.Self.Show();
         }
-        ShowObBtn.Self.ShowOBBtn(Desk.Me.IsOb);
     }
 
     // n b, n x PLAYER; the seats not listed are empty.
@@ -915,6 +917,9 @@ public class MessageLogic : MonoBehaviour
             p.m_Coin1 = msg.ReadInt64();
             p.addressIP = (uint)msg.ReadInt32();
             p.LoginCity = ReadText(msg, 36);
+            p.GameWinNum = msg.ReadInt32();
+            p.GameLoseNum = msg.ReadInt32();
+            p.RegisterTime = msg.ReadInt32();
             enable[idx] = true;
         }
         Desk.Update_deskPlayer(enable);

@@ -9,8 +9,8 @@ public class ChatTests
     const string Table =
         "on 2_106\n" +
         "send 2 106 b:0 i:7 s6:123456 b:1 b:1 i:1 b:0 b:2 " +
-        "b:0 i:10001 s36:玩家10001 b:1 b:0 l:100 l:0 i:0 s36:武汉 " +
-        "b:1 i:10002 s36:玩家10002 b:2 b:0 l:200 l:0 i:2130706433 s36:北京\n" +
+        "b:0 i:10001 s36:玩家10001 b:1 b:0 l:100 l:0 i:0 s36:武汉 i:3 i:2 i:1700000000 " +
+        "b:1 i:10002 s36:玩家10002 b:2 b:0 l:200 l:0 i:2130706433 s36:北京 i:40 i:25 i:1700049600\n" +
         "on 4_60\n" +
         "send 4 60 s15:J1 b:1 b:1 i:1 s6:123456 i:8 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 i:0 " +
         "l:0 l:0 l:0 l:0 b:0 b:0 b:0 b:0 b:0 b:10 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:1\n";
@@ -73,6 +73,9 @@ public class ChatTests
             Assert.Equal("10002", h.Label("UI Root/UIPlayerInfoCard/GameUI/labID"));
             Assert.Equal("北京", h.Label("UI Root/UIPlayerInfoCard/GameUI/labAdress"));
             Assert.Equal("127.0.0.1", h.Label("UI Root/UIPlayerInfoCard/GameUI/labIP"));
+            Assert.Equal("65", h.Label("UI Root/UIPlayerInfoCard/GameUI/labJuShu"));
+            Assert.Equal("2023/11/15", h.Label("UI Root/UIPlayerInfoCard/GameUI/labRegister"));
+            Assert.Equal(5, Desk.Me.GameWinNum + Desk.Me.GameLoseNum); // the hall profile keeps the login's record
             Assert.False(h.Shown("UI Root/UIPlayerInfoCard/GameUI/ScrollView/gray"));
             h.Do("click UI Root/UIPlayerInfoCard/GameUI/ScrollView/Item2");
             Assert.Equal("0304" + "02000000" + "12270000" + "01" + NoText, h.Sent("3_10"));

@@ -17,7 +17,7 @@ public class LoginHallTests
     const string WeChatUser = "{\"openid\":\"o-abc\",\"nickname\":\"小明\",\"sex\":1,\"headimgurl\":\"https://img.example/a.jpg\"}";
     const string WeChatAnswer = "{\"result\":200,\"record\":{\"username\":\"30000010002\",\"password\":\"pw2\"}}";
     // The join reply: desk 5, key 123456, play type 1, base 1, my seat 0, one player (me).
-    const string JoinAnswer = "on 2_106\nsend 2 106 b:0 i:5 s6:123456 b:0 b:1 i:1 b:0 b:1 b:0 i:10001 s36:玩家10001 b:1 b:0 l:10 l:0 i:2130706433 s36:荆州\n";
+    const string JoinAnswer = "on 2_106\nsend 2 106 b:0 i:5 s6:123456 b:0 b:1 i:1 b:0 b:1 b:0 i:10001 s36:玩家10001 b:1 b:0 l:10 l:0 i:2130706433 s36:荆州 i:3 i:2 i:1700000000\n";
 
     static string VersionJson(string version, string force, string push) => "{\"result\":200,\"data\":{\"version\":\"" + version + "\",\"force\":\"" + force + "\",\"push\":\"" + push
             + "\",\"download\":\"https://dl.example/mj.apk\",\"domain\":\"" + Harness.Host + "\",\"port\":\"4000\"}}";

@@ -16,7 +16,7 @@ public class MatchTests
     // Sign-up accepted: match 7, room index 3, play type 0, base 100.
     const string SignUp = "on 2_204\nsend 2 204 b:1 b:0 i:7 i:3 b:0 i:100 s36:周末元宝赛\n";
     // The matched desk: 3_1 (sit) with DESK 55, the local player alone at seat 0.
-    const string Desk = "send 3 1 b:1 b:0 i:55 s6:000000 b:1 b:0 i:100 b:0 b:1 b:0 i:10001 s36:玩家10001 b:1 b:0 l:0 l:0 i:0 s36:武汉";
+    const string Desk = "send 3 1 b:1 b:0 i:55 s6:000000 b:1 b:0 i:100 b:0 b:1 b:0 i:10001 s36:玩家10001 b:1 b:0 l:0 l:0 i:0 s36:武汉 i:3 i:2 i:1700000000";
 
     // The match server's list (hall switched to the match server id).
     static void OpenMatchHall(Harness h)
@@ -198,6 +198,7 @@ public class MatchTests
             h.Do("click " + RT + "rank/applyBtn");
             Assert.Equal("0107000000", h.Sent("2_204", 2));
             h.RunUntil(() => h.Shown("UI Root/MatchDeskInfo/MatchInfo"));
+            Assert.False(h.Shown(RT.TrimEnd('/')));
 
             h.Push(Desk);
             h.Push("send 2 205 i:10001 s36:玩家10001 i:5 i:88 b:3 b:3 i:0 i:0 i:6 i:40 i:12");

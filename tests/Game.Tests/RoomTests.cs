@@ -12,10 +12,10 @@ public class RoomTests
     const string Jushu = "UI Root/TableInfo/topLeft/roomInfo/Jushu";
     const string Vote = "UI Root/UIApplyDisband";
 
-    // MessageLogic's PLAYER block: site, uid, nick, sex, state, coin0, coin1, ip, city.
+    // MessageLogic's PLAYER block: site, uid, nick, sex, state, coin0, coin1, ip, city, wins, losses, register time.
     static string P(int site, string nick)
     {
-        return " b:" + site + " i:" + (10001 + site) + " s36:" + nick + " b:1 b:0 l:0 l:50 i:0 s36:城";
+        return " b:" + site + " i:" + (10001 + site) + " s36:" + nick + " b:1 b:0 l:0 l:50 i:0 s36:城 i:3 i:2 i:1700000000";
     }
 
     // MessageLogic's DESK block: desk 7, table key, coin type 0, play type 4, base score 2, my seat, players.
@@ -244,8 +244,8 @@ public class RoomTests
         using (Harness h = new Harness("on 2_107\nsend 2 107 b:0" + DeskBlock("123456", 1, Four) + "\n"))
         {
             h.Push("send 2 106 b:0" + DeskBlock("123456", 255, Four[0], Four[2], Four[3]));
-            h.RunUntil(() => h.Shown("UI Root/ShowObBtn"), 5);
             Assert.True(Desk.Me.IsOb);
+            Assert.False(h.Shown("UI Root/ShowObBtn"));
             h.Push("send 4 62 s15:J1 i:8 b:1 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 l:0 l:0 l:0 l:0 b:0 b:0 b:15 b:12");
             h.RunUntil(() => h.Shown("UI Root/ReplayChangeView/ChangeRoot/change1"), 5);
             Assert.Equal("阿北", h.Label("UI Root/UIUserInfo/user0/bg/name"));

@@ -17,7 +17,7 @@ public class TableTests
     {
         Harness h = new Harness();
         string players = string.Concat(Enumerable.Range(0, 4).Select(s =>
-            " b:" + s + " i:" + (10001 + s) + " s36:P" + s + " b:1 b:0 l:100 l:100 i:0 s36:city"));
+            " b:" + s + " i:" + (10001 + s) + " s36:P" + s + " b:1 b:0 l:100 l:100 i:0 s36:city i:3 i:2 i:1700000000"));
         h.Push("send 2 106 b:0 i:1 s6:123456 b:0 b:0 i:2 b:0 b:4" + players);
         h.Sent("4_60");
         return h;
