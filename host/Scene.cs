@@ -13,6 +13,7 @@ public static class Scene
 
         // Boot objects
         Add<MessageLogic>(null, "MessageLogic");
+        Add<OutputLogOnMobile>(null, "OutputLogOnMobile");
         SoundHelper sound = Add<SoundHelper>(null, "SoundHelper");
         string[] sources = Enum.GetNames(typeof(SoundType)); // targets is indexed by (int)SoundType
         sound.targets = new AudioSource[sources.Length];
@@ -98,18 +99,19 @@ public static class Scene
         Add<UIPlayerInfoCard>(ui);
         Add<UISettings>(ui);
         Add<UICaptureShare>(ui);
-        Add<UIRechage>(ui);
+        Hide(Add<UIRechage>(ui).transform, "Content1/Item1", "Content2/Item2");
         Add<UIBuyDiamond>(ui);
         UILogin login = Add<UILogin>(ui);
         login.transform.Find("Bottom/wechat/btnClause").gameObject.AddComponent<UIToggle>().value = true; // the terms box starts ticked
-        Transform match = Add<UIHall>(ui).transform.Find("Center/Match");
-        match.Find("rank").gameObject.SetActive(false); // both tabs' panels start hidden: UIMatch.TabSelect shows one
-        match.Find("reward").gameObject.SetActive(false);
+        // Both match tabs' panels start hidden: UIMatch.TabSelect shows one.
+        Hide(Add<UIHall>(ui).transform.Find("Center"), "Match/rank", "Match/reward", "Match/rank/MatchRankItem",
+            "Match/reward/MatchRewardItem", "Match/MatchDetail", "Main/Rank/FriendRankItem", "Main/Room/FriendRoomItem");
         Add<UICreatDesk>(ui);
         Add<UIJoinDesk>(ui);
         Add<UICreateDeskTips>(ui);
-        Add<UIAgent>(ui);
+        Hide(Add<UIAgent>(ui).transform, "applyContent"); // the bind tab shows first
         UICombat combat = Add<UICombat>(ui);
+        Hide(combat.transform.Find("contents"), "friendCon/Item", "friendCon/detail/Item", "matchCon/MatchRecordItem", "matchCon/detail/RankItem");
         combat.transform.Find("contents/friendCon/checkReplay/InputJuhao").gameObject.AddComponent<UIInput>().defaultText = "请输入回放码!"; // the prompt counts as empty
         Add<UIMessage>(ui);
         Add<UIShare>(ui);
@@ -137,14 +139,37 @@ public static class Scene
         {
             chat.transform.Find("Window/Expressions/" + i); // the expression buttons, named by their number
         }
+        for (int i = 0; i < Phrases.Length; i++)
+        {
+            chat.transform.Find("Window/QuickText/DragContent/" + i + "/Text").GetComponent<UILabel>().text = Phrases[i];
+        }
+        chat.transform.Find("Window/BtnExpress/Label").GetComponent<UILabel>().text = "表情";
+        chat.transform.Find("Window/BtnDuanyu/Label").GetComponent<UILabel>().text = "短语";
         Add<UIVoice>(ui);
         Add<StopGame>(ui);
-        Add<UIRealtimeMatch>(ui);
+        // The in-game ranking shows without the result's buttons until a result comes.
+        Hide(Add<UIRealtimeMatch>(ui).transform, "rank/list/RankItem", "rank/applyBtn", "rank/backBtn");
         MatchDeskInfo matchDesk = Add<MatchDeskInfo>(ui);
         matchDesk.matchAni = game.Find("MatchAni").gameObject; // the 3D seat animation (Plane0..3)
         Add<ReplayChangeView>(ui);
         Add<UISeatManager>(ui);
         Add<ShowObBtn>(ui);
+    }
+
+    // The chat prefab's quick phrases, 0..9 (their sounds are duanyu0..duanyu9).
+    static readonly string[] Phrases =
+    {
+        "快点出牌吧", "大家好，多多关照", "今天手气不错", "这牌打得漂亮", "别急，让我想想",
+        "网络有点卡，稍等", "我先离开一下", "再来一局", "承让承让", "下次再约"
+    };
+
+    // Row templates that the code clones, and parts it shows only on an event, start hidden as in their prefabs.
+    static void Hide(Transform parent, params string[] paths)
+    {
+        foreach (string path in paths)
+        {
+            parent.Find(path).gameObject.SetActive(false);
+        }
     }
 
     // A new object at parent/path (the missing part of the path is created) with a component T.

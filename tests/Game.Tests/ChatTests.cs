@@ -47,10 +47,8 @@ public class ChatTests
             h.Do("click UI Root/UIChat/Window/Expressions/4");
             Assert.Equal("0301" + "00000000" + "04000000" + NoText, h.Sent("3_10", 2));
 
-            // The phrase's text is the prefab's.
-            UIChat.Instance.transform.Find("Window/QuickText/DragContent/3/Text").GetComponent<UILabel>().text = "快点吧";
             h.Push("send 3 10 b:3 b:3 b:0 b:1 b:0 i:3 s128:");
-            Assert.Equal("快点吧", h.Label("UI Root/UIChat/QuickText1/bg/Text"));
+            Assert.Equal("这牌打得漂亮", h.Label("UI Root/UIChat/QuickText1/bg/Text"));
             Assert.False(h.Shown("UI Root/UIChat/QuickText0"));
             h.Push("send 3 10 b:3 b:1 b:0 b:1 b:0 i:4 s128:");
             Assert.True(h.Shown("UI Root/UIUserInfo/user1/bg/head/4"));

@@ -53,7 +53,7 @@ public class LoginHallTests
             h.Frames(1);
             // No code reaches these singletons (UIGameSet.Self is null-checked, Majiang.AddAni is never called).
             string[] unreached = { "MJAniRes", "CSpeak", "ChatBoxex", "ExpressionManager", "ExpressionUtil", "HandManager", "MatchPaiTool",
-                "NativeCallBridge", "OutputLogOnMobile", "RecordTotalCoin", "ShowBtnJieSuan", "UIFeedback", "UIFrmLazhuang",
+                "NativeCallBridge", "RecordTotalCoin", "ShowBtnJieSuan", "UIFeedback", "UIFrmLazhuang",
                 "UIGameStart", "perOpert", "ChangeCol", "UIGameSet" };
             BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly;
             foreach (Type t in typeof(GameRun).Assembly.GetTypes().Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !unreached.Contains(t.Name)))

@@ -281,7 +281,6 @@ public class TableTests
     {
         using (Harness h = new Harness(login: false, version: "{\"result\":200}"))
         {
-            new GameObject("OutputLog").AddComponent<OutputLogOnMobile>();
             h.RunUntil(() => Directory.GetFiles(h.Data, "gahhmj_Log_*.txt").Any(f => File.ReadAllText(f).Contains("BuglyAgent.ReportException KeyNotFoundException")));
         }
     }
