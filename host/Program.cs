@@ -1,10 +1,14 @@
 // The start: loads the scene, runs frames about 30 times a second and takes typed commands on
-// standard input as a touch screen would (click, press, input, show, wait, quit).
+// standard input as a touch screen would (click, press, drag, input, slide, show, wait, quit), with
+// what the phone's own side delivers (native, voice).
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
+using Com.Yunva.Im.Sdk.Protocol;
 using UnityEngine;
+using YunvaIM;
 
 public static class Program
 {
@@ -91,10 +95,25 @@ public static class Program
                 case "press":
                     {
                         int cut = rest.LastIndexOf(' ');
-                        GameObject go = Touch(rest.Substring(0, Math.Max(cut, 0)));
-                        if (go != null)
+                        bool down = bool.Parse(rest.Substring(cut + 1));
+                        GameObject go = cut < 0 ? null : Touch(rest.Substring(0, cut));
+                        UIEventListener.BoolDelegate onPress = go != null ? Existing<UIEventListener>(go)?.onPress : null;
+                        if (onPress != null)
                         {
-                            UIEventListener.Get(go).onPress?.Invoke(go, bool.Parse(rest.Substring(cut + 1)));
+                            onPress(go, down);
+                        }
+                        else if (cut < 0 || go != null)
+                        {
+                            Finger(down ? TouchPhase.Began : TouchPhase.Ended, go);
+                        }
+                        break;
+                    }
+                case "drag":
+                    {
+                        GameObject go = rest.Length > 0 ? Touch(rest) : null;
+                        if (rest.Length == 0 || go != null)
+                        {
+                            Finger(TouchPhase.Moved, go);
                         }
                         break;
                     }
@@ -106,7 +125,7 @@ public static class Program
                         {
                             cut = rest.IndexOf(' ', cut + 1);
                         }
-                        while (cut >= 0 && GameObject.Find(rest.Substring(0, cut)) == null);
+                        while (cut >= 0 && Find(rest.Substring(0, cut)) == null);
                         string path = cut < 0 ? rest : rest.Substring(0, cut);
                         GameObject go = Touch(path);
                         if (go != null)
@@ -117,6 +136,37 @@ public static class Program
                             EventDelegate.Execute(input.onSubmit);
                             UIInput.current = null;
                         }
+                        break;
+                    }
+                case "slide":
+                    {
+                        int cut = rest.LastIndexOf(' ');
+                        GameObject go = Touch(rest.Substring(0, Math.Max(cut, 0)));
+                        if (go != null)
+                        {
+                            go.GetComponent<UISlider>().value = float.Parse(rest.Substring(cut + 1), System.Globalization.CultureInfo.InvariantCulture);
+                        }
+                        break;
+                    }
+                case "native":
+                    {
+                        // As the phone's UnitySendMessage: the method of that name on the native bridge's object.
+                        string[] words = rest.Split(' ', 2);
+                        GameObject go = GameObject.Find("UnityReciveMsg");
+                        foreach (MonoBehaviour c in go.GetComponentsInChildren<MonoBehaviour>().Where(c => c.gameObject == go))
+                        {
+                            c.GetType().GetMethod(words[0], new[] { typeof(string) })?.Invoke(c, new object[] { words.Length > 1 ? words[1] : "" });
+                        }
+                        break;
+                    }
+                case "voice":
+                    {
+                        // The voice service's notify of a clip in the room: the sender's uid, its length in ms, its URL.
+                        string[] words = rest.Split(' ');
+                        EventListenerManager.Invoke(ProtocolEnum.IM_CHANNEL_MESSAGE_NOTIFY, new ImChannelMessageNotify
+                        {
+                            messageType = MessageType.NORMAL_TYPE, ext1 = words[0], voiceDuration = int.Parse(words[1]), messageBody = words[2]
+                        });
                         break;
                     }
                 case "wait":
@@ -139,10 +189,42 @@ public static class Program
         }
     }
 
+    // One frame of the finger on the object (none: on the table above the hand). Hand tiles lie along
+    // the screen's bottom edge (TouchManager takes the bottom 104 px for the hand), the rest higher up.
+    static void Finger(TouchPhase phase, GameObject go)
+    {
+        UICamera.hoveredObject = go;
+        bool onHand = go != null && go.tag == "MyPai";
+        EngineHost.Finger(phase, new Vector2(Screen.width / 2f, onHand ? 52f : Screen.height / 2f));
+    }
+
+    // GameObject.Find, where a path segment "Name#N" is the N-th active object of that name among its siblings.
+    public static GameObject Find(string path)
+    {
+        if (!path.Contains('#'))
+        {
+            return GameObject.Find(path);
+        }
+        Transform at = null;
+        foreach (string part in path.Split('/'))
+        {
+            int cut = part.LastIndexOf('#');
+            int n = cut > 0 ? int.Parse(part.Substring(cut + 1)) : 1;
+            string name = cut > 0 ? part.Substring(0, cut) : part;
+            var siblings = at == null ? EngineHost.Roots.Select(g => g.transform) : Enumerable.Range(0, at.childCount).Select(at.GetChild);
+            at = siblings.Where(t => t.name == name && t.gameObject.activeSelf).Skip(n - 1).FirstOrDefault();
+            if (at == null)
+            {
+                return null;
+            }
+        }
+        return at.gameObject;
+    }
+
     // The object a touch lands on: an active object whose collider (if any) is enabled, as NGUI requires.
     static GameObject Touch(string path)
     {
-        GameObject go = GameObject.Find(path);
+        GameObject go = Find(path);
         Collider collider = go != null ? Existing<Collider>(go) : null;
         if (go == null || collider != null && !collider.enabled)
         {
@@ -166,7 +248,8 @@ public static class Program
         return null;
     }
 
-    // Prints every active object at or under the path, one per line, with its label text or sprite name.
+    // Prints every active object at or under the path, one per line, with its label text, sprite name or
+    // face texture (a tile's {value}).
     static void Show(Transform t, string path, string under)
     {
         if (!t.gameObject.activeSelf)
@@ -182,12 +265,15 @@ public static class Program
         {
             UILabel label = Existing<UILabel>(t.gameObject);
             UISprite sprite = Existing<UISprite>(t.gameObject);
-            Console.WriteLine(path + (label != null ? " \"" + label.text + "\"" : "") + (sprite != null ? " [" + sprite.spriteName + "]" : ""));
+            Texture face = Existing<MeshRenderer>(t.gameObject)?.material.mainTexture;
+            Console.WriteLine(path + (label != null ? " \"" + label.text + "\"" : "") + (sprite != null ? " [" + sprite.spriteName + "]" : "") + (face != null ? " {" + face.name + "}" : ""));
         }
         for (int i = 0; i < t.childCount; i++)
         {
             Transform child = t.GetChild(i);
-            Show(child, path + "/" + child.name, under);
+            // The second and later active children of one name get "#N", so the path can be typed back.
+            int n = Enumerable.Range(0, i).Count(k => t.GetChild(k).name == child.name && t.GetChild(k).gameObject.activeSelf) + 1;
+            Show(child, path + "/" + child.name + (n > 1 ? "#" + n : ""), under);
         }
     }
 }

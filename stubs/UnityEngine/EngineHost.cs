@@ -88,6 +88,15 @@ namespace UnityEngine
                 Tick();
         }
 
+        // One frame in which the finger does this (Began, Moved or Ended) at the screen point; between
+        // such frames a finger that is down stays where it is (Stationary).
+        public static void Finger(TouchPhase phase, Vector2 position)
+        {
+            Input.finger = new Touch { phase = phase, position = position };
+            Tick();
+            Input.finger = phase == TouchPhase.Ended ? (Touch?)null : new Touch { phase = TouchPhase.Stationary, position = position };
+        }
+
         public static void OnCreate<T>(Action<T> hook) where T : Component
         {
             hooks.Add(new KeyValuePair<Type, Action<Component>>(typeof(T), c => hook((T)c)));
@@ -111,6 +120,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             hooks.Clear();
             loaded = false;
+            Input.finger = null;
             Time.ResetTime();
             Resources.ClearCache();
             Application.ClearLogCallback();

@@ -328,6 +328,7 @@ namespace UnityEngine
     {
         Began,
         Moved,
+        Stationary,
         Ended
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Screen, Input (nothing pressed) and the debug GUI (draws nothing; buttons report the presses queued by the host).
+// Stand-in for the Unity engine (UnityEngine): Screen, Input (the host's one finger; no keys or mouse) and the debug GUI (draws nothing; buttons report the presses queued by the host).
 namespace UnityEngine
 {
     public static class Screen
@@ -16,12 +16,19 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static int touchCount => 0;
+        // The host's finger (EngineHost.Finger), none while no finger is down.
+        internal static Touch? finger;
+
+        public static int touchCount => finger.HasValue ? 1 : 0;
         public static Vector3 mousePosition => Vector3.zero;
 
         public static Touch GetTouch(int index)
         {
-            throw new System.ArgumentException("Index out of bounds.");
+            if (index != 0 || !finger.HasValue)
+            {
+                throw new System.ArgumentException("Index out of bounds.");
+            }
+            return finger.Value;
         }
 
         public static bool GetKeyDown(KeyCode key) => false;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Com.Yunva.Im.Sdk.Protocol;
-using YunvaIM;
 using Xunit;
 
 public class ChatTests
@@ -102,10 +100,7 @@ public class ChatTests
             h.RunUntil(() => h.Shown("UI Root/UIVoice/Voice0"));
             h.Frames(3);
 
-            EventListenerManager.Invoke(ProtocolEnum.IM_CHANNEL_MESSAGE_NOTIFY, new ImChannelMessageNotify
-            {
-                messageType = MessageType.NORMAL_TYPE, messageBody = "http://voice/10002.amr", voiceDuration = 2000, ext1 = "10002"
-            });
+            h.Do("voice 10002 2000 http://voice/10002.amr");
             h.RunUntil(() => h.Shown("UI Root/UIVoice/Voice1"));
             h.Frames(3);
             Assert.False(h.Shown("UI Root/UIVoice/Voice1"));

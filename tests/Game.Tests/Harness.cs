@@ -117,20 +117,21 @@ public sealed class Harness : IDisposable
         }
     }
 
+    // Paths as the host takes them ("Name#2": the second active sibling of that name).
     public GameObject Find(string path)
     {
-        return GameObject.Find(path);
+        return Program.Find(path);
     }
 
     public bool Shown(string path)
     {
-        GameObject go = GameObject.Find(path);
+        GameObject go = Find(path);
         return go != null && go.activeInHierarchy;
     }
 
     public string Label(string path)
     {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
+        return Find(path).GetComponent<UILabel>().text;
     }
 
     // Waits until the label at the path is shown with the text.

@@ -172,7 +172,7 @@ public class LoginHallTests
         using (Harness h = new Harness(JoinAnswer, login: false))
         {
             WeChatReady(h);
-            GameBridge.Instance.UrlSchemesLogin("gahhmj://join?TableKey=123456");
+            h.Do("native UrlSchemesLogin gahhmj://join?TableKey=123456");
             Assert.Equal(Harness.Hex("123456", 6), h.Sent("2_106"));
             h.RunUntil(() => MessageLogic.CurrView == CurrGameView.Game);
             Assert.Contains("123456", h.Do("show UI Root/TableInfo"));
@@ -273,7 +273,7 @@ public class LoginHallTests
             AudioSource click = SoundHelper.Self.targets[(int)SoundType.uiSound];
             Menu(h, "BtnSet");
             Assert.Equal(0.1f, h.Find(Set + "/BackgroundSound/Slider").GetComponent<UISlider>().value);
-            h.Find(Set + "/BackgroundSound/Slider").GetComponent<UISlider>().value = 0.3f;
+            h.Do("slide " + Set + "/BackgroundSound/Slider 0.3");
             Assert.Equal(0.3f, music.volume);
             Assert.Equal(0.3f, PlayerPrefs.GetFloat("MAJIANG_BGMUSIC"));
             h.Do("click " + Set + "/BackgroundSound/Icon");
@@ -301,7 +301,7 @@ public class LoginHallTests
         string data;
         using (Harness h = new Harness(JoinAnswer))
         {
-            GameBridge.Instance.UrlSchemesLogin("gahhmj://join?TableKey=123456");
+            h.Do("native UrlSchemesLogin gahhmj://join?TableKey=123456");
             h.RunUntil(() => MessageLogic.CurrView == CurrGameView.Game);
             h.Do("click UI Root/UIFrmTop/root/btnMenu");
             h.Do("click UI Root/UIFrmTop/root/menuPopup/btnSetting");

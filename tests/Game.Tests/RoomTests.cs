@@ -45,13 +45,14 @@ public class RoomTests
     }
 
     // J14: the room list shows the server's tables; invite shares the room; a later poll shows a full room,
-    // whose observe button sends 2_106.
+    // whose observe button sends 2_106; a touch on the second row joins that room.
     [Fact]
     public void J14_RoomListInviteAndObserve()
     {
         using (Harness h = new Harness())
         {
-            h.Web("api/games/tableList", "{\"result\":\"200\",\"record\":[{\"tabkey\":\"654321\",\"pnum\":\"3\",\"arguments\":\"5#2#8#4#1#0\"}]}");
+            const string Second = ",{\"tabkey\":\"112233\",\"pnum\":\"2\",\"arguments\":\"5#2#8#4#1#0\"}]}";
+            h.Web("api/games/tableList", "{\"result\":\"200\",\"record\":[{\"tabkey\":\"654321\",\"pnum\":\"3\",\"arguments\":\"5#2#8#4#1#0\"}" + Second);
             h.Do("click " + Main + "Tabs/roomTab/Sprite");
             string row = Main + "Room/RoomScrollView/FriendRoomItem(Clone)/";
             h.RunUntil(() => h.Shown(row + "btnInvite"));
@@ -60,13 +61,15 @@ public class RoomTests
             Assert.Equal("3/4", h.Label(row + "num"));
             Assert.Contains("房号:654321(8局) 房主支付，底分:2，三缺一，就等你了！", h.Do("click " + row + "btnInvite"));
 
-            h.Web("api/games/tableList", "{\"result\":\"200\",\"record\":[{\"tabkey\":\"654321\",\"pnum\":\"4\",\"arguments\":\"5#2#8#4#1#0\"}]}");
+            h.Web("api/games/tableList", "{\"result\":\"200\",\"record\":[{\"tabkey\":\"654321\",\"pnum\":\"4\",\"arguments\":\"5#2#8#4#1#0\"}" + Second);
             h.Frames(15);
             h.RunUntil(() => h.Shown(row + "btnObserve"));
             Assert.False(h.Shown(row + "btnInvite"));
             h.Do("click " + row + "btnObserve");
             Assert.Equal(Harness.Hex("654321", 6), h.Sent("2_106"));
             Assert.Equal("加载中...", h.Label("UI Root/UIFrmProgress/Label"));
+            h.Do("click " + Main + "Room/RoomScrollView/FriendRoomItem(Clone)#2");
+            Assert.Equal(Harness.Hex("112233", 6), h.Sent("2_106", 2));
             h.NoFaults();
         }
     }

@@ -61,10 +61,23 @@ public class TableTests
         Assert.Equal(hand.OrderBy(m => m.isLaizi ? 0 : 1).ThenBy(m => m.PaiVal).Select(m => m.PaiVal), hand.Select(m => m.PaiVal));
     }
 
-    // A touch on a hand tile, as TouchManager ends it (the engine stand-in has no touch input).
-    static void Tap(byte val)
+    // The path of my last hand tile of this value, read off the screen (its face: {25}, or {25_lz} for a laizi).
+    static string TilePath(Harness h, byte val)
     {
-        Mine.Last(m => m.Visible && m.PaiVal == val).G_OnMouseDown();
+        string line = h.Do("show Game/HandsPai/keypoint/trans_Hands_0").Split('\n').Last(l => l.EndsWith("/render {" + val + "}") || l.EndsWith("/render {" + val + "_lz}"));
+        return line.Substring(0, line.LastIndexOf("/render"));
+    }
+
+    // A finger taps a hand tile twice (TouchManager: the first tap arms it, the second plays it).
+    static void Tap(Harness h, byte val)
+    {
+        string tile = TilePath(h, val);
+        for (int i = 0; i < 2; i++)
+        {
+            h.Do("press " + tile + " true");
+            h.Frames(0.1f);
+            h.Do("press " + tile + " false");
+        }
     }
 
     // J25: deal (4_10, answered 4_10 after the animation), start of turn (4_20), discard by touching
@@ -79,7 +92,7 @@ public class TableTests
             Assert.Equal("00", h.Sent("4_10"));
             AssertSortedHand(14);
             h.Push("send 4 20 b:0 i:0 b:0 i:83 b:0");
-            Assert.Equal("00032300", h.Sends("4_21", () => Tap(35)));
+            Assert.Equal("00032300", h.Sends("4_21", () => Tap(h, 35)));
             AssertSortedHand(13);
             h.Push("send 4 21 b:0 b:3 b:35 b:0 b:0 b:0");
             h.Push("send 4 20 b:1 i:0 b:5 i:82 b:0");
@@ -116,7 +129,7 @@ public class TableTests
             {
                 if (a.StartsWith("tap "))
                 {
-                    Tap(byte.Parse(a.Substring(4)));
+                    Tap(h, byte.Parse(a.Substring(4)));
                 }
                 else if (a.StartsWith("4 "))
                 {
@@ -161,8 +174,8 @@ public class TableTests
     }
 
     // J26: the hints of 4_25 (sent before my draw) mark the tiles that lead to a ready hand;
-    // hovering one lists its winning tiles with the counts left; discarding it leaves the Hutips
-    // button. The laizi icon opens its tip.
+    // a finger resting on one lists its winning tiles with the counts left; dragging it off the hand
+    // discards it and leaves the Hutips button. The laizi icon opens its tip.
     [Fact]
     public void J26_WinningTileHintsAndLaiziInfo()
     {
@@ -173,13 +186,14 @@ public class TableTests
             h.Push("send 4 20 b:0 i:0 b:36 i:50 b:0");
             Majiang tile = Mine.First(m => m.Visible && m.PaiVal == 36);
             Assert.True(tile.isCanting);
-            tile.G_OnMouseEnter();
+            h.Do("press " + TilePath(h, 36) + " true");
+            h.Frames(0.1f);
             Assert.True(h.Shown("UI Root/UITingPai/root"));
             Assert.Equal("3", h.Label("UI Root/UITingPai/root/bg/ZhangNum/num0"));
             Assert.Equal("1", h.Label("UI Root/UITingPai/root/bg/ZhangNum/num1"));
             Assert.False(h.Shown("UI Root/UITingPai/root/bg/ZhangNum/num2"));
-            tile.G_OnMouseExit();
-            Assert.Equal("00032400", h.Sends("4_21", () => tile.G_OnMouseDown()));
+            h.Do("drag");
+            Assert.Equal("00032400", h.Sends("4_21", () => h.Do("press false")));
             Assert.True(h.Shown("UI Root/UIHuTips/root/BtnHu/Hutips"));
             h.Do("click UI Root/UIHuTips/root/BtnHu/Hutips");
             Assert.True(h.Shown("UI Root/UITingPai/root"));
