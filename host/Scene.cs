@@ -103,7 +103,7 @@ public static class Scene
         Add<UIBuyDiamond>(ui);
         UILogin login = Add<UILogin>(ui);
         login.transform.Find("Bottom/wechat/btnClause").gameObject.AddComponent<UIToggle>().value = true; // the terms box starts ticked
-        // Both match tabs' panels start hidden: UIMatch.TabSelect shows one.
+        // Both match tabs' panels (UIMatch.TabSelect shows one), the match detail pop-up and the row templates start hidden.
         Hide(Add<UIHall>(ui).transform.Find("Center"), "Match/rank", "Match/reward", "Match/rank/MatchRankItem",
             "Match/reward/MatchRewardItem", "Match/MatchDetail", "Main/Rank/FriendRankItem", "Main/Room/FriendRoomItem");
         Add<UICreatDesk>(ui);
