@@ -22,7 +22,8 @@ public sealed class Harness : IDisposable
     public StandInServer Server;
     readonly Output output = new Output();
 
-    // What the program prints; counts the messages the client has taken from the socket.
+    // What the program prints, from the network threads too (one writer at a time);
+    // counts the messages the client has taken from the socket.
     sealed class Output : StringWriter
     {
         public int Decoded;
@@ -33,7 +34,34 @@ public sealed class Harness : IDisposable
             {
                 Interlocked.Increment(ref Decoded);
             }
-            base.WriteLine(line);
+            lock (this)
+            {
+                base.WriteLine(line);
+            }
+        }
+
+        public override void Write(char c)
+        {
+            lock (this)
+            {
+                base.Write(c);
+            }
+        }
+
+        public override void Write(string text)
+        {
+            lock (this)
+            {
+                base.Write(text);
+            }
+        }
+
+        public override string ToString()
+        {
+            lock (this)
+            {
+                return base.ToString();
+            }
         }
     }
     readonly TextWriter console = Console.Out;
@@ -110,7 +138,10 @@ public sealed class Harness : IDisposable
         lock (output)
         {
             output.GetStringBuilder().Clear();
-            Program.Execute(words[0], words.Length > 1 ? words[1] : "");
+        }
+        Program.Execute(words[0], words.Length > 1 ? words[1] : "");
+        lock (output)
+        {
             string said = output.ToString();
             output.GetStringBuilder().Clear();
             return said;
