@@ -22,7 +22,7 @@ public sealed class Harness : IDisposable
     public StandInServer Server;
     readonly Output output = new Output();
 
-    // What the program prints, from the network threads too (one writer at a time);
+    // What the program prints (lines), from the network threads too: one writer at a time;
     // counts the messages the client has taken from the socket.
     sealed class Output : StringWriter
     {
@@ -37,22 +37,6 @@ public sealed class Harness : IDisposable
             lock (this)
             {
                 base.WriteLine(line);
-            }
-        }
-
-        public override void Write(char c)
-        {
-            lock (this)
-            {
-                base.Write(c);
-            }
-        }
-
-        public override void Write(string text)
-        {
-            lock (this)
-            {
-                base.Write(text);
             }
         }
 
