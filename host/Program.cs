@@ -5,6 +5,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Com.Yunva.Im.Sdk.Protocol;
 using UnityEngine;
@@ -150,12 +151,20 @@ public static class Program
                     }
                 case "native":
                     {
-                        // As the phone's UnitySendMessage: the method of that name on the native bridge's object.
+                        // As the phone's UnitySendMessage: the method of that name on the native bridge's object,
+                        // whatever its access.
                         string[] words = rest.Split(' ', 2);
                         GameObject go = GameObject.Find("UnityReciveMsg");
+                        bool found = false;
                         foreach (MonoBehaviour c in go.GetComponentsInChildren<MonoBehaviour>().Where(c => c.gameObject == go))
                         {
-                            c.GetType().GetMethod(words[0], new[] { typeof(string) })?.Invoke(c, new object[] { words.Length > 1 ? words[1] : "" });
+                            MethodInfo method = c.GetType().GetMethod(words[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, new[] { typeof(string) });
+                            method?.Invoke(c, new object[] { words.Length > 1 ? words[1] : "" });
+                            found |= method != null;
+                        }
+                        if (!found)
+                        {
+                            Console.WriteLine("no such method on UnityReciveMsg: " + words[0]);
                         }
                         break;
                     }

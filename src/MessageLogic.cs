@@ -889,6 +889,13 @@ public class MessageLogic : MonoBehaviour
         else
         {
             GameMsg.Self.SendMsg_4_60();
+            // The phone's "latitude|longitude|address" (GameBridge.SetMyLocation) tells the server my city.
+            string[] location = mylocation.Split('|');
+            double latitude, longitude;
+            if (location.Length > 2 && double.TryParse(location[0], out latitude) && double.TryParse(location[1], out longitude))
+            {
+                GameMsg.Self.SendMsg_4_57(longitude, latitude, location[2]);
+            }
         }
         if (Room.currRoomInfo.IsInMatch == 1)
         {

@@ -181,6 +181,7 @@ public class LoginHallTests
             Thread.Sleep(200);
             h.Frames(0.2f);
             Assert.Single(h.Server.Received, l => l.StartsWith("recv 2_106"));
+            Assert.DoesNotContain(h.Server.Received, l => l.StartsWith("recv 4_57")); // no location, no 4_57
         }
     }
 
@@ -223,13 +224,14 @@ public class LoginHallTests
         }
     }
 
-    // J6: the hall avatar opens the profile card: the login reply's data and the city of the native location.
+    // J6 and issue 23: the hall avatar opens the profile card: the login reply's data and the city of the native
+    // location, which goes to the server as 4_57 (longitude, latitude, city) on entering a desk.
     [Fact]
     public void AvatarOpensTheProfileCard()
     {
-        using (Harness h = new Harness())
+        using (Harness h = new Harness(JoinAnswer))
         {
-            GameBridge.Instance.SetMyLocation("30.33|112.23|湖北省荆州市");
+            h.Do("native SetMyLocation 30.33|112.23|湖北省荆州市");
             h.Do("click UI Root/UIHall/Left/Head");
             const string Card = "UI Root/UIPlayerInfoCard/HallUI";
             Assert.Equal("玩家10001", h.Label(Card + "/Sex/Name"));
@@ -238,6 +240,9 @@ public class LoginHallTests
             Assert.Equal("5", h.Label(Card + "/labJuShu"));
             Assert.Equal("湖北省荆州市", h.Label(Card + "/labAdress"));
             Assert.StartsWith("2023/11/1", h.Label(Card + "/labRegister"));
+            h.Do("native UrlSchemesLogin gahhmj://join?TableKey=123456");
+            Assert.Equal(Convert.ToHexString(BitConverter.GetBytes(112.23)).ToLowerInvariant() + Convert.ToHexString(BitConverter.GetBytes(30.33)).ToLowerInvariant()
+                + Harness.Hex("湖北省荆州市", 36), h.Sent("4_57"));
         }
     }
 

@@ -142,6 +142,16 @@ public class WebTests
             // The hall shows the server's count (8, spent elsewhere meanwhile), nothing added.
             h.RunUntil(() => h.Label("UI Root/UIHall/Left/Yuanbao") == "8");
             Assert.False(h.Shown("UI Root/UIFrmProgress"));
+
+            // Issue 23: the phone's pay result (here cancelled) asks 2_109 at once and takes the spinner down.
+            h.Do("click UI Root/UIHall/Left/btnAdd");
+            h.RunUntil(() => h.Shown(good + "Button"));
+            h.Do("click " + good + "Button");
+            h.Do("click UI Root/UIBuyDiamond/Content1/SkipButton");
+            Assert.True(h.Shown("UI Root/UIFrmProgress"));
+            h.Do("native OnWeChatPayResult {\"errCode\":-2}");
+            Assert.False(h.Shown("UI Root/UIFrmProgress"));
+            h.Sent("2_109", 2);
             Assert.Empty(h.Errors);
         }
     }
