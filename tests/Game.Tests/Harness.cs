@@ -242,6 +242,11 @@ public sealed class Harness : IDisposable
     {
         byte[] b = new byte[size];
         System.Text.Encoding.UTF8.GetBytes(text, 0, text.Length, b, 0);
+        return Hex(b);
+    }
+
+    public static string Hex(byte[] b)
+    {
         return Convert.ToHexString(b).ToLowerInvariant();
     }
 

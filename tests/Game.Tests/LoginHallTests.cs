@@ -241,8 +241,7 @@ public class LoginHallTests
             Assert.Equal("湖北省荆州市", h.Label(Card + "/labAdress"));
             Assert.StartsWith("2023/11/1", h.Label(Card + "/labRegister"));
             h.Do("native UrlSchemesLogin gahhmj://join?TableKey=123456");
-            Assert.Equal(Convert.ToHexString(BitConverter.GetBytes(112.23)).ToLowerInvariant() + Convert.ToHexString(BitConverter.GetBytes(30.33)).ToLowerInvariant()
-                + Harness.Hex("湖北省荆州市", 36), h.Sent("4_57"));
+            Assert.Equal(Hex(BitConverter.GetBytes(112.23)) + Hex(BitConverter.GetBytes(30.33)) + Hex("湖北省荆州市", 36), h.Sent("4_57"));
         }
     }
 

@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 public class ProtocolTests
 {
@@ -70,11 +71,6 @@ public class ProtocolTests
             client?.Close();
             listener.Stop();
         }
-    }
-
-    static string Hex(byte[] b)
-    {
-        return Convert.ToHexString(b).ToLowerInvariant();
     }
 
     static byte[] Text(string s, int size)
