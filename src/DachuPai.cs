@@ -268,9 +268,9 @@ public class DachuPai : PaiArr
         {
             if (player == i)
             {
-                // With an empty list this is (byte)(-1) = 255. The continue below skips Chupai,
-                // and later discard calls treat 255 as full.
-                DachuIndex[i] = (byte)(DacPai[i].Count - 1);
+                // The last discard is placed again by Chupai below; with an empty list the index
+                // stays at the first slot.
+                DachuIndex[i] = (byte)Math.Max(DacPai[i].Count - 1, 0);
                 for (int j = 0; j < DacPai[i].Count - 1; j++)
                 {
                     AllPai[i][j].Owner = (byte)i;
@@ -293,9 +293,8 @@ public class DachuPai : PaiArr
                 }
                 else
                 {
-                    // If the last tile is the Laizi, player is 0 and IsDachuByServer defaults to
-                    // false, so this sends a message instead of showing the tile.
-                    Chupai(player, DacPai[(int)player][DacPai[i].Count - 1]);
+                    // The server already has this discard, so it is only shown, never sent again.
+                    Chupai(player, DacPai[(int)player][DacPai[i].Count - 1], true);
                 }
             }
             else
@@ -395,8 +394,8 @@ public class DachuPai : PaiArr
         {
             if (player == i)
             {
-                DachuIndex[i] = (byte)(DacPai[i].Count - 1);
-                ObDachuIndex[i] = (byte)(DacPai[i].Count - 1);
+                DachuIndex[i] = (byte)Math.Max(DacPai[i].Count - 1, 0);
+                ObDachuIndex[i] = (byte)Math.Max(DacPai[i].Count - 1, 0);
                 for (int j = 0; j < DacPai[i].Count - 1; j++)
                 {
                     AllPai[i][j].ShowNormalShadow = true;
@@ -416,9 +415,9 @@ public class DachuPai : PaiArr
                 {
                     if (lastOper != PaiOper.OPER_BGANG)
                     {
-                        // Passes false for IsDachuByServer, so for seat 0 this can send the
-                        // discard or laizi message again.
-                        Chupai(player, DacPai[(int)player][DacPai[i].Count - 1], false);
+                        // The server already has this discard, so it is only shown, never sent
+                        // again.
+                        Chupai(player, DacPai[(int)player][DacPai[i].Count - 1], true);
                     }
                 }
             }

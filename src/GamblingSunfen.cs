@@ -298,7 +298,7 @@ public class GamblingSunfen : MonoBehaviour {
                     byte pizi = 0;
                     if(sf.myLaiz[i]>0)
                     {
-                        pizi = GetPiziByLaizi(sf.myLaiz[0]);
+                        pizi = GetPiziByLaizi(sf.myLaiz[i]);
                     }
 
                     // Wild-tile gang entries fill the slots from slot 0. At most four fit.

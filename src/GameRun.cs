@@ -1266,14 +1266,14 @@ public class GameRun : GlobalConstant
     IEnumerator G_SetLeftChuPai(List<byte> leftpai, byte chuIndex)
     {
         // The reveal starts at the given seat and moves one seat on for each tile, so the fifth
-        // tile returns to the first seat.
+        // tile returns to the first seat; the two-player layout alternates between seats 0 and 2.
         byte index = chuIndex;//明牌的列表的第一个玩家的chuIndex
         for (int i = 0; i < leftpai.Count; ++i)
         {
             playerDeskPai.Fapai(1, true, false);
             playerDachupai.ShowLeftChuPai(index, leftpai[i]);
             yield return new WaitForSeconds(0.04f);
-            index = (byte)((index + 1) % 4);
+            index = (byte)(Room.currRoomInfo.MJPlayType == 2 ? 2 - index : (index + 1) % 4);
         }
         // The server is notified once every leftover tile is shown, before the replay moves on to
         // scoring.

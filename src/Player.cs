@@ -508,7 +508,7 @@ public class Player
         Token = 0;
         sp = 0;
         LoginState = 0;
-        m_State = 0;
+        State = 0;
         Ip = 0;
         GameIP = 0;
         GamePort = 0;

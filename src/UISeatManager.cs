@@ -53,6 +53,11 @@ public class UISeatManager : MonoBehaviour
                 HideSeat();
         }
 
+        void OnDestroy()
+        {
+                Desk.event_Desk -= OnDeskChange;
+        }
+
         public void Init()
         {
                 NeedChange = false;

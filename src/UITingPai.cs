@@ -295,7 +295,7 @@ public class UITingPai : MonoBehaviour
 
             // Shifts the panel right by half its width so its edge sits at the tile. Integer
             // division drops an odd pixel.
-            bgkuang.transform.localPosition = new Vector3(bgWigth / 2, bgkuang.transform.localPosition.y, bgkuang.transform.localPosition.z);
+            bgkuang.transform.localPosition = new Vector3(bgkuang.transform.localPosition.x + bgWigth / 2, bgkuang.transform.localPosition.y, bgkuang.transform.localPosition.z);
 
 
 

@@ -239,7 +239,7 @@ public class UIUserInfo : MonoBehaviour {
         if (GameRun.Self && GameRun.Self.CurrChuIndex != (byte)255 && GameRun.Self.CurrDeskState >= (byte)DeskState.Tou && GameRun.Self.CurrDeskState < (byte)DeskState.JieSuanEnd) {
             byte idx = ReplayChangeView.Self.GetChangeViewPlayerId(GameRun.Self.CurrChuIndex);
             for (int i = 0; i < userBgLight.Length; i++) {
-                if (Desk.Players[i].Enable) {
+                if (Desk.Players[ReplayChangeView.Self.GetSevByChangId(i)].Enable) {
                     if (i == (int)idx) {
                         userBgLight[i].SetActive(true);
                     } else {

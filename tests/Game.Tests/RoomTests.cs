@@ -240,7 +240,8 @@ public class RoomTests
         }
     }
 
-    // J35: an observer (seat 255) gets 4_62, turns the view to the opposite player, and sits down with 2_107.
+    // J35: an observer (seat 255) gets 4_62 (seat 3 to act), turns the view to the opposite player (seat 3's
+    // panel keeps the turn light beside the empty seat 1), and sits down with 2_107.
     [Fact]
     public void J35_ObserveRotateAndSitDown()
     {
@@ -249,12 +250,13 @@ public class RoomTests
             h.Push("send 2 106 b:0" + DeskBlock("123456", 255, Four[0], Four[2], Four[3]));
             Assert.True(Desk.Me.IsOb);
             Assert.False(h.Shown("UI Root/ShowObBtn"));
-            h.Push("send 4 62 s15:J1 i:8 b:1 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 l:0 l:0 l:0 l:0 b:0 b:0 b:15 b:12");
+            h.Push("send 4 62 s15:J1 i:8 b:1 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:0 l:0 l:0 l:0 l:0 b:0 b:3 b:15 b:12");
             h.RunUntil(() => h.Shown("UI Root/ReplayChangeView/ChangeRoot/change1"), 5);
             Assert.Equal("阿北", h.Label("UI Root/UIUserInfo/user0/bg/name"));
             h.Do("click UI Root/ReplayChangeView/ChangeRoot/change2");
             h.Frames(2);
             Assert.Equal("阿南", h.Label("UI Root/UIUserInfo/user0/bg/name"));
+            Assert.True(h.Shown("UI Root/UIUserInfo/user1/light"));
 
             Assert.True(h.Shown("UI Root/UISeatManager/seat1/light"));
             Assert.False(h.Shown("UI Root/UISeatManager/seat0"));

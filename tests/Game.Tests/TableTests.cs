@@ -24,16 +24,19 @@ public class TableTests
     }
 
     // The 4_60 answer (GameMsg.DealMsg_4_60), a hand in progress: my tiles (the last one drawn last),
-    // 13 for the others; waitfor 1 = my turn, 0 = seat `turn` acts.
-    static string Snapshot(string hand, int waitfor, int turn = 1)
+    // 13 for the others; waitfor 1 = my turn, 0 = seat `turn` acts, 2 = the others answer the last
+    // record; records: the table's past moves, 4 bytes each (oper, seat, tile, discarding seat), the
+    // first being the pizi flip; play type 2 = the two-player table.
+    static string Snapshot(string hand, int waitfor, int turn = 1, string records = "", int playType = 0)
     {
         byte[] tiles = hand.Split(' ').Select(byte.Parse).ToArray();
-        string s = "send 4 60 s15:J1 b:0 b:0 i:2 s6:123456 i:8 b:2 b:" + tiles.Length + " b:13 b:13 b:13";
+        string[] moves = records.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string s = "send 4 60 s15:J1 b:0 b:" + playType + " i:2 s6:123456 i:8 b:2 b:" + tiles.Length + " b:13 b:13 b:13";
         foreach (var g in tiles.GroupBy(t => t))
         {
             s += " b:" + g.Key + " b:" + g.Count();
         }
-        s += " b:3 b:4 b:0 b:0 b:24 b:1 b:25 b:0 b:0 b:" + waitfor + " b:60 b:0 i:0 l:0 l:0 l:0 l:0 b:0 b:0 b:0";
+        s += " b:3 b:4 b:0 b:0 b:24 b:1 b:25 b:0 b:" + moves.Length / 4 + string.Concat(moves.Select(m => " b:" + m)) + " b:" + waitfor + " b:60 b:0 i:0 l:0 l:0 l:0 l:0 b:0 b:0 b:0";
         return s + " b:" + turn + " b:15 b:15 b:0 b:" + tiles.Last() + " b:0 b:0 b:0 b:0 b:0 b:0 b:0 b:1";
     }
 
@@ -103,6 +106,15 @@ public class TableTests
             AssertSortedHand(11);
             Assert.Equal("00032000", h.Sends("4_21", () => h.Push("send 4 90 b:0 b:3 b:32")));
             AssertSortedHand(10);
+
+            // Resumes (4_60) while the others may answer: my last discard is shown, not sent again;
+            // after seat 1's laizi gang, before any discard of its own, its next discard is claimable.
+            h.Push(Snapshot(Hand13, 2, records: "3 0 24 0 3 0 36 0"));
+            h.Push(Snapshot(Hand13, 2, records: "3 0 24 0 12 1 25 1"));
+            h.Push("send 4 21 b:1 b:3 b:10 b:1 b:0 b:0");
+            Assert.Equal("PENG:10", Ops);
+            h.Sends("4_21", () => h.Do("click " + Btn + "peng/Btn"));
+            Assert.Equal(new[] { "00032300", "00071a00", "00032000", "00070a00" }, h.SentAll("4_21"));
             Assert.Empty(h.Errors);
         }
     }
@@ -182,7 +194,7 @@ public class TableTests
         using (Harness h = Seated())
         {
             h.Push(Snapshot("10 10 12 12 12 24 24 32 33 34 36 37 38", 0));
-            h.Push("send 4 25 b:1 b:36 b:2 b:14 b:3 b:17 b:1 b:0 b:0");
+            h.Push("send 4 25 b:2 b:36 b:2 b:14 b:3 b:17 b:1 b:37 b:2 b:14 b:3 b:17 b:1 b:0 b:0");
             h.Push("send 4 20 b:0 i:0 b:36 i:50 b:0");
             Majiang tile = Mine.First(m => m.Visible && m.PaiVal == 36);
             Assert.True(tile.isCanting);
@@ -192,6 +204,11 @@ public class TableTests
             Assert.Equal("3", h.Label("UI Root/UITingPai/root/bg/ZhangNum/num0"));
             Assert.Equal("1", h.Label("UI Root/UITingPai/root/bg/ZhangNum/num1"));
             Assert.False(h.Shown("UI Root/UITingPai/root/bg/ZhangNum/num2"));
+            Func<float> panelX = () => h.Find("UI Root/UITingPai/root/bg").transform.localPosition.x;
+            float at36 = panelX();
+            h.Do("drag " + TilePath(h, 37));
+            Assert.True(panelX() > at36, "the panel follows the tile to its right");
+            h.Do("drag " + TilePath(h, 36));
             h.Do("drag");
             Assert.Equal("00032400", h.Sends("4_21", () => h.Do("press false")));
             Assert.True(h.Shown("UI Root/UIHuTips/root/BtnHu/Hutips"));
@@ -235,6 +252,13 @@ public class TableTests
             Assert.Equal("14", h.Sent("4_1"));
             Assert.False(h.Shown("UI Root/UISuanFen/root"));
             Assert.Equal("", h.Find("UI Root/UISuanFen").transform.Find("root/user1/hupailb").GetComponent<UILabel>().text);
+
+            // A two-player table's leftover wall (the last tile is the laiyou) goes to seats 0 and 2.
+            h.Push(Snapshot(Hand13, 0, playType: 2));
+            h.Push("send 4 49 b:0 b:0 b:0 b:4 b:5 b:6 b:7 b:8 b:0");
+            h.Frames(6);
+            Func<int, string> pool = s => string.Join(" ", h.Do("show Game/DachuPai/keypoint/trans_Dachu_" + s).Split('\n').Where(l => l.EndsWith("}")).Select(l => l.Substring(l.LastIndexOf('{'))));
+            Assert.Equal(new[] { "{5} {7}", "", "{6}", "" }, Enumerable.Range(0, 4).Select(pool));
             Assert.Empty(h.Errors);
         }
     }
