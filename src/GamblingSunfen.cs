@@ -329,8 +329,7 @@ public class GamblingSunfen : MonoBehaviour {
                             {
                                 handarr[0].isLaizi = true;
                             }
-
-                            if(sf.myhupai[i] == pizi)
+                            else if(sf.myhupai[i] == pizi)
                             {
                                 if (pizi > 0)
                                 {

@@ -1820,7 +1820,7 @@ public class GameRun : GlobalConstant
                             dachuArr[i + 1][0] = 0;
                             dachuArr[i + 2][0] = 0;
                             playerGangIdx[capLoseSite].Add(playerDachuArr[tmpIndex].Count - 1);
-                            playerPengArr[capLoseSite].Add(tmpSite);
+                            playerPengArr[capLoseSite].Add(Desk.GetPlayerIndexBySiteId(tmpSite));
                         }
                         else
                         {

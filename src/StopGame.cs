@@ -36,6 +36,8 @@ public class StopGame : MonoBehaviour
 
     public void ShowStopGameInfo(byte type,byte index)
     {
+        // A newer notice replaces the one still showing, so its timer cannot close the new one.
+        StopAllCoroutines();
         StartCoroutine(ShowInfo(type,index));
     }
 

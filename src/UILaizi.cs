@@ -81,10 +81,11 @@ public class UILaizi : MonoBehaviour
         laizi.transform.position = startPos;
         laizi.transform.localScale = startScale;
         laizi.Visible = false;
-        // Stops a running fly-in so a reset mid-animation doesn't let it move the tile afterwards.
+        // Stops a running fly-in and its shrink so a reset mid-animation doesn't let them move or
+        // scale the tile afterwards.
         if (moveLaiziIE != null)
         {
-            StopCoroutine(moveLaiziIE);
+            StopAllCoroutines();
             moveLaiziIE = null;
         }
     }

@@ -195,6 +195,7 @@ public class UIOperHelper : MonoBehaviour
         huCollider.enabled = isClick;
         gangCollider.enabled = isClick;
         pengCollider.enabled = isClick;
+        chaotianCollider.enabled = isClick;
         guoCollider.enabled = isClick;
         for (int i = 0; i < gangMenus.Length; i++)
             gangMenus[i].GetComponent<BoxCollider>().enabled = isClick;

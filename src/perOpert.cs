@@ -126,12 +126,12 @@ public class perOpert : MonoBehaviour
 
     IEnumerator PlayFlyIn()
     {
-        // Slides forward, holds for 3 seconds, then reverses; isPlayIn flips once so it matches
-        // the reversed position.
+        // Slides forward, holds for 3 seconds, then reverses; isPlayIn is set so it matches the
+        // reversed position, wherever the strip started.
         Btnbg.GetComponent<BoxCollider>().enabled = false;
         tpBg.PlayForward();
         yield return new WaitForSeconds(3.0f);
         tpBg.PlayReverse();
-        isPlayIn = !isPlayIn;
+        isPlayIn = false;
     }
 }
