@@ -186,7 +186,8 @@ public class TableTests
     }
 
     // J26: the hints of 4_25 (sent before my draw) mark the tiles that lead to a ready hand;
-    // a finger resting on one lists its winning tiles with the counts left; dragging it off the hand
+    // a finger resting on one lists its winning tiles with the counts left, beside that tile (moved onto
+    // the next hinted tile, the list moves with it); dragging it off the hand
     // discards it and leaves the Hutips button. The laizi icon opens its tip.
     [Fact]
     public void J26_WinningTileHintsAndLaiziInfo()
