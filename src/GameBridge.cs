@@ -249,7 +249,7 @@ public class GameBridge : MonoBehaviour
         form.AddField("dev", dev);
         form.AddField("nick", info.nickname);
         form.AddField("photoUrl", info.headimgurl);
-        form.AddField("uuid", (int)UnityEngine.Random.Range(0f, 100000000000000f));
+        form.AddField("uuid", ((long)UnityEngine.Random.Range(0f, 100000000000000f)).ToString());
         form.AddField("version", GameConfig.VersionId.ToString());
         form.AddField("loginType", 1);
 

@@ -160,6 +160,7 @@ public class LoginHallTests
             Assert.StartsWith("https 9089 POST /api/account/wechatlogin", form);
             Assert.Contains("openId=o-abc", form);
             Assert.Contains("loginType=1", form);
+            Assert.DoesNotContain("uuid=" + int.MaxValue + "&", form); // a random id up to 1e14, not an int's overflow
             Assert.Equal("xxp-30000010002", PlayerPrefs.GetString(Harness.Host + "_1_VISITORUID"));
         }
     }
