@@ -54,7 +54,7 @@ public class Regest
         if (www.text.Length > 0)
         {
             string status = jsdArray["status"].ToString();
-            if (status.Equals("0"))
+            if (status != string.Empty)
             {
                 switch (status)
                 {
