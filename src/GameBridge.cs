@@ -29,15 +29,15 @@ public class GameBridge : MonoBehaviour
         sdk.shareHandler = OnShareResult;
     }
 
-    void OnApplicationFocus()
+    void OnApplicationFocus(bool hasFocus)
     {      
-        if (IsLoadThirdCode)
+        if (hasFocus && IsLoadThirdCode)
         {
             UIFrmProgress.Hide();
             IsLoadThirdCode = false;
         }
         //如果app从后台进入前台时在游戏中，关闭游戏连接
-        if (MessageLogic.CurrView == CurrGameView.Game)
+        if (hasFocus && MessageLogic.CurrView == CurrGameView.Game)
         {
             MessageLogic.CloseSocket();
         }
