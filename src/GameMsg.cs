@@ -1203,7 +1203,7 @@ public class GameMsg : MonoBehaviour
         UIOperHelper.Self.Hide();
         MyDaojiShi.Self.Init();
         UIDaojishi.Self.Init();
-        Debug.Log(String.Format("DealMsg_4_50 ,GameRun.Self.GameJuhao{0},last pai={1},maizhong={2},maipai={3}", GameRun.Self.GameJuhao, lastPai, maiZhong, maiZhong));
+        Debug.Log(String.Format("DealMsg_4_50 ,GameRun.Self.GameJuhao{0},last pai={1},maizhong={2},maipai={3}", GameRun.Self.GameJuhao, lastPai, maiZhong, maPai));
     }
     //录像4_51  结算消息
     private void DealMsg_4_51(MessageDate msg)
