@@ -11,16 +11,17 @@ public class DESEncrypt
 	public static string encrypt(string input)
 	{
 		
-		DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+		using DESCryptoServiceProvider des = new DESCryptoServiceProvider();
 		des.Mode = CipherMode.CBC;
 		des.Padding = PaddingMode.PKCS7;
 
-		byte[] buf = Encoding.Default.GetBytes(input);
-		MemoryStream stream = new MemoryStream();
+		byte[] buf = Encoding.UTF8.GetBytes(input);
+		using MemoryStream stream = new MemoryStream();
 		
 		des.Key = Encoding.ASCII.GetBytes(KEY);
 		des.IV = Encoding.ASCII.GetBytes(KEY);
-		CryptoStream coder = new CryptoStream(stream,des.CreateEncryptor(), CryptoStreamMode.Write);
+		using ICryptoTransform encryptor = des.CreateEncryptor();
+		using CryptoStream coder = new CryptoStream(stream,encryptor, CryptoStreamMode.Write);
 
 		coder.Write(buf,0,buf.Length);
 		coder.FlushFinalBlock();
