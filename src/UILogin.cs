@@ -62,8 +62,8 @@ public class UILogin : MonoBehaviour
 
     /// <summary>
     /// Also runs as the 15-second progress timeout; stopping coroutines keeps a late response from
-    /// continuing after the retry box is shown. Retrying calls CheckVersion again, which appends
-    /// hosts and ports again on success.
+    /// continuing after the retry box is shown. Retrying calls CheckVersion again, which sets the
+    /// hosts and ports afresh on success.
     /// </summary>
     private void LoadConfigError()
     {
@@ -136,6 +136,8 @@ public class UILogin : MonoBehaviour
 
                         // The main host and port come first and the backup ones after, so hosts
                         // and ports line up by index only when both of each pair are present.
+                        GameConfig.loginHosts.Clear();
+                        GameConfig.loginPorts.Clear();
                         if (mhost != null)
                         {
                             GameConfig.loginHosts.Add(mhost.ToString());
