@@ -660,7 +660,7 @@ public static class GameSDK
 		string codeStr = "1234567890ABCDEFGHIJKLMNOPQRSTUVWXYZ";
 		for (int i = 0; i < length; i++)
 		{
-			randomStr += codeStr[UnityEngine.Random.Range(0, codeStr.Length - 1)];
+			randomStr += codeStr[UnityEngine.Random.Range(0, codeStr.Length)];
 		}
 		return randomStr;
 	}
