@@ -69,6 +69,8 @@ public class ImageDownloader : MonoBehaviour {
     private static System.Collections.Generic.Dictionary<string, Texture2D> CacheTextures = new System.Collections.Generic.Dictionary<string, Texture2D>();
 
     private static System.Collections.Generic.List<string> IsLoadingUrls = new System.Collections.Generic.List<string>();
+    // The urls this instance is downloading; OnDisable releases them from IsLoadingUrls.
+    private System.Collections.Generic.List<string> loadingUrls = new System.Collections.Generic.List<string>();
     private static Texture2D _defaultAvatar;
     public static Texture2D DefaultAvatar
     {
@@ -109,7 +111,12 @@ public class ImageDownloader : MonoBehaviour {
 
     public static ImageDownloader Get(GameObject go)
     {
-        return go.GetComponent<ImageDownloader>() ?? go.AddComponent<ImageDownloader>();
+        ImageDownloader downloader = go.GetComponent<ImageDownloader>();
+        if (downloader == null)
+        {
+            downloader = go.AddComponent<ImageDownloader>();
+        }
+        return downloader;
     }
 
     /// <summary>
@@ -125,13 +132,17 @@ public class ImageDownloader : MonoBehaviour {
             callback(CacheTextures[url]);
             return;
         }
-        // A second request for a url already downloading is dropped, and its callback is never
-        // called, so only the first requester gets the texture.
+        // A second request for a url already downloading waits for that download, then is served
+        // as if it came after it.
         if (!IsLoadingUrls.Contains(url))
         {
             IsLoadingUrls.Add(url);
 
             StartCoroutine(CreateDownload(url, callback,defTexture));
+        }
+        else
+        {
+            StartCoroutine(WaitDownload(url, callback, defTexture));
         }
     }
 
@@ -161,10 +172,27 @@ public class ImageDownloader : MonoBehaviour {
                 image.mainTexture = t;
             }, defTexture));
         }
+        else
+        {
+            StartCoroutine(WaitDownload(url, t =>
+            {
+                image.mainTexture = t;
+            }, defTexture));
+        }
+    }
+
+    IEnumerator WaitDownload(string url, System.Action<Texture2D> callback, Texture2D defTexture)
+    {
+        while (IsLoadingUrls.Contains(url))
+        {
+            yield return null;
+        }
+        Download(url, callback, defTexture);
     }
 
     IEnumerator CreateDownload(string url, System.Action<Texture2D> callback, Texture2D defTexture = null)
     {
+        loadingUrls.Add(url);
         // The tick suffix bypasses HTTP caching, but the plain url stays the cache key so cached
         // lookups still match.
         WWW www = new WWW(url + "?t=" + System.DateTime.Now.Ticks);
@@ -178,13 +206,16 @@ public class ImageDownloader : MonoBehaviour {
         }
         else
         {
+            // Read once: each read of www.texture makes a new texture.
+            Texture2D texture = www.texture;
             if (!CacheTextures.ContainsKey(url))
-                CacheTextures.Add(url, www.texture);
+                CacheTextures.Add(url, texture);
             if (callback != null)
-                callback(www.texture);
+                callback(texture);
         }
         // Cleared whether or not the download succeeded, so the url can be requested again.
         IsLoadingUrls.Remove(url);
+        loadingUrls.Remove(url);
     }
 
     /// <summary>
@@ -198,9 +229,18 @@ public class ImageDownloader : MonoBehaviour {
     }
 
     /// <summary>
-    /// Stopping coroutines here leaves their urls in IsLoadingUrls, so later requests for them are
-    /// skipped until ClearCache or ClearCacheByUid.
+    /// Deactivating or destroying the object stops its downloads; their urls are released here, so
+    /// later requests for them download again.
     /// </summary>
+    void OnDisable()
+    {
+        foreach (string url in loadingUrls)
+        {
+            IsLoadingUrls.Remove(url);
+        }
+        loadingUrls.Clear();
+    }
+
     void OnDestroy()
     {
         StopAllCoroutines();

@@ -125,10 +125,14 @@ public class UICreatDesk : MonoBehaviour
             return; 
         }
         // An empty GameSDK.defaultList means the config has not loaded yet; once loaded, the form
-        // reuses it without a new request.
+        // reuses it without a new request, building its lists from it first if it has none yet.
         if (string.IsNullOrEmpty(GameSDK.defaultList))
         {
             LoadDeskConfig();
+        }
+        else if (!IsInitConfig)
+        {
+            SetDefaultDeskConfig();
         }
         else
         {

@@ -174,31 +174,31 @@ public class UIMsgInfo : MonoBehaviour
     void OnClickQuery(GameObject obj)
     {
 
+        SetAct(false);
         if (m_QueryFun != null)
         {
             m_QueryFun();
         }
         SoundHelper.Self.PlayButtonVolume();
-        SetAct(false);
     }
 
     void OnClickCancel(GameObject obj)
     {
+        SetAct(false);
         if (m_CancelFun != null)
         {
             m_CancelFun();
         }
         SoundHelper.Self.PlayButtonVolume();
-        SetAct(false);
     }
     void OnClickClose(GameObject obj)
     {
+        SetAct(false);
         if (m_CloseFun != null)
         {
             m_CloseFun();
         }
         SoundHelper.Self.PlayButtonVolume();
-        SetAct(false);
     }
 
     public static void Clear()

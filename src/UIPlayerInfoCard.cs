@@ -218,8 +218,8 @@ public class UIPlayerInfoCard : MonoBehaviour
         // second.
         HallsexSprite.spriteName = sex >= 2 ? "img_nv" : "img_nan";
         ImageDownloader.Get(gameObject).DownloadAvatar(uid, HallavatarSprite);
-        HallStartsSprite.spriteName = Desk.Me.chatLevel >= 0 ? "icon_wuxing1" : "icon_yitousu";
-        HallStartsTips.text = Desk.Me.chatLevel >= 0 ? string.Empty : "[ff0000ff](极差)[-]";
+        HallStartsSprite.spriteName = chatlevel >= 0 ? "icon_wuxing1" : "icon_yitousu";
+        HallStartsTips.text = chatlevel >= 0 ? string.Empty : "[ff0000ff](极差)[-]";
     }
 
     public void ShowGameInfo(byte index)

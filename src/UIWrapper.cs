@@ -114,6 +114,11 @@ public class UIWrapper : MonoBehaviour
         // becomes 165x65 after padding.
         for (var i = 0; i < Widgets.Count; i++)
         {
+            // Empty slots and destroyed widgets add nothing.
+            if (!Widgets[i])
+            {
+                continue;
+            }
             var weight = NGUIMath.CalculateRelativeWidgetBounds(transform, Widgets[i].transform);
             wrapHorizontlWeight += (int)weight.size.x;
             wrapVerticalWeight += (int)weight.size.y;

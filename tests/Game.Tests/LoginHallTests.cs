@@ -225,7 +225,9 @@ public class LoginHallTests
     }
 
     // J6 and issue 23: the hall avatar opens the profile card: the login reply's data and the city of the native
-    // location, which goes to the server as 4_57 (longitude, latitude, city) on entering a desk.
+    // location, which goes to the server as 4_57 (longitude, latitude, city) on entering a desk. Issue 30: the
+    // card opened while the hall still loads the same avatar gets it too (here the default: the server has
+    // none); closed while its own load runs, the card loads the avatar again when opened next.
     [Fact]
     public void AvatarOpensTheProfileCard()
     {
@@ -240,6 +242,14 @@ public class LoginHallTests
             Assert.Equal("5", h.Label(Card + "/labJuShu"));
             Assert.Equal("湖北省荆州市", h.Label(Card + "/labAdress"));
             Assert.StartsWith("2023/11/1", h.Label(Card + "/labRegister"));
+            UITexture avatar = h.Find(Card + "/Avatar").GetComponent<UITexture>();
+            h.RunUntil(() => avatar.mainTexture == ImageDownloader.DefaultAvatar);
+            h.Web("qlws/images/1/10001.jpg", "jpg");
+            h.Do("click UI Root/UIPlayerInfoCard/Mask");
+            h.Do("click UI Root/UIHall/Left/Head");
+            h.Do("click UI Root/UIPlayerInfoCard/Mask"); // while the card's own load runs
+            h.Do("click UI Root/UIHall/Left/Head");
+            h.RunUntil(() => avatar.mainTexture.name.Contains("/qlws/images/1/10001.jpg"));
             h.Do("native UrlSchemesLogin gahhmj://join?TableKey=123456");
             Assert.Equal(Hex(BitConverter.GetBytes(112.23)) + Hex(BitConverter.GetBytes(30.33)) + Hex("湖北省荆州市", 36), h.Sent("4_57"));
         }
