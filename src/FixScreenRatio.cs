@@ -8,7 +8,7 @@ public class FixScreenRatio : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		Debug.Log (">>>>>>>>>>>>>>>>>Screen.height = " + Screen.height + " , Screen.width = " + Screen.width );
-		if(Screen.height != 1136 && Screen.width != 640)
+		if(Screen.height != 1136 || Screen.width != 640)
 		{
 			_UIRoot = transform.GetComponent<UIRoot>();
 

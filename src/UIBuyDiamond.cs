@@ -150,10 +150,10 @@ public class UIBuyDiamond : MonoBehaviour
                         // Payment starts only after a successful bind, so the purchase follows the
                         // new referral.
                         GameBridge.Instance.Pay(mItem.id, mItem.productId);
-                        // Hide calls StopAllCoroutines on this same coroutine, so the success
-                        // message below is never shown.
+                        // Hide's StopAllCoroutines stops this coroutine only at its next yield, so it
+                        // ends here and the success message below is never shown.
                         Hide();
-                        break;
+                        yield break;
                     case "10001":
                         msg = "绑定失败！";
                         break;

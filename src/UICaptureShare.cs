@@ -52,8 +52,9 @@ public class UICaptureShare : MonoBehaviour
         // camera still renders it.
         transform.localPosition = new Vector3(0, (!InGame) ? 4000 : 0, 0);
         SetVisible(true);
-        // Any leftover rank card is removed so a result capture does not include it.
-        if (null != shareRankObj)
+        // Any leftover rank card is removed so a result capture does not include it; one that a
+        // capture in progress is still showing stays.
+        if (null != shareRankObj && !IsSharing)
         {
             Destroy(shareRankObj);
         }

@@ -128,12 +128,16 @@ public class UIHall : MonoBehaviour
         _UIRollText = transform.FindChild("Top/rollText").GetComponent<UIRollText>();
         _UIRollText.Init();
         UIEventListener.Get(background).onClick = this.ClickHallBg;
-        // Subscribes for the lifetime of this object; nothing here unsubscribes, so RollMsg stays
-        // attached to the static event.
+        // Subscribes for the lifetime of this object; OnDestroy unsubscribes.
         MessageLogic.event_RollChat += RollMsg;
         // Start deactivates the hall, so ShowHallView(true) is what first makes it visible and
         // loads its data.
         selfTran.gameObject.SetActive(false);
+    }
+
+    void OnDestroy()
+    {
+        MessageLogic.event_RollChat -= RollMsg;
     }
 
     /// <summary>
@@ -386,10 +390,9 @@ public class UIHall : MonoBehaviour
     /// </summary>
     private IEnumerator DelPlayerVoices()
     {
-        // Files are deleted before the first yield, so the wait for end of frame only delays the
-        // end of the coroutine.
-        GameSDK.DelVoicesFiles();
+        // Files are deleted only after the wait for end of frame, not in the frame the hall shows.
         yield return new WaitForEndOfFrame();
+        GameSDK.DelVoicesFiles();
     }
 
     /// <summary>
