@@ -71,6 +71,7 @@ public class UICheckReplay : MonoBehaviour
 
     private void ReplayError()
     {
+        StopCoroutine(replayEnumerator);
         UICombat.Self.HideLoading();
         tipsEnumerator = ShowTips("请求数据超时!");
         StartCoroutine(tipsEnumerator);
@@ -78,8 +79,8 @@ public class UICheckReplay : MonoBehaviour
 
     public void RequestReplay(string juhao)
     {
-        // The loading view calls ReplayError after 15 without an answer; the request itself is not
-        // cancelled then.
+        // The loading view calls ReplayError after 15 without an answer, which stops the request, so a
+        // late answer loads nothing.
         UICombat.Self.ShowLoading(15, ReplayError);
         replayEnumerator = ReplayIE(juhao);
         StartCoroutine(replayEnumerator);
@@ -122,9 +123,14 @@ public class UICheckReplay : MonoBehaviour
 
     private IEnumerator ShowTips(string str)
     {
+        IEnumerator self = tipsEnumerator;
         tipsGo.GetComponent<UILabel>().text = str;
         tipsGo.SetActive(true);
         yield return new WaitForSeconds(2);
-        tipsGo.SetActive(false);
+        // A newer tip, started meanwhile, stays for its own two seconds.
+        if (tipsEnumerator == self)
+        {
+            tipsGo.SetActive(false);
+        }
     }
 }

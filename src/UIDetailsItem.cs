@@ -89,8 +89,8 @@ public class UIDetailsItem : MonoBehaviour
     private void OnClickReplay(GameObject go)
     {
         SoundHelper.Self.PlayButtonVolume();
-        // The loading overlay gets a 15-unit timeout. ReplayError runs if it expires, while the
-        // request below keeps running.
+        // The loading overlay gets a 15-unit timeout. ReplayError runs if it expires and stops the
+        // request below.
         UICombat.Self.ShowLoading(15, ReplayError);
         StartCoroutine(ReplayIE(juhao));
     }
@@ -123,6 +123,7 @@ public class UIDetailsItem : MonoBehaviour
 
     void ReplayError()
     {
+        StopAllCoroutines();
         UICombat.Self.HideLoading();
         UIMsgInfo.ShowMsgBox("[7D2F00FF]加载回放数据失败！[-]", null, false);
     }

@@ -35,8 +35,8 @@ public class UIFriendCombat : MonoBehaviour
 
     private Transform selfTran;
     /// <summary>
-    /// Only the first Show after a full reset loads page 1. Later Shows keep the already loaded
-    /// rows.
+    /// Shows load page 1 after a full reset until its answer arrives. Later Shows keep the already
+    /// loaded rows.
     /// </summary>
     private bool IsFirstLoad = true;
 
@@ -101,7 +101,7 @@ public class UIFriendCombat : MonoBehaviour
 
         if (IsFirstLoad)
         {
-            IsFirstLoad = false;
+            IsLoading = true;
             UICombat.Self.ShowLoading(15,null);
             LoadCombatList(true);
         }
@@ -139,6 +139,7 @@ public class UIFriendCombat : MonoBehaviour
         // This clears the loading flag on every outcome, so the next drag can request another
         // page.
         IsLoading = false;
+        IsFirstLoad = false;
         Debug.Log("CombatIE result=" + www.text);
         if (string.IsNullOrEmpty(www.error))
         {
@@ -199,10 +200,14 @@ public class UIFriendCombat : MonoBehaviour
             }
         }
         // The "no records" tip appears only when the first page fails or is empty. A failed later
-        // page is silent, and currPageNo stays advanced.
+        // page is silent, and currPageNo goes back so the next drag asks for it again.
         if (reload)
         {
             tipObj.SetActive(true);
+        }
+        else
+        {
+            currPageNo--;
         }
     }
 
@@ -245,7 +250,7 @@ public class UIFriendCombat : MonoBehaviour
             return;
 
         // A drag that ends near the bottom edge of the content, within 30 units, requests the next
-        // page. IsLoading blocks a second request while one is in flight.
+        // page. IsLoading blocks a second request while one is in flight, the first page's too.
         Vector3 constraint = scrollView.panel.CalculateConstrainOffset(scrollView.bounds.min, scrollView.bounds.min);
         if (constraint.y <= 30 && !IsLoading)
         {

@@ -57,8 +57,8 @@ public class UIFriendCombatDetail : MonoBehaviour
             loadedOfflinekey = string.Empty;
             ClearDetailItem();
         }
-        // Stopping coroutines here also cancels a pending detail request. The key stays cached
-        // after such a cancel, so a plain hide during loading leaves an empty list for that key.
+        // Stopping coroutines here also cancels a pending detail request. The key is cached only
+        // when an answer arrives, so the next Show of that key asks again.
         StopAllCoroutines();
         tipObj.SetActive(false);
         selfTran.gameObject.SetActive(false);
@@ -74,7 +74,7 @@ public class UIFriendCombatDetail : MonoBehaviour
         if (offlinekey.Equals(loadedOfflinekey))
             return;
         
-        loadedOfflinekey = offlinekey;
+        loadedOfflinekey = string.Empty;
         ClearDetailItem();
         int timestamp = (int)GameSDK.GetTimeByDateTime(DateTime.Now);
         // The signature input is offline key, then timestamp, then the shared key. The server must
@@ -84,7 +84,7 @@ public class UIFriendCombatDetail : MonoBehaviour
 
         String url = string.Format(GameConfig.URL_GetFriendCombatDetails + "?offlinekey={0}&timestamp={1}&sign={2}", offlinekey , timestamp, sign);
         UICombat.Self.ShowLoading(15,null);
-        StartCoroutine(DetailsIE(url));
+        StartCoroutine(DetailsIE(url, offlinekey));
         
     }
 
@@ -100,7 +100,7 @@ public class UIFriendCombatDetail : MonoBehaviour
         tipObj.SetActive(false);
     }
 
-    IEnumerator DetailsIE(string url)
+    IEnumerator DetailsIE(string url, string offlinekey)
     {
         WWW www = new WWW(Uri.EscapeUriString(url));
         yield return www;
@@ -115,6 +115,8 @@ public class UIFriendCombatDetail : MonoBehaviour
                 JsonData resultCode = jsdArray["result"];
                 if (resultCode != null && int.Parse(resultCode.ToString()) == 200)
                 {
+                    // Only a successful answer is kept; a failed one is asked again on the next Show.
+                    loadedOfflinekey = offlinekey;
                     JsonData recordArray = jsdArray["data"];
                     if (recordArray.IsArray && recordArray.Count > 0)
                     {

@@ -74,6 +74,9 @@ public class UIFriendRank : MonoBehaviour {
 	public void Hide(bool IsDestroy=false){
 		StopAllCoroutines();
 		selfTran.gameObject.SetActive(false);
+		// The next Show draws the win tab again: from its cache, or by asking again when a request
+		// was stopped above.
+		IsShowWin = false;
 		if(IsDestroy){
 			ClearItemList();
 			// Flags reset so the next Show passes TabSelect's early return and reloads the win
@@ -147,14 +150,15 @@ public class UIFriendRank : MonoBehaviour {
 						rankDatas.Add(rd);
 					}
 					// The response is stored by the type it was asked for, so a late reply after a
-					// tab switch still caches correctly, yet SetRankList below draws it over
-					// whichever tab is showing.
+					// tab switch still caches correctly, and it is drawn only while its tab is showing.
 					if(type==1){
 						winDataList = rankDatas;
 					}else if(type==2){
 						richDataList = rankDatas;
 					}
-					SetRankList(rankDatas);
+					if((type==1&&IsShowWin)||(type==2&&IsShowRich)){
+						SetRankList(rankDatas);
+					}
 				}
 			}
 		}
@@ -228,6 +232,7 @@ public class UIFriendRank : MonoBehaviour {
 			winTabSprite.depth = 1;
 			richTabSprite.depth = 2;
 			lanTabSprite.depth = 3;
+			LoadLanList ();
 		}
 	}
 }

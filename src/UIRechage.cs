@@ -44,8 +44,8 @@ public class UIRechage : MonoBehaviour
     /// </summary>
     private bool IsDragLoad = true;
     /// <summary>
-    /// Guards against starting a second page request while one is in flight; cleared when the
-    /// request returns, success or error.
+    /// Guards against starting a second page request while one, the first page's too, is in flight;
+    /// cleared when the request returns, success or error.
     /// </summary>
     private bool IsLoading;
 
@@ -118,6 +118,7 @@ public class UIRechage : MonoBehaviour
             _UILoadWait.HideUI();
         });
         StartCoroutine(RequestGoods());
+        IsLoading = true;
         StartCoroutine(RequestRecords(true));
     }
 
@@ -252,8 +253,8 @@ public class UIRechage : MonoBehaviour
     }
 
     /// <summary>
-    /// Appends records after rows already filled. A short page turns off drag loading; an empty
-    /// page adds no rows.
+    /// Fills the current page's rows: page 1 reuses the rows kept by Hide, a later page appends
+    /// them. A short page turns off drag loading; an empty page adds no rows.
     /// </summary>
     public void SetRecords(List<RechageRecordItem> records, bool resetScroll = false)
     {
@@ -261,9 +262,9 @@ public class UIRechage : MonoBehaviour
         {
             IsDragLoad = false;
         }
-        int beginIndex = items2.Count;
+        int beginIndex = (currPageNo - 1) * pageSize;
         Debug.Log("SetRecords:beginIndex=" + beginIndex);
-        if (records.Count > 0)
+        if (records.Count > 0 && beginIndex == items2.Count)
         {
             // Rows are created one full page at a time before filling, so items2[beginIndex + i]
             // exists for every record up to pageSize.
@@ -370,7 +371,13 @@ public class UIRechage : MonoBehaviour
                     recordItems.Add(item);
                 }
                 SetRecords(recordItems, reload);
+                yield break;
             }
+        }
+        // A failed later page gives its number back, so the next drag asks for it again.
+        if (!reload)
+        {
+            currPageNo--;
         }
     }
 

@@ -146,6 +146,10 @@ public class WebTests
             // Issue 23: the phone's pay result (here cancelled) asks 2_109 at once and takes the spinner down.
             h.Do("click UI Root/UIHall/Left/btnAdd");
             h.RunUntil(() => h.Shown(good + "Button"));
+            // Issue 31: the reopened shop fills the history rows it kept from the top.
+            string first = "UI Root/UIRechage/Content2/ScrollView/Grid/Item2(Clone)";
+            h.Shows(first + "/No", "T0");
+            Assert.Equal(0, h.Find(first).transform.localPosition.y);
             h.Do("click " + good + "Button");
             h.Do("click UI Root/UIBuyDiamond/Content1/SkipButton");
             Assert.True(h.Shown("UI Root/UIFrmProgress"));
@@ -157,21 +161,38 @@ public class WebTests
     }
 
     // J13: the friend leaderboard (win tab by default) shows the ranked rows; the wealth tab asks type 2.
+    // Issue 31: the win list, hidden (the room tab) while it loads, is asked again when shown; a late
+    // answer is drawn only on its own tab; the third tab shows no rows.
     [Fact]
     public void J13_FriendLeaderboardShowsRows()
     {
         string data = string.Join(",", "甲乙丙丁".Select((n, i) => $$"""{"uid":{{10002 + i}},"nick":"{{n}}","pcode":{{(i == 0 ? 10234 : 0)}},"num":{{30 - i}}}"""));
-        using (Harness h = new Harness(web: w => w.Web("Poker/Majiang/getRank.json", """{"result":"200","data":[""" + data + "]}")))
+        using (Harness h = new Harness())
         {
             string rank = "UI Root/UIHall/Center/Main/Rank";
+            string tabs = "UI Root/UIHall/Center/Main/Tabs/";
+            h.Web("api/games/tableList", """{"result":"200","record":[]}""");
+            h.Do("click " + tabs + "roomTab/Sprite");
+            h.Web("Poker/Majiang/getRank.json", """{"result":"200","data":[""" + data + "]}");
+            h.Do("click " + tabs + "rankTab/Sprite");
+            h.Do("click " + tabs + "roomTab/Sprite");
+            h.Do("click " + tabs + "rankTab/Sprite");
             string rows = null;
             h.RunUntil(() => (rows = h.Do("show " + rank)).Contains("\"丁\""));
             foreach (string said in new[] { "\"甲\"", "已绑定邀请码:10234", "未绑定邀请码", "\"30\"", "[icon_rank1]", "\"4\"" })
             {
                 Assert.Contains(said, rows);
             }
+            List<string> log = Logs();
             h.Do("click " + rank + "/tabs/richTab/Sprite");
+            h.Do("click " + rank + "/tabs/lanTab/Sprite");
             h.RunUntil(() => Request(h, "/Poker/Majiang/getRank")["type"] == "2");
+            h.RunUntil(() => Logged(log, "loadRankDataIEnum:result="));
+            Assert.DoesNotContain("\"甲\"", h.Do("show " + rank));
+            h.Do("click " + rank + "/tabs/winTab/Sprite");
+            Assert.Contains("\"甲\"", h.Do("show " + rank));
+            h.Do("click " + rank + "/tabs/lanTab/Sprite");
+            Assert.DoesNotContain("\"甲\"", h.Do("show " + rank));
             Assert.Empty(h.Errors);
         }
     }
@@ -184,6 +205,10 @@ public class WebTests
         h.Do("click UI Root/UIHall/Right/BtnRecord");
         h.RunUntil(() => h.Shown(Combat + "ScrollView/Grid/Item(Clone)/Name3"));
     }
+
+    // A named pipe as a web answer: the stand-in server's read of it waits until the test writes it.
+    [System.Runtime.InteropServices.DllImport("libc")]
+    static extern int mkfifo(string path, uint mode);
 
     static void Replay(Harness h, byte[] bytes)
     {
@@ -270,6 +295,13 @@ public class WebTests
         using (Harness h = new Harness())
         {
             SetupCombat(h);
+            // Issue 31: the record, hidden (the match tab) while its first page loads, asks again when shown.
+            h.Do("click UI Root/UICombat/background/BtnClose");
+            h.Frames(0.1f);
+            h.Do("click UI Root/UIHall/Right/BtnRecord");
+            h.Do("click UI Root/UICombat/tabs/matchTab/Sprite");
+            h.Do("click UI Root/UICombat/tabs/friendTab/Sprite");
+            h.RunUntil(() => h.Shown(Combat + "ScrollView/Grid/Item(Clone)/Name3"));
             string row = Combat + "ScrollView/Grid/Item(Clone)/";
             Assert.Equal("一脚癞油", h.Label(row + "GameType"));
             Assert.Equal("乙", h.Label(row + "Name1"));
@@ -282,6 +314,15 @@ public class WebTests
             h.RunUntil(() => Logged(log, "ShareSDK share to WeChat", "hhmjShare.png"));
             Assert.True(File.Exists(Path.Combine(h.Data, "hhmjShare.png")));
 
+            // Issue 31: the rounds, failed (no answer) or closed while loading, are asked again on the next open.
+            string details = Path.Combine(h.WebDir, "Poker/Majiang/getCombatDetail.json");
+            File.Move(details, details + ".off");
+            h.Do("click " + row + "Detail");
+            h.RunUntil(() => !h.Shown("UI Root/UICombat/LoadWait"));
+            h.Do("click UI Root/UICombat/background/BtnClose");
+            File.Move(details + ".off", details);
+            h.Do("click " + row + "Detail");
+            h.Do("click UI Root/UICombat/background/BtnClose");
             h.Do("click " + row + "Detail");
             string detail = Combat + "detail/";
             string round = detail + "ScrollView/Grid/Item(Clone)/";
@@ -316,6 +357,19 @@ public class WebTests
             h.Do("click " + Combat + "Left/BtnCheckJuhao");
             h.Do("click " + check + "btnOK");
             h.Shows(check + "Tips", "请输入回放码!");
+            // Issue 31: an answer that comes after the loading has timed out loads nothing (the retry
+            // below is answered).
+            string play = Path.Combine(h.WebDir, "game/webtool/req/getplayinfo.php");
+            File.Delete(play);
+            Assert.Equal(0, mkfifo(play, (uint)(UnixFileMode.UserRead | UnixFileMode.UserWrite)));
+            h.Do("input " + check + "InputJuhao R0001");
+            h.Do("click " + check + "btnOK");
+            h.Frames(15.5f);
+            h.Shows(check + "Tips", "请求数据超时!");
+            File.WriteAllBytes(play, Record());
+            // A plain file takes the pipe's place at once, so the server, still answering, finds its path.
+            File.WriteAllBytes(play + ".0", new byte[0]);
+            File.Move(play + ".0", play, true);
             Replay(h, new byte[0]);
             h.Do("input " + check + "InputJuhao R0404");
             h.Do("click " + check + "btnOK");
