@@ -36,6 +36,10 @@ public class MsgItem : MonoBehaviour
                 // throws.
                 timeLabel.text = time.Substring(0, 10);
             }
+            else
+            {
+                timeLabel.text = string.Empty;
+            }
         }
     }
     private string content;

@@ -149,9 +149,8 @@ public class UIFeedback : MonoBehaviour
 
         string result = www.text;
         Debug.Log(result);
-        // int.Parse throws on a body that is not a number, so the coroutine ends without a
-        // message.
-        if (int.Parse(result.Trim())==1)
+        // A body that is not a number, such as an error page, counts as a failure.
+        if (int.TryParse(result.Trim(), out int code) && code == 1)
         {
             // The inputs are cleared only on success, so after a failure the user can retry
             // without retyping.

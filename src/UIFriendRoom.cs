@@ -182,7 +182,7 @@ public class UIFriendRoom : MonoBehaviour {
 		}
 		// Scroll is reset only when the row count grew, so a periodic refresh keeps the user's
 		// scroll position.
-		if(newAdd!=0){
+		if(newAdd>0){
 			friendScrollView.ResetPosition();
 		}
 	}
