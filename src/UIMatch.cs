@@ -237,6 +237,8 @@ public class UIMatch : MonoBehaviour {
 			return;
 		}
 		hasLoadRewardId = _matchNow.MatchId;
+		// Another match's rows go, so the new table builds rows of its own length.
+		ClearRewardItemList();
 		MessageLogic.SendMsg_2_202(hasLoadRewardId);
 	}
 

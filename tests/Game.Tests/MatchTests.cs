@@ -49,6 +49,19 @@ public class MatchTests
             Assert.Equal("最佳成绩:88", h.Label(M + "rank/myinfo/score"));
             Assert.Equal("高手", h.Label(M + "rank/rankList/MatchRankItem(Clone)/nick"));
 
+            // The prize table; the hall shown again (a new login) moves on to a match with a shorter
+            // table, which gets rows of its own.
+            h.Do("click " + M + "tabs/rewardTab/Sprite");
+            h.Sent("2_202");
+            h.Push("send 2 202 b:2 i:1 i:1 i:100 i:2 i:10 i:20");
+            h.Push(Harness.LoginBlock.Split('\n')[1]);
+            h.RunUntil(() => h.Shown(M + "rank/myinfo"));
+            h.Push("send 2 200 b:1 i:0 i:8 s36:夜场 b:1 i:5 b:0 i:12 i:3725 b:3 b:0");
+            h.Do("click " + M + "tabs/rewardTab/Sprite");
+            Assert.Equal("08000000", h.Sent("2_202", 2));
+            h.Push("send 2 202 b:1 i:1 i:1 i:100");
+            Assert.Null(h.Find(M + "reward/rewardList/MatchRewardItem(Clone)#2"));
+
             h.Do("click " + M + "backBtn");
             h.RunUntil(() => h.Shown("UI Root/UIHall/Center/Main"));
             Assert.EndsWith("01000000", h.SentAll("1_1").Last());
