@@ -45,9 +45,8 @@ public class UIMatchCombat : MonoBehaviour {
 	public void Show(){
 		selfTran.gameObject.SetActive(true);
 		scrollView.gameObject.SetActive(true);
-		// Only the first show loads; later shows keep the rows already loaded.
+		// Shows load until the first reply arrives; later shows keep the rows already loaded.
 		if(IsFirstLoad){
-			IsFirstLoad = false;
 			UICombat.Self.ShowLoading(15f, null);
 			LoadMatchList();
 		}
@@ -89,6 +88,7 @@ public class UIMatchCombat : MonoBehaviour {
 		// Loading is cleared on every reply, so a failed page can be retried by dragging again.
 		UICombat.Self.HideLoading();
 		IsLoading = false;
+		IsFirstLoad = false;
 		Debug.Log("MatchCombatIE result="+www.text);
 		if(string.IsNullOrEmpty(www.error)){
 			string data = www.text;

@@ -42,8 +42,8 @@ public class UIMatchCombatDetail : MonoBehaviour
         MyRankItem.SetRankInfo(rankData);
         Debug.Log("UIMatchCombatDetail show="+matchId+","+loadedMatchId);
         // Reopening the same match keeps the rows and pages already loaded. Only the player's own
-        // row is refreshed.
-        if (matchId == loadedMatchId) return;
+        // row is refreshed. With no row loaded yet (the request was stopped or failed) it asks again.
+        if (matchId == loadedMatchId && rankItemList.Count > 0) return;
         ClearDetailItem();
         loadedMatchId = matchId;
         IsDragLoad = true;

@@ -339,11 +339,17 @@ public class WebTests
             h.Web("Poker/Majiang/getCombatRaceDetail.json", """{"result":200,"data":[{"uid":10009,"nick":"冠军","apptimes":1,"maxjifen":120,"maxtime":1700000000,"ranknum":1,"reward":200}]}""");
             h.Do("click UI Root/UIHall/Right/BtnRecord");
             h.Do("click UI Root/UICombat/tabs/matchTab/Sprite");
+            // Left for the friend tab before the list's reply and back: the list still loads.
+            h.Do("click UI Root/UICombat/tabs/friendTab/Sprite");
+            h.Do("click UI Root/UICombat/tabs/matchTab/Sprite");
             string row = "UI Root/UICombat/contents/matchCon/ScrollView/MatchRecordItem(Clone)/";
             h.Shows(row + "top/matchName", "周赛");
             Assert.Equal("12-01至12-07", h.Label(row + "top/matchTime"));
             Assert.Equal("88", h.Label(row + "center/bestScore"));
 
+            h.Do("click " + row + "top/detailBtn");
+            // Back before the ranking's reply and the same match again: the ranking still loads.
+            h.Do("click UI Root/UICombat/background/BtnClose");
             h.Do("click " + row + "top/detailBtn");
             h.RunUntil(() => h.Do("show UI Root/UICombat/contents/matchCon/detail/rankList").Contains("冠军"));
             Assert.Equal("9", Request(h, "/Poker/Majiang/getCombatRaceDetail")["bsid"]);
