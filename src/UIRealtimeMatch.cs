@@ -141,9 +141,10 @@ public class UIRealtimeMatch : MonoBehaviour {
         }
     }
     /// <summary>
-    /// This receives a page of ranking data from the server. Rows are appended after the existing
-    /// ones, and the scroll is reset only for page 1. The call is ignored while the rank view is
-    /// closed.
+    /// This receives a page of ranking data from the server. Page n fills the rows from
+    /// (n-1)*pageSize on, reusing rows already there (kept when the view closed, or a page asked
+    /// for again) and adding pageSize rows when none are left. The scroll is reset only for page 1.
+    /// The call is ignored while the rank view is closed.
     /// </summary>
     public void LoadMoreRankList(List<MatchRankRecordData> dataList,MatchRankRecordData myRank=null)
     {
@@ -161,8 +162,8 @@ public class UIRealtimeMatch : MonoBehaviour {
         // A page shorter than pageSize stops further drag requests.
         if (dataList.Count < pageSize)
             IsDragLoad = false;
-        int count = rankItemList.Count;
-        if (dataList.Count > 0)
+        int count = (currPageNo - 1) * pageSize;
+        if (dataList.Count > 0 && rankItemList.Count <= count)
         {
             InitMatchRankList();
         }

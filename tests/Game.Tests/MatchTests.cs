@@ -201,6 +201,12 @@ public class MatchTests
             h.RunUntil(() => h.Find(RT + "rank/list/rankList/RankItem(Clone)") != null);
             Assert.Equal("高手", h.Label(RT + "rank/list/rankList/RankItem(Clone)/nick"));
             Assert.Equal("5", h.Label(RT + "rank/myinfo/currRank"));
+            // Closed and opened again: page one fills the rows kept, from the top.
+            h.Do("click " + RT + "rank/closeBtn");
+            h.Do("click " + RT + "anchor/matchBtn");
+            h.Sent("2_203", 3);
+            h.Push("send 2 203 b:2 " + MyRank + " b:1 " + Other);
+            Assert.Equal(110f, h.Find(RT + "rank/list/rankList/RankItem(Clone)").transform.localPosition.y);
 
             h.Push("send 2 205 " + MyRank);
             Assert.Equal("40", h.Label(RT + "rank/myinfo/currJf"));
