@@ -130,10 +130,11 @@ public class UIMatchCombat : MonoBehaviour {
 			}
 		}
 		// The empty tip is shown only for first loads; a failed later page leaves existing rows as
-		// they are.
+		// they are. A failed or empty page takes its number back, so the next drag asks for it again.
 		if(reload){
 			tipObj.SetActive(true);
 		}
+		currPageNo--;
 	}
 	
 	public void SetData(List<MatchRecordData> data, bool resetScroll){
@@ -177,6 +178,10 @@ public class UIMatchCombat : MonoBehaviour {
 		// Stops an open request so its reply cannot fill a hidden or cleared list.
 		StopAllCoroutines();
 		selfTran.gameObject.SetActive(false);
+		// A page stopped while loading is asked for again by the next drag.
+		if(IsLoading){
+			currPageNo--;
+		}
 		IsLoading = false;
 		// Without ResetAll, rows and the page number stay for the next Show.
 		if(ResetAll){

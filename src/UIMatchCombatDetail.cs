@@ -57,6 +57,11 @@ public class UIMatchCombatDetail : MonoBehaviour
         // drag can request again.
         StopAllCoroutines();
         selfTran.gameObject.SetActive(false);
+        // A page stopped while loading is asked for again by the next drag.
+        if (IsLoading)
+        {
+            currPageNo--;
+        }
         IsLoading = false;
         // ResetAll forgets the loaded match, so the next Show for any match id starts again from
         // page 1.
@@ -88,8 +93,8 @@ public class UIMatchCombatDetail : MonoBehaviour
         yield return www;
         UICombat.Self.HideLoading();
         // IsLoading is cleared before the response is checked, so an error or empty reply still
-        // allows the next drag to ask for a page. currPageNo was already advanced, so that drag
-        // asks for the following page.
+        // allows the next drag to ask for a page. Such a reply takes currPageNo back, so that drag
+        // asks for the same page again.
         IsLoading = false;
         Debug.Log("MatchRanktIE result=" + www.text);
         if (string.IsNullOrEmpty(www.error))
@@ -122,10 +127,12 @@ public class UIMatchCombatDetail : MonoBehaviour
                             rankDatas.Add(itemData);
                         }
                         SetData(rankDatas, reload);
+                        yield break;
                     }
                 }
             }
         }
+        currPageNo--;
     }
 
     public void SetData(List<MatchRankRecordData> data,bool resetScroll)
