@@ -167,10 +167,9 @@ public class MatchDeskInfo : MonoBehaviour
             length = tipsTwo.Length;
         }
 
-        // Random.value*(length-1) truncated never equals length-1 except when Random.value is
-        // exactly 1, so the last tip is almost never shown. For example, length 5 gives index
-        // 0..4.
-        int index = (int)(UnityEngine.Random.value * (length - 1));
+        // Random.Range with int bounds excludes the upper one, so every tip can be picked. For
+        // example, length 5 gives index 0..4.
+        int index = UnityEngine.Random.Range(0, length);
         if (Room.currRoomInfo.MJPlayType == 2)
         {
             m_tipsLabel.text = "提示:" + tipsTwo[index];
@@ -213,7 +212,7 @@ public class MatchDeskInfo : MonoBehaviour
             // A new tip is picked every 3 seconds. The same tip can be chosen twice in a row.
             if (Time.time - NowTime > 3)//提示切换时间
             {
-                index = (int)(UnityEngine.Random.value * (length - 1));
+                index = UnityEngine.Random.Range(0, length);
                 if (Room.currRoomInfo.MJPlayType == 2)
                 {
                     m_tipsLabel.text = "提示:" + tipsTwo[index];

@@ -71,10 +71,13 @@ public class MatchDetail : MonoBehaviour
 
     public void RefreshDetailInfo(string matchName, int beginTime, int endTime, int cost, byte wanfa, string content)
     {
-        // Replies that arrive after the panel is closed are dropped; the next Show for the same id
-        // will not request them again.
+        // Replies that arrive after the panel is closed are dropped; the match is forgotten, so the
+        // next Show for the same id requests them again.
         if (!selfTran.gameObject.activeSelf)
+        {
+            loadedMatchId = 0;
             return;
+        }
         nameLabel.text = matchName;
         timeLabel.text = string.Format("{0}至{1}", 
                          GameSDK.GetNoralTime(beginTime.ToString()).ToString("yyyy/MM/dd HH:mm"),

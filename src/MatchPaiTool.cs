@@ -64,19 +64,21 @@ public class MatchPaiTool : MonoBehaviour
             }
             if (GUI.Button(new Rect(Screen.width / 2 - 370 + 340, Screen.height / 2 + 120, 40, 40), "配牌"))
             {
-                // The trailing separator is stripped so that Split counts tiles, not tiles plus
-                // one. An empty string still splits into 1 part, so it is never sent.
-                if (str.Length > 0 && str[str.Length - 1].ToString() == "|")
+                // The trailing separator is stripped from a copy so that Split counts tiles, not
+                // tiles plus one, and the next tile picked still starts a new code. An empty string
+                // still splits into 1 part, so it is never sent.
+                string hand = str;
+                if (hand.Length > 0 && hand[hand.Length - 1].ToString() == "|")
                 {
-                    str = str.Remove(str.Length - 1);
+                    hand = hand.Remove(hand.Length - 1);
                 }
-                Debug.Log("str  : "+str);
-                int number = str.Split('|').Length;
+                Debug.Log("str  : "+hand);
+                int number = hand.Split('|').Length;
                 if (number == 13)
                 {
                     // The length argument is cast to byte, so it only fits while the string stays
                     // under 256 characters. Thirteen codes of two digits plus 12 separators is 38.
-                    GameMsg.Self.TestSendMsg_4_1(90, (byte)str.Length, str);
+                    GameMsg.Self.TestSendMsg_4_1(90, (byte)hand.Length, hand);
                     GameMsg.Self.SendMsg_4_1(true);
                     isShowTool = false;
                 }

@@ -207,7 +207,8 @@ public class MatchRankItem : MonoBehaviour
 
     void OnDestroy()
     {
-        // OnDestroy goes through the full Clear and its setters, not only StopAllCoroutines.
-        Clear();
+        // Only the head download stops: the labels may never have been found (no Init), and
+        // the object's state is not changed while it is destroyed.
+        StopAllCoroutines();
     }
 }

@@ -246,7 +246,6 @@ public class UIRealtimeMatch : MonoBehaviour {
     {
         SoundHelper.Self.PlayButtonVolume();
         Hide();
-        SoundHelper.Self.PlayButtonVolume();
         ShowUserReadyState.Self.HideDeskAllReadyUI();
         GameRun.Self.G_BeginInit(true,true);
         UIApplyDisband.Self.HideApplyUI();
