@@ -45,9 +45,8 @@ public class UIMatchCombat : MonoBehaviour {
 	public void Show(){
 		selfTran.gameObject.SetActive(true);
 		scrollView.gameObject.SetActive(true);
-		// Only the first show loads; later shows keep the rows already loaded.
+		// Shows load until the first reply arrives; later shows keep the rows already loaded.
 		if(IsFirstLoad){
-			IsFirstLoad = false;
 			UICombat.Self.ShowLoading(15f, null);
 			LoadMatchList();
 		}
@@ -89,6 +88,7 @@ public class UIMatchCombat : MonoBehaviour {
 		// Loading is cleared on every reply, so a failed page can be retried by dragging again.
 		UICombat.Self.HideLoading();
 		IsLoading = false;
+		IsFirstLoad = false;
 		Debug.Log("MatchCombatIE result="+www.text);
 		if(string.IsNullOrEmpty(www.error)){
 			string data = www.text;
@@ -130,10 +130,11 @@ public class UIMatchCombat : MonoBehaviour {
 			}
 		}
 		// The empty tip is shown only for first loads; a failed later page leaves existing rows as
-		// they are.
+		// they are. A failed or empty page takes its number back, so the next drag asks for it again.
 		if(reload){
 			tipObj.SetActive(true);
 		}
+		currPageNo--;
 	}
 	
 	public void SetData(List<MatchRecordData> data, bool resetScroll){
@@ -177,6 +178,10 @@ public class UIMatchCombat : MonoBehaviour {
 		// Stops an open request so its reply cannot fill a hidden or cleared list.
 		StopAllCoroutines();
 		selfTran.gameObject.SetActive(false);
+		// A page stopped while loading is asked for again by the next drag.
+		if(IsLoading){
+			currPageNo--;
+		}
 		IsLoading = false;
 		// Without ResetAll, rows and the page number stay for the next Show.
 		if(ResetAll){
