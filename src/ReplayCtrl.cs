@@ -571,7 +571,7 @@ public class ReplayCtrl : MonoBehaviour
     /// <summary>
     /// Collects the coin changes recorded for step num. Sites with a positive change are gainers
     /// and negative are losers, and zero is ignored. The first gainer is shown as the single
-    /// winner.
+    /// winner; with no gainer nothing is shown.
     /// </summary>
     private void Replay_4_15(int num)
     {
@@ -600,7 +600,8 @@ public class ReplayCtrl : MonoBehaviour
         }
         if (self_win.Count != 1)
             Debug.Log((object)("Replay_4_15_Data-->杠数据不对，_winPlayerindexs.Count = " + (object)self_win.Count));
-        ShowUserFen.Self.ShowOper((PaiOper)(int)this.zjMsg.zj_opt[num].opt, self_win[0], self_coin1[0], 0L, self_lose, self_coin2);
+        if (self_win.Count > 0)
+            ShowUserFen.Self.ShowOper((PaiOper)(int)this.zjMsg.zj_opt[num].opt, self_win[0], self_coin1[0], 0L, self_lose, self_coin2);
     }
 
     private void Replay_4_49()

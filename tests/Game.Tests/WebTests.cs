@@ -197,8 +197,9 @@ public class WebTests
         return Enumerable.Range(0, site == 0 ? 14 : 13).Select(k => 21 + (site * 11 + k) % 9).ToList();
     }
 
-    // One round: site 0 deals and discards, site 1 draws and wins on it.
-    static byte[] Record()
+    // One round: site 0 deals and discards, site 1 draws and wins on it (gang: after the draw, an an gang
+    // whose coin changes the record lacks).
+    static byte[] Record(bool gang = false)
     {
         ZhjMessage m = new ZhjMessage { zj_roomid = 1, zj_deskid = 1234, zj_steps = 3, zj_acInfo = new ActInfMessage { dijin = 2, desktype = 4 } };
         for (uint s = 0; s < 4; s++)
@@ -221,6 +222,10 @@ public class WebTests
         }
         m.zj_opt.Add(new OptMessage { site = 0, opt = 3, pai = 21 });
         m.zj_opt.Add(new OptMessage { site = 1, opt = 20, pai = 33 });
+        if (gang)
+        {
+            m.zj_opt.Add(new OptMessage { site = 1, opt = 10, pai = 23 });
+        }
         m.zj_opt.Add(new OptMessage { site = 1, opt = 40, pai = 33 });
         m.zj_acInfo.winUser.Add(new PlayWinMessage { w_site = 1, w_hupai = 33 });
         using (MemoryStream ms = new MemoryStream())
@@ -305,7 +310,8 @@ public class WebTests
         }
     }
 
-    // J18: a replay by code: an unknown code (empty answer) says so, a known one plays.
+    // J18: a replay by code: an unknown code (empty answer) says so, a known one plays, its gang step
+    // without recorded coin changes too.
     [Fact]
     public void J18_ReplayByCode()
     {
@@ -320,7 +326,7 @@ public class WebTests
             h.Do("input " + check + "InputJuhao R0404");
             h.Do("click " + check + "btnOK");
             h.Shows(check + "Tips", "回放码不存在!");
-            Replay(h, Record());
+            Replay(h, Record(gang: true));
             h.Do("input " + check + "InputJuhao R0001");
             h.Do("click " + check + "btnOK");
             AssertReplayPlays(h);
