@@ -108,6 +108,13 @@ public class UIChat : MonoBehaviour
         Hide();
         ShowChatBtn(false);
     }
+
+    private void OnDestroy()
+    {
+        MessageLogic.event_Chat -= ChatMsg;
+        MessageLogic.event_chat_tool -= SendTool;
+        MessageLogic.event_RollChat -= RollMsg;
+    }
     /// <summary>
     /// true is the phrase-tab state and false the expression-tab state. One flag flips both
     /// buttons' bg/check pair and moves the outline between the two labels.
