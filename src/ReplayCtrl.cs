@@ -611,13 +611,12 @@ public class ReplayCtrl : MonoBehaviour
         List<byte>[] self_enddata = new List<byte>[4];
         List<byte> self_ZhuangIndex = new List<byte>();
         byte _nextZhuangIndex = 0;
-        // winUser and endUser are read at the same index, so endUser needs at least as many
-        // entries as winUser.
+        // endUser is indexed by site, so each winner's hu type is read at its w_site.
         for (int index = 0; index < this.zjMsg.zj_acInfo.winUser.Count; ++index)
         {
             byte playerIndexBySiteId = Desk.GetPlayerIndexBySiteId((byte)this.zjMsg.zj_acInfo.winUser[index].w_site);
             byte num1 = (byte)this.zjMsg.zj_acInfo.winUser[index].w_hupai;
-            byte num2 = (byte)this.zjMsg.zj_acInfo.endUser[index].u_hutype;
+            byte num2 = (byte)this.zjMsg.zj_acInfo.endUser[(int)this.zjMsg.zj_acInfo.winUser[index].w_site].u_hutype;
             self_ZhuangIndex.Add(playerIndexBySiteId);
             self_hupai.Add(num1);
             self_fen.Add((long)num2);
