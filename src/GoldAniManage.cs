@@ -95,7 +95,7 @@ public class GoldAniManage : MonoBehaviour {
 		float range=UnityEngine.Random.Range (minRange,maxRange);
 		Quaternion qut=Quaternion.Euler(0,0,angle);
 		// Scatters coins on a ring 10 to 20 units from the lose point, in a random direction.
-		return originTran.localPosition+qut*Vector3.left*range;
+		return qut*Vector3.left*range;
 	}
 
 }

@@ -205,7 +205,8 @@ public class TableTests
         }
     }
 
-    // J27 + J24: a gang payment pops up (4_15); the round end lays the hands down and answers 4_16,
+    // J27 + J24: a gang payment pops up (4_15) and the payer's coins scatter 10-20 units around its
+    // lose point (off its player node); the round end lays the hands down and answers 4_16,
     // the leftover wall answers 4_49; the scores (4_50) open the settlement whose 下一局 sends ready.
     [Fact]
     public void J27_J24_RoundSettlementAndNextRound()
@@ -213,9 +214,12 @@ public class TableTests
         using (Harness h = Seated())
         {
             h.Push(Snapshot(Hand13, 0));
+            Transform lose = h.Find("Game/GoldAni/2D/player0/lose").transform;
+            lose.localPosition = new Vector3(-120, -60, 0);
             h.Push("send 4 15 b:8 b:1 l:6 l:0 l:0 b:1 b:0 l:-6 l:0");
             Assert.Equal("+6", h.Label("UI Root/ShowUserFen/root1/user_gfen1/gangfen"));
             Assert.Equal("-6", h.Label("UI Root/ShowUserFen/root0/user_gfen0/gangfen"));
+            Assert.All(Enumerable.Range(1, 9).Select(i => lose.Find("gold" + i).localPosition.magnitude), d => Assert.InRange(d, 10f, 20f));
             h.Push("send 4 16 b:2 b:1 b:1 l:12 l:0 l:0 b:14 l:16 b:2 b:14 b:14 b:3 b:0 l:-4 l:0 b:0 b:2 l:-4 l:0 b:0 b:3 l:-4 l:0 b:0");
             h.Frames(5);
             Assert.Equal("02", h.Sent("4_16"));
