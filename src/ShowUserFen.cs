@@ -235,7 +235,7 @@ public class ShowUserFen : MonoBehaviour
 			}
 		}
 		List<byte> goldSeats = new List<byte>();
-		if (Desk.Me.IsOb)
+		if (ReplayCtrl.Self.IsReplay || Desk.Me.IsOb)
 		{
 			for (int j = 0; j < loseseat.Count; j++)
 			{
