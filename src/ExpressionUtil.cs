@@ -166,6 +166,8 @@ public class ExpressionUtil : MonoBehaviour {
 					for (int i = 0; i < toolNum; i++) {
 						StartCoroutine (SliderTool (i, needEuler, 0));
 					}
+					// The angle just applied is stored, so the next frame adds only its own move.
+					orginPos = currPos;
 				}
 			}
 			lastFramePos = currPos;
@@ -201,7 +203,7 @@ public class ExpressionUtil : MonoBehaviour {
 		float smoothTime = 0;
 		Transform targetTran = toolList[toolId];
 		int tid = ConvertInfoIndexToKissIndex (toolId);
-		Quaternion startQuat = !IsExpand ? Quaternion.Euler (new Vector3 (0, 0, ToolEulerAngles [toolId])) : Quaternion.identity;
+		Quaternion startQuat = !IsExpand ? Quaternion.Euler (new Vector3 (0, 0, ToolEulerAngles [toolId] + 90 * (1-Playerindex))) : Quaternion.identity;
 		// Tool tid opens to 45 × tid + 10 degrees, for example tool 2 at 100 degrees.
 		Quaternion endQuat = !IsExpand ? Quaternion.identity : Quaternion.Euler (new Vector3 (0, 0, averageAngle * tid + offsetAngle));
 		Vector3 eulerDirection = Vector3.right;
