@@ -96,7 +96,8 @@ public class SoundHelper : MonoBehaviour
     void MessageLogic_event_SetSound(int type, bool On_Off, float value)
     {
         // type 1 sets the effects switch and volume, type 2 the music switch and volume; other
-        // values are ignored. The volume is applied even when the switch is turned off.
+        // values are ignored. The volume is stored even when the switch is turned off; the music
+        // then stays silent until its switch is on again.
         if (type == 1)
         {
             if (this.OtherSoundEnable != On_Off)
@@ -441,7 +442,7 @@ public class SoundHelper : MonoBehaviour
         if (isBack)
         {
             currBackSoundVal = val;
-            targets[0].volume = Mathf.Clamp01(val);
+            targets[0].volume = backsoundenable ? Mathf.Clamp01(val) : 0f;
             // Starting the music when the volume rises above 0 and nothing is playing covers
             // turning up a muted track; only the Game and Hall views have a track.
             if (val > 0 && !targets[0].isPlaying)
