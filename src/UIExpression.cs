@@ -13,7 +13,12 @@ public class UIExpression : MonoBehaviour {
 
     public static UIExpression Get(GameObject go)
     {
-        return go.GetComponent<UIExpression>() ?? go.AddComponent<UIExpression>();
+        UIExpression expression = go.GetComponent<UIExpression>();
+        if (expression == null)
+        {
+            expression = go.AddComponent<UIExpression>();
+        }
+        return expression;
     }
     public void Show(int playerIndex, int index)
     {
