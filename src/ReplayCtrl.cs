@@ -571,7 +571,7 @@ public class ReplayCtrl : MonoBehaviour
     /// <summary>
     /// Collects the coin changes recorded for step num. Sites with a positive change are gainers
     /// and negative are losers, and zero is ignored. The first gainer is shown as the single
-    /// winner.
+    /// winner; with no gainer nothing is shown.
     /// </summary>
     private void Replay_4_15(int num)
     {
@@ -600,7 +600,8 @@ public class ReplayCtrl : MonoBehaviour
         }
         if (self_win.Count != 1)
             Debug.Log((object)("Replay_4_15_Data-->杠数据不对，_winPlayerindexs.Count = " + (object)self_win.Count));
-        ShowUserFen.Self.ShowOper((PaiOper)(int)this.zjMsg.zj_opt[num].opt, self_win[0], self_coin1[0], 0L, self_lose, self_coin2);
+        if (self_win.Count > 0)
+            ShowUserFen.Self.ShowOper((PaiOper)(int)this.zjMsg.zj_opt[num].opt, self_win[0], self_coin1[0], 0L, self_lose, self_coin2);
     }
 
     private void Replay_4_49()
@@ -610,13 +611,12 @@ public class ReplayCtrl : MonoBehaviour
         List<byte>[] self_enddata = new List<byte>[4];
         List<byte> self_ZhuangIndex = new List<byte>();
         byte _nextZhuangIndex = 0;
-        // winUser and endUser are read at the same index, so endUser needs at least as many
-        // entries as winUser.
+        // endUser is indexed by site, so each winner's hu type is read at its w_site.
         for (int index = 0; index < this.zjMsg.zj_acInfo.winUser.Count; ++index)
         {
             byte playerIndexBySiteId = Desk.GetPlayerIndexBySiteId((byte)this.zjMsg.zj_acInfo.winUser[index].w_site);
             byte num1 = (byte)this.zjMsg.zj_acInfo.winUser[index].w_hupai;
-            byte num2 = (byte)this.zjMsg.zj_acInfo.endUser[index].u_hutype;
+            byte num2 = (byte)this.zjMsg.zj_acInfo.endUser[(int)this.zjMsg.zj_acInfo.winUser[index].w_site].u_hutype;
             self_ZhuangIndex.Add(playerIndexBySiteId);
             self_hupai.Add(num1);
             self_fen.Add((long)num2);
