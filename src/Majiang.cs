@@ -72,7 +72,7 @@ public class Majiang : MonoBehaviour
     private bool isshowpiziflag = false;
     private bool showhandLaizEffect = false;
     public GameObject Pizi;
-    private Color32 pizicolor=new Color32((byte)146,(byte)137,(byte)91,(byte)255);
+    private Color32 pizicolor=new Color32(146,137,91,255);
 
 
     private bool bInit = false;
@@ -502,8 +502,7 @@ public class Majiang : MonoBehaviour
     //牌朝上
     public void ReTexture()
     {
-        byte val = (byte)ENM_MajiangBgImg.JIA;
-        PaiRender.material.mainTexture = ResHelper.GetMJRes(false, val);       
+        PaiRender.material.mainTexture = ResHelper.GetMJRes(false, (byte)ENM_MajiangBgImg.JIA);       
     }
     
     public void AddAni(string name)
