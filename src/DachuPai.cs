@@ -82,17 +82,17 @@ public class DachuPai : PaiArr
         int allNum = 0;
         for (int k = 0; k < cnLineNum; k++)
         {
-            int num = cnRowNum + k * 3;
-            allNum = allNum + num;
+            int lineLen = cnRowNum + k * 3;
+            allNum = allNum + lineLen;
         }
 
         allPaiPos = new Vector3[allNum];
 
         for (int i = 0; i < cnLineNum; i++)
         {
-            int num = cnRowNum + i * 3;
+            int lineLen = cnRowNum + i * 3;
 
-            for (int j = 0; j < num; j++)
+            for (int j = 0; j < lineLen; j++)
             {
                 // Index of the row start: row 0 starts at 0, row 1 at 6, row 2 at 6 + 9 = 15,
                 // which is i * 6 + (i - 1) * 3.
@@ -113,17 +113,17 @@ public class DachuPai : PaiArr
         int allNum = 0;
         for (int k = 0; k < cnLineNum; k++)
         {
-            int num = cnRowNum + k * 3;
-            allNum = allNum + num;
+            int lineLen = cnRowNum + k * 3;
+            allNum = allNum + lineLen;
         }
 
         allCoinPos = new Vector3[allNum];
 
         for (int i = 0; i < cnLineNum; i++)
         {
-            int num = cnRowNum + i * 3;
+            int lineLen = cnRowNum + i * 3;
 
-            for (int j = 0; j < num; j++)
+            for (int j = 0; j < lineLen; j++)
             {
                 int prevLineNum = i <= 0 ? 0 : ((i - 1) * 3);
                 int index = i * cnRowNum + j + prevLineNum;
@@ -142,9 +142,9 @@ public class DachuPai : PaiArr
         {
             for (int k = 0; k < cnLineNum; k++)
             {
-                int num = cnRowNum + k * 3;
+                int lineLen = cnRowNum + k * 3;
 
-                for (int j = 0; j < num; j++)
+                for (int j = 0; j < lineLen; j++)
                 {
                     int prevLineNum = k <= 0 ? 0 : ((k - 1) * 3);
                     int index = k * cnRowNum  + j + prevLineNum;
