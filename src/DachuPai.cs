@@ -148,7 +148,7 @@ public class DachuPai : PaiArr
                 {
                     int prevLineNum = k <= 0 ? 0 : ((k - 1) * 3);
                     int index = k * cnRowNum  + j + prevLineNum;
-                    GameObject go = GameObject.Instantiate(PrefPai) as GameObject;
+                    GameObject go = GameObject.Instantiate(PrefPai);
                     go.transform.parent = KeyPoint[i];
                     go.transform.localRotation = Quaternion.identity;
                     go.transform.localPosition = allPaiPos[index];
@@ -252,7 +252,7 @@ public class DachuPai : PaiArr
 
     public Vector3[] GetAllCoinPos()
     {
-        return this.allCoinPos;
+        return allCoinPos;
     }
 
     //得到玩家打出去的指定牌
@@ -294,7 +294,7 @@ public class DachuPai : PaiArr
                 else
                 {
                     // The server already has this discard, so it is only shown, never sent again.
-                    Chupai(player, DacPai[(int)player][DacPai[i].Count - 1], true);
+                    Chupai(player, DacPai[player][DacPai[i].Count - 1], true);
                 }
             }
             else
@@ -417,7 +417,7 @@ public class DachuPai : PaiArr
                     {
                         // The server already has this discard, so it is only shown, never sent
                         // again.
-                        Chupai(player, DacPai[(int)player][DacPai[i].Count - 1], true);
+                        Chupai(player, DacPai[player][DacPai[i].Count - 1], true);
                     }
                 }
             }
