@@ -57,7 +57,7 @@ public class DachuPai : PaiArr
     void InitPoint()
     {
         Transform keypointTran;
-        if (Room.currRoomInfo.MJPlayType ==2)
+        if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
             keypointTran = selfTran.FindChild("keypoint2");
         }

@@ -24,7 +24,7 @@ public class MjIcon : MonoBehaviour
         Transform tmp;
         // The layout is read once in Awake, so the room's play type must be set before this object
         // wakes.
-        if (Room.currRoomInfo.MJPlayType == 2)
+        if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
             tmp = selfTran.FindChild("point2");
         }
@@ -37,7 +37,7 @@ public class MjIcon : MonoBehaviour
         // the marker to a null slot.
         for (int i = 0; i < 4; i++)
         {
-            if (Room.currRoomInfo.MJPlayType == 2)
+            if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
             {
                 if (i % 2 != 0)
                 {
