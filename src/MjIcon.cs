@@ -21,16 +21,16 @@ public class MjIcon : MonoBehaviour
 
         selfTran = transform;
 
-        Transform tmp;
+        Transform pointsTran;
         // The layout is read once in Awake, so the room's play type must be set before this object
         // wakes.
         if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
-            tmp = selfTran.FindChild("point2");
+            pointsTran = selfTran.FindChild("point2");
         }
         else
         {
-            tmp = selfTran.FindChild("point");
+            pointsTran = selfTran.FindChild("point");
         }
         
         // The two-player layout fills only seats 0 and 2. ShowIcon with seat 1 or 3 then parents
@@ -44,7 +44,7 @@ public class MjIcon : MonoBehaviour
                     continue;
                 }
             } 
-            IconPos[i] = tmp.FindChild("Hand_Point" + i).transform;
+            IconPos[i] = pointsTran.FindChild("Hand_Point" + i).transform;
         }
 
         mjIcon.SetActive(false);
