@@ -159,10 +159,10 @@ public class DeskPai :PaiArr
         {
             for (int layer = 0; layer < cnLayerNum; ++layer)
             {
-                int num = row * cnLayerNum + layer;
+                int slot = row * cnLayerNum + layer;
                 // Slot n = row * 2 + layer, so even slots are the lower layer and odd slots the
                 // upper; e.g. row 3, layer 1 is slot 7 at 3 * xoffset + yoffset.
-                allPaiPos[num] = xoffset * (float)row + yoffset * (float)layer;
+                allPaiPos[slot] = xoffset * (float)row + yoffset * (float)layer;
             }
         }
     }
@@ -178,12 +178,12 @@ public class DeskPai :PaiArr
             {
                 for (int layer = 0; layer < cnLayerNum; ++layer)
                 {
-                    int num = row * cnLayerNum + layer;//第几个
-                    GameObject obj = Instantiate(PrefPai);
-                    obj.transform.parent = KeyPoint[key];
-                    obj.transform.localPosition = allPaiPos[num];
-                    obj.transform.localRotation = Quaternion.identity;
-                    Majiang cang = obj.GetComponent<Majiang>();
+                    int slot = row * cnLayerNum + layer;//第几个
+                    GameObject paiObj = Instantiate(PrefPai);
+                    paiObj.transform.parent = KeyPoint[key];
+                    paiObj.transform.localPosition = allPaiPos[slot];
+                    paiObj.transform.localRotation = Quaternion.identity;
+                    Majiang cang = paiObj.GetComponent<Majiang>();
                     cang.LocalPos = cang.transform.localPosition;
                     cang.tag = "DeskPai";
                     cang.ShowNormalShadow = false;
@@ -223,11 +223,11 @@ public class DeskPai :PaiArr
         PiziPosIndex = 255;
         for (int i = 0; i < AllPai.Count; i++)
         {
-            Majiang temp = AllPai[i];
-            temp.Init();
-            temp.isLaizi = false;
-            temp.IsPizi = false;
-            temp.IsShowPiziFlag = false;
+            Majiang pai = AllPai[i];
+            pai.Init();
+            pai.isLaizi = false;
+            pai.IsPizi = false;
+            pai.IsShowPiziFlag = false;
         }
     }
 
