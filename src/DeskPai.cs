@@ -238,8 +238,8 @@ public class DeskPai :PaiArr
     public void Show(byte zhuang)
     {
         AllPai.Clear();
-        int num = 0;
-        int luckPaiCount = 0;
+        int sideNum = 0;
+        int allPaiCount = 0;
         for (int i = 0; i < 4; i++)
         {
             if (Room.currRoomInfo.MJPlayType == (byte)MahjongGameType.EM_LIAN_LIAN_KAN)
@@ -247,7 +247,7 @@ public class DeskPai :PaiArr
                 // Only sides 0 and 2 are filled, 32 tiles each, giving the 64-tile wall used in
                 // ReConncet and SetSaiziArr.
                 if (i % 2 == 1) continue;
-                num = 32;
+                sideNum = 32;
             }
             else
             {
@@ -256,30 +256,30 @@ public class DeskPai :PaiArr
                 int rank = (i - zhuang + 4) % 4;
                 if (rank % 2 == 0)
                 {
-                    num = 28;
+                    sideNum = 28;
                 }
                 else
                 {
-                    num = 26;
+                    sideNum = 26;
                 }
             }
 
             int begin = 32 * i;
-            for (int j = begin; j < begin + num; ++j)
+            for (int j = begin; j < begin + sideNum; ++j)
             {
                 // AllPai indices are contiguous across sides even though tempAllPai indices jump
                 // by 32 per side, so AllPai index differs from tempAllPai index after the first
                 // side.
                 AllPai.Add(tempAllPai[j]);
-                AllPai[luckPaiCount].transform.parent = KeyPoint[i];
-                AllPai[luckPaiCount].transform.localPosition = allPaiPos[j - begin];
-                AllPai[luckPaiCount].transform.localRotation = Quaternion.identity;
+                AllPai[allPaiCount].transform.parent = KeyPoint[i];
+                AllPai[allPaiCount].transform.localPosition = allPaiPos[j - begin];
+                AllPai[allPaiCount].transform.localRotation = Quaternion.identity;
                 // Only lower-layer tiles (even index within a side) get the normal shadow; this
                 // works because every side count is even, so parity stays aligned across sides.
-                AllPai[luckPaiCount].ShowNormalShadow = luckPaiCount % 2 == 0;
-                AllPai[luckPaiCount].SetShadowInFace();
-                AllPai[luckPaiCount].Visible = true;
-                luckPaiCount++;
+                AllPai[allPaiCount].ShowNormalShadow = allPaiCount % 2 == 0;
+                AllPai[allPaiCount].SetShadowInFace();
+                AllPai[allPaiCount].Visible = true;
+                allPaiCount++;
             }
         }
     }
