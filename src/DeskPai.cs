@@ -162,7 +162,7 @@ public class DeskPai :PaiArr
                 int slot = row * cnLayerNum + layer;
                 // Slot n = row * 2 + layer, so even slots are the lower layer and odd slots the
                 // upper; e.g. row 3, layer 1 is slot 7 at 3 * xoffset + yoffset.
-                allPaiPos[slot] = xoffset * (float)row + yoffset * (float)layer;
+                allPaiPos[slot] = xoffset * row + yoffset * layer;
             }
         }
     }
@@ -203,8 +203,7 @@ public class DeskPai :PaiArr
         GameObject go = Instantiate(PrefPai);
         go.transform.parent = transform;
         go.transform.localRotation = Quaternion.identity;
-        Majiang ma = go.GetComponent<Majiang>();
-        Laizipi = ma;
+        Laizipi = go.GetComponent<Majiang>();
         Laizipi.Visible = false;
         Laizipi.isLaizi = false;
         Laizipi.ShowLaizEffect = false;
@@ -832,7 +831,7 @@ public class DeskPai :PaiArr
 
     void TestLaiYou(int lastIndex)
     {
-        this.Show(0);
+        Show(0);
         AllPai[lastIndex].transform.rotation = AllPai[lastIndex].transform.rotation * Quaternion.Euler(0f, -180f, -180f);
         float x = 0, z = 0;
         x = AllPai[lastIndex].transform.position.x;
