@@ -163,7 +163,7 @@ public class CpgPai : PaiArr
                 for (int j = 0; j < 4; j++)
                 {
                     int index = 4 * i + j;
-                    GameObject newobj = Instantiate(PrefPai) as GameObject;
+                    GameObject newobj = Instantiate(PrefPai);
                     Transform PaiTran = newobj.transform;
                     PaiTran.parent = KeyPoint[p];
                     PaiTran.localRotation = Quaternion.identity;
@@ -182,7 +182,7 @@ public class CpgPai : PaiArr
                 }
 
                 //表示玩家针对四个吃碰杠牌的箭头
-                GameObject jintou = Instantiate(jintouObj) as GameObject;
+                GameObject jintou = Instantiate(jintouObj);
                 jintou.transform.parent = arrowTrans[p][i];
                 jintou.transform.localRotation = Quaternion.identity;
                 jintou.transform.localPosition = Vector3.zero;
@@ -248,7 +248,7 @@ public class CpgPai : PaiArr
     /// <returns></returns>
     public List<PlayerOper> GetOperListByPlayerindex(byte playindex)
     {
-        return AllOper[(int)playindex];
+        return AllOper[playindex];
     }
 
     /// <summary>
@@ -418,8 +418,7 @@ public class CpgPai : PaiArr
             {
                 for (int j = 0; j < opertype[i].Count; j++)
                 {
-                    int recDachuIndex = pgIndex[i][j];
-                    ShowOper((byte)i, chupaiIndex[i][j], opertype[i][j], operarr[i][j], recDachuIndex);
+                    ShowOper((byte)i, chupaiIndex[i][j], opertype[i][j], operarr[i][j], pgIndex[i][j]);
                 }
             }
         }
