@@ -433,7 +433,7 @@ public class CpgPai : PaiArr
     {
         // Always returns four entries per set, using 0 for hidden slots, so the list length is 4 ×
         // set count and positions line up with slots.
-        List<byte> list = new List<byte>();
+        List<byte> paiVals = new List<byte>();
         for (int i = 0; i < AllOper[playerindex].Count; i++)
         {
             PlayerOper playeroper = AllOper[playerindex][i];
@@ -441,15 +441,15 @@ public class CpgPai : PaiArr
             {
                 if (playeroper.paiArr[j].Visible)
                 {
-                    list.Add(playeroper.paiArr[j].PaiVal);
+                    paiVals.Add(playeroper.paiArr[j].PaiVal);
                 }
                 else
                 {
-                    list.Add(0);
+                    paiVals.Add(0);
                 }
             }
         }
-        return list;
+        return paiVals;
     }
 
     public void SetLeftPai(List<byte>[] PlayeragangPai)
@@ -463,16 +463,16 @@ public class CpgPai : PaiArr
     /// <returns></returns>
     public List<byte> GetAngangIndex(byte playerIndex)
     {
-        List<byte> list = new List<byte>();
+        List<byte> angangIndex = new List<byte>();
         // Returns slot indices, not tile values.
         for (int i = 0; i < cnOperNum; i++)
         {
             if (AllOper[playerIndex][i].oper == PaiOper.OPER_AGANG)
             {
-                list.Add((byte)i);
+                angangIndex.Add((byte)i);
             }
         }
-        return list;
+        return angangIndex;
     }
 
     public void SetBackColor(int index)
@@ -813,9 +813,9 @@ public class PlayerOper
         oper = PaiOper.OPER_NULL;
         for (int i = 0; i < paiArr.Length; i++)
         {
-            Majiang arr = paiArr[i];
-            arr.Init();
-            arr.ReColor();
+            Majiang pai = paiArr[i];
+            pai.Init();
+            pai.ReColor();
         }
         AllJianTou.SetActive(false);
         AllJianTou.transform.localPosition = Vector3.zero;
