@@ -76,8 +76,8 @@ public class HandManager : MonoBehaviour
 	{
         for (int i = 0; i < 4; i++)
 		{
-            HandMode[i] = (GameObject)Instantiate(womenHand);
-			MjMode[i] = (GameObject)Instantiate(mjPerFab);
+            HandMode[i] = Instantiate(womenHand);
+			MjMode[i] = Instantiate(mjPerFab);
 
             if (HandMode[i] != null && MjMode[i] != null)
             {
