@@ -76,12 +76,12 @@ public class LaiziPai : PaiArr
 						for (int j = 0; j < cnLzLayerNum; j++) {
 								for (int k = 0; k < cnlzPaiNum; k++) {
 										int index = j * cnlzPaiNum + k;
-										GameObject obj = Instantiate (PrefPai) as GameObject;
-										obj.transform.parent = lzKeyPoint [i];
-										obj.transform.localRotation = Quaternion.identity;
-										obj.transform.localPosition = allLaiziPaiPos [index];
+										GameObject go = Instantiate (PrefPai);
+										go.transform.parent = lzKeyPoint [i];
+										go.transform.localRotation = Quaternion.identity;
+										go.transform.localPosition = allLaiziPaiPos [index];
 
-										Majiang pai = obj.GetComponent<Majiang> ();
+										Majiang pai = go.GetComponent<Majiang> ();
 										pai.LocalPos = pai.transform.localPosition;
 										pai.Visible = false;
 										pai.isCanting = false;
