@@ -22,7 +22,7 @@ public class TouchManager : MonoBehaviour
     /// Set by the raycast against 3D objects tagged "MJ", which is a different path from the NGUI
     /// "MyPai" hand tiles.
     /// </summary>
-    private Majiang lastFishSelectedMJ;      //最近点击的一张牌---
+    private Majiang lastDeskSelectedMJ;      //最近点击的一张牌---
     private bool beginCheckMove;             //开始检测麻将
     /// <summary>
     /// The hand tile that is armed for a discard: the first tap sets it, and a second release on
@@ -89,7 +89,7 @@ public class TouchManager : MonoBehaviour
         beforeUpHasMove = false;
 
         beginCheckMove = false;
-        lastFishSelectedMJ = null;
+        lastDeskSelectedMJ = null;
         for (int i = 0; i < GameRun.Self.playerHandsPai.MyPaiArr.Count; i++)
         {
             Majiang mj = GameRun.Self.playerHandsPai.MyPaiArr[i];
@@ -140,11 +140,11 @@ public class TouchManager : MonoBehaviour
         {
             // It resets only when state is in use, so a multi-touch with nothing selected is not
             // affected.
-            if (lastFishSelectedMJ != null || shadowMajiang.Visible || lastSelectedHandMJ!=null)
+            if (lastDeskSelectedMJ != null || shadowMajiang.Visible || lastSelectedHandMJ!=null)
             {
                 hasReset = true;
                 beginCheckMove = false;
-                lastFishSelectedMJ = null;
+                lastDeskSelectedMJ = null;
 
                 beginCheckTouchDrag = false;
                 shadowMajiang.Visible = false;
@@ -257,7 +257,7 @@ public class TouchManager : MonoBehaviour
                 GameObject rayObj = info.collider.gameObject;
                 if (rayObj.tag == "MJ")
                 {
-                    lastFishSelectedMJ = rayObj.GetComponent<Majiang>();
+                    lastDeskSelectedMJ = rayObj.GetComponent<Majiang>();
                     beginCheckMove = true;
                 }
             }
@@ -367,16 +367,16 @@ public class TouchManager : MonoBehaviour
                 GameObject rayObj = info.collider.gameObject;
                 if (rayObj.tag == "MJ")
                 {
-                    lastFishSelectedMJ = rayObj.GetComponent<Majiang>();
+                    lastDeskSelectedMJ = rayObj.GetComponent<Majiang>();
                 }
                 else 
                 { 
-                    lastFishSelectedMJ = null; 
+                    lastDeskSelectedMJ = null; 
                 }
             }
             else 
             { 
-                lastFishSelectedMJ = null; 
+                lastDeskSelectedMJ = null; 
             }
         }
 
@@ -474,9 +474,9 @@ public class TouchManager : MonoBehaviour
             }
             if (beginCheckMove)
             {
-                if (lastFishSelectedMJ != null)
+                if (lastDeskSelectedMJ != null)
                 {
-                    lastFishSelectedMJ = null;
+                    lastDeskSelectedMJ = null;
                 }
                 beginCheckMove = false;
             }
@@ -523,7 +523,7 @@ public class TouchManager : MonoBehaviour
                 GameObject rayObj = info.collider.gameObject;
                 if (rayObj.tag == "MJ")
                 {
-                    lastFishSelectedMJ = rayObj.GetComponent<Majiang>();
+                    lastDeskSelectedMJ = rayObj.GetComponent<Majiang>();
                     beginCheckMove = true;
                 }
                 
@@ -619,13 +619,13 @@ public class TouchManager : MonoBehaviour
                 GameObject rayObj = info.collider.gameObject;
                 if (rayObj.tag == "MJ")
                 {
-                    lastFishSelectedMJ = rayObj.GetComponent<Majiang>();
+                    lastDeskSelectedMJ = rayObj.GetComponent<Majiang>();
                 }
-                else { lastFishSelectedMJ = null; }
+                else { lastDeskSelectedMJ = null; }
             }
             else
             {
-                lastFishSelectedMJ = null;
+                lastDeskSelectedMJ = null;
             }
         }
     }
@@ -653,7 +653,7 @@ public class TouchManager : MonoBehaviour
                 UnityEngine.Debug.Log("rayObj:" + rayObj.name);
                 if (rayObj.tag == "MJ")
                 {
-                    lastFishSelectedMJ = rayObj.GetComponent<Majiang>();
+                    lastDeskSelectedMJ = rayObj.GetComponent<Majiang>();
                     beginCheckMove = true;
                 }
 
@@ -669,13 +669,13 @@ public class TouchManager : MonoBehaviour
                 GameObject rayObj = info.collider.gameObject;
                 if (rayObj.tag == "MJ")
                 {
-                    lastFishSelectedMJ = rayObj.GetComponent<Majiang>();
+                    lastDeskSelectedMJ = rayObj.GetComponent<Majiang>();
                 }
-                else { lastFishSelectedMJ = null; }
+                else { lastDeskSelectedMJ = null; }
             }
             else
             {
-                lastFishSelectedMJ = null;
+                lastDeskSelectedMJ = null;
             }
         }
 
@@ -683,9 +683,9 @@ public class TouchManager : MonoBehaviour
         {
             if (beginCheckMove)
             {
-                if (lastFishSelectedMJ != null)
+                if (lastDeskSelectedMJ != null)
                 {
-                    lastFishSelectedMJ = null;
+                    lastDeskSelectedMJ = null;
                 }
                 beginCheckMove = false;
             }
