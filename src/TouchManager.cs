@@ -276,10 +276,10 @@ public class TouchManager : MonoBehaviour
             {
                 if (hoverObject.tag == "MyPai")
                 {
-                    Majiang temp = hoverObject.GetComponent<Majiang>();
+                    Majiang hoverMJ = hoverObject.GetComponent<Majiang>();
                     // Leaving a tile while it is still selected restores it. EventsEnable controls
                     // whether the hand gets re-laid out.
-                    if (lastPressDownMJ != null && lastPressDownMJ.ISelected && lastPressDownMJ != temp)
+                    if (lastPressDownMJ != null && lastPressDownMJ.ISelected && lastPressDownMJ != hoverMJ)
                     {
                         lastPressDownMJ.G_OnMouseExit();
 
@@ -287,14 +287,14 @@ public class TouchManager : MonoBehaviour
                             ExitResetHandPaiPos(lastPressDownMJ);
                     }
 
-                    if (!temp.ISelected)
+                    if (!hoverMJ.ISelected)
                     {
-                        temp.G_OnMouseEnter();
+                        hoverMJ.G_OnMouseEnter();
 
-                        if (temp.EventsEnable)
-                            EnterResetHandPaiPos(temp);
+                        if (hoverMJ.EventsEnable)
+                            EnterResetHandPaiPos(hoverMJ);
 
-                        lastPressDownMJ = temp;
+                        lastPressDownMJ = hoverMJ;
                     }
                 }
                 else
@@ -549,18 +549,18 @@ public class TouchManager : MonoBehaviour
             {
                 if (hoverObject.tag == "MyPai")
                 {
-                    Majiang temp = hoverObject.GetComponent<Majiang>();
+                    Majiang hoverMJ = hoverObject.GetComponent<Majiang>();
 
                     // Unlike the per-frame path, this path does not check ISelected or re-lay out
                     // the hand. It only sends enter and exit events.
-                    if (lastPressDownMJ != null && lastPressDownMJ != temp)
+                    if (lastPressDownMJ != null && lastPressDownMJ != hoverMJ)
                     {
                         lastPressDownMJ.G_OnMouseExit();
                     }
 
-                    temp.G_OnMouseEnter();
+                    hoverMJ.G_OnMouseEnter();
 
-                    lastPressDownMJ = temp;
+                    lastPressDownMJ = hoverMJ;
                    
                 }
                 else
