@@ -203,7 +203,7 @@ public class TouchManager : MonoBehaviour
                     Vector3 tempPos = temp.transform.localPosition;
 
                     if (selPos.x < tempPos.x)
-                        temp.transform.localPosition = new Vector3((float)(tempPos.x + 0.006f), temp.transform.localPosition.y, temp.transform.localPosition.z);
+                        temp.transform.localPosition = new Vector3(tempPos.x + 0.006f, temp.transform.localPosition.y, temp.transform.localPosition.z);
                 }
             }
         }
@@ -707,8 +707,7 @@ public class TouchManager : MonoBehaviour
                 Touch t = Input.GetTouch(i);
                 if (t.phase == TouchPhase.Moved)
                 {
-                    Touch tt = Input.GetTouch(i);
-                    return tt.position;
+                    return t.position;
                 }
             }
 
