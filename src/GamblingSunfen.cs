@@ -46,11 +46,11 @@ public class GamblingSunfen : MonoBehaviour {
     /// Offset for the hand and meld rows when wild tiles are on show. This leaves room for the
     /// wild-tile strip.
     /// </summary>
-    private Vector3 vec1 = new Vector3(70, -111, -30);
+    private Vector3 laiziRowsPos = new Vector3(70, -111, -30);
     /// <summary>
     /// Offset for the hand and meld rows when no wild tile is shown.
     /// </summary>
-    private Vector3 vec2 = new Vector3(0, -111, -30);
+    private Vector3 plainRowsPos = new Vector3(0, -111, -30);
     /// <summary>
     /// Indexed by seat id, so a seat id must be in the range 0 to 3.
     /// </summary>
@@ -310,13 +310,13 @@ public class GamblingSunfen : MonoBehaviour {
                     }
                     if (sf.mylaizGang[i].Count > 0)
                     {
-                        handpaiTran.localPosition = vec1;
-                        cpgpaiTran.localPosition = vec1;
+                        handpaiTran.localPosition = laiziRowsPos;
+                        cpgpaiTran.localPosition = laiziRowsPos;
                     }
                     else
                     {
-                        handpaiTran.localPosition = vec2;
-                        cpgpaiTran.localPosition = vec2;
+                        handpaiTran.localPosition = plainRowsPos;
+                        cpgpaiTran.localPosition = plainRowsPos;
                     }
                     // The winning tile goes in slot 0. A winning tile of 0 leaves slot 0 hidden.
                     if (sf.myhupai[i] > 0)
@@ -589,13 +589,13 @@ public class GamblingSunfen : MonoBehaviour {
             }
             if (laiziList.Count > 0)
             {
-                handpaiTran.localPosition = vec1;
-                cpgpaiTran.localPosition = vec1;
+                handpaiTran.localPosition = laiziRowsPos;
+                cpgpaiTran.localPosition = laiziRowsPos;
             }
             else
             {
-                handpaiTran.localPosition = vec2;
-                cpgpaiTran.localPosition = vec2;
+                handpaiTran.localPosition = plainRowsPos;
+                cpgpaiTran.localPosition = plainRowsPos;
             }
             if (huPaiS > 0)
             {
