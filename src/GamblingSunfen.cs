@@ -489,15 +489,15 @@ public class GamblingSunfen : MonoBehaviour {
             userPosition[i].text = labelStr[dsid];
         }
 
-        long[] arry = new long[4];
-        for (int i = 0; i < arry.Length; i++)
+        long[] scoreVals = new long[4];
+        for (int i = 0; i < scoreVals.Length; i++)
         {
             // Each score string must parse as a long, or long.Parse throws.
-            arry[i] = long.Parse(data.scores[i]);
+            scoreVals[i] = long.Parse(data.scores[i]);
         }
 
-        long maxS = FindFen(true, arry);
-        long minS = FindFen(false, arry);
+        long maxS = FindFen(true, scoreVals);
+        long minS = FindFen(false, scoreVals);
         for (int i = 0; i < 4; i++)
         {
             if (long.Parse(data.scores[i]) == maxS && long.Parse(data.scores[i]) > 0)
@@ -733,8 +733,7 @@ public class GamblingSunfen : MonoBehaviour {
         GameRun.Self.TotalJuShu = 0;
 
         // All four desk seats are set to false before the players are cleared.
-        bool[] arr = new bool[4];
-        Desk.Update_deskPlayer(arr);
+        Desk.Update_deskPlayer(new bool[4]);
         Desk.ClearDeskPlayers();
         UISeatManager.Self.Init();
     }
