@@ -53,7 +53,7 @@ public class NoteCard : MonoBehaviour
     /// <summary>
     /// The number.
     /// </summary>
-    private int num;
+    private int paiNum;
 
     /// <summary>
     /// Gets or sets the pai number.
@@ -63,20 +63,20 @@ public class NoteCard : MonoBehaviour
     {
         get
         {
-            return num;
+            return paiNum;
         }
         set
         {
-            num = value;
+            paiNum = value;
             // Zero and negative counts both show as "0", so a count below zero never reaches the
             // label.
-            paiLabel.text = num <= 0 ? "0" : num.ToString();
-            paiLabel.applyGradient = num > 0;
+            paiLabel.text = paiNum <= 0 ? "0" : paiNum.ToString();
+            paiLabel.applyGradient = paiNum > 0;
             // Colours are swapped on purpose: a used-up tile gets the white label over a darkened
             // sprite, while a tile still in play gets the grey label with the gradient over a
             // white sprite.
-            paiLabel.color = num <= 0 ? normalCol : numColZero;
-            paiSprite.color = num <= 0 ? zeroSpriteCol : normalCol;
+            paiLabel.color = paiNum <= 0 ? normalCol : numColZero;
+            paiSprite.color = paiNum <= 0 ? zeroSpriteCol : normalCol;
         }
     }
 
