@@ -194,7 +194,7 @@ public class HandsPai : PaiArr
     public static List<byte> OperPais(PaiOper oper, byte pai, bool isClaimed)
     {
         List<byte> vals = new List<byte>();
-        int num = 0;
+        int sameCount = 0;
         switch (oper)
         {
             case PaiOper.OPER_CHI_L:
@@ -210,25 +210,25 @@ public class HandsPai : PaiArr
                 vals.Add((byte)(pai + 1));
                 break;
             case PaiOper.OPER_PENG:
-                num = 2;
+                sameCount = 2;
                 break;
             case PaiOper.OPER_MGANG:
-                num = 3;
+                sameCount = 3;
                 break;
             case PaiOper.OPER_AGANG:
-                num = 4;
+                sameCount = 4;
                 break;
             case PaiOper.OPER_BGANG:
             case PaiOper.OPER_QIANGGANG:
             case PaiOper.OPER_BUHUA:
             case PaiOper.OPER_LAIZIG:
-                num = 1;
+                sameCount = 1;
                 break;
             case PaiOper.OPER_PIZI:
-                num = isClaimed ? 2 : 3;
+                sameCount = isClaimed ? 2 : 3;
                 break;
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < sameCount; i++)
         {
             vals.Add(pai);
         }
