@@ -126,20 +126,20 @@ public class MJHelper
         {
             return;
         }
-        int num = PaiNum(pai);
+        int inHand = PaiNum(pai);
         if (pai == GameRun.Self.Pizi)
         {
-            if (num >= 2)
+            if (inHand >= 2)
             {
                 CurrOper.Add(new OPERRet(PaiOper.OPER_PIZI, pai));
             }
             return;
         }
-        if (num >= 3 && !isWallEnd)
+        if (inHand >= 3 && !isWallEnd)
         {
             CurrOper.Add(new OPERRet(PaiOper.OPER_MGANG, pai));
         }
-        if (num >= 2)
+        if (inHand >= 2)
         {
             CurrOper.Add(new OPERRet(PaiOper.OPER_PENG, pai));
         }
