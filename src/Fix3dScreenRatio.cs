@@ -13,7 +13,7 @@ public class Fix3dScreenRatio : MonoBehaviour {
 		var targetHeight = (Convert.ToSingle(Screen.height) / Screen.width) > (Convert.ToSingle(originResolut_H) / originResolut_W) ? Mathf.RoundToInt(((Convert.ToSingle(originResolut_W) / Screen.width) * Screen.height)) : originResolut_H;
 		_camera = transform.GetComponent<Camera> ();
 		UIRoot o = FindObjectOfType<UIRoot>();
-		var ratio = Convert.ToSingle(targetHeight / 720.0f);
+		var ratio = targetHeight / 720.0f;
 		// Field of view grows with the ratio: 960 / 720 gives 24 × 1.333 = 32 degrees.
 		_camera.fieldOfView = 24.0f * ratio;
 	}

@@ -13,7 +13,7 @@ public class FixHandScreenRatio : MonoBehaviour {
 		var targetHeight = (Convert.ToSingle(Screen.height) / Screen.width) > (Convert.ToSingle(originResolut_H) / originResolut_W) ? Mathf.RoundToInt(((Convert.ToSingle(originResolut_W) / Screen.width) * Screen.height)) : originResolut_H;
 		_camera = transform.GetComponent<Camera> ();
 		UIRoot o = FindObjectOfType<UIRoot>();
-		var ratio = Convert.ToSingle(targetHeight / 720.0f);
+		var ratio = targetHeight / 720.0f;
 		// Size, camera height and tilt all scale by the same ratio: at ratio 1.333 the size is
 		// about 0.177 and the tilt 20 degrees.
 		_camera.orthographicSize = 0.133f * ratio;
