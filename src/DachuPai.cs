@@ -774,8 +774,7 @@ public class DachuPai : PaiArr
                 // stay greyed.
                 if (pai.Visible && pai.PaiVal == val && !pai.bSign)
                 {
-                    Color32 col = new Color32();
-                    col = new Color32(PaiArr.col_SamePai.r, PaiArr.col_SamePai.g, PaiArr.col_SamePai.b, pai.OldColor.a);
+                    Color32 col = new Color32(PaiArr.col_SamePai.r, PaiArr.col_SamePai.g, PaiArr.col_SamePai.b, pai.OldColor.a);
                     pai.ChangeColor(col);
                     GameRun.Self.AddBianSeMajiang(pai);
                 }
