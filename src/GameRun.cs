@@ -628,7 +628,7 @@ public class GameRun : GlobalConstant
             for (int j = 0; j < 4; j++)
             {
                 // 两人版默认两人进行发牌
-                if (Room.currRoomInfo.MJPlayType == 2 && j%2 != 0)
+                if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2 && j%2 != 0)
                 {
                     continue;
                 }
@@ -641,7 +641,7 @@ public class GameRun : GlobalConstant
                 MJ_TotalNum -= 4;
                 TableInfo.Instace.ShowMJNum(MJ_TotalNum);   //减去已发排
                 //切换发牌玩家
-                if (Room.currRoomInfo.MJPlayType == 2)
+                if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
                 {
                     // This only alternates correctly when zhuangIdx is 0 or 2. Any other starting
                     // seat would produce values that are not seats.
@@ -658,7 +658,7 @@ public class GameRun : GlobalConstant
 
         //最后发的两张
         playerDeskPai.Fapai(0);
-        if (Room.currRoomInfo.MJPlayType == 2)
+        if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
             playerDeskPai.Fapai(1);
         }
@@ -673,7 +673,7 @@ public class GameRun : GlobalConstant
         playerHandsPai.Fapai(zhuangIdx, 13, 1);
         playerHandsPai.Fapai(zhuangIdx, 0, 1);
         int otherPlayerNum = 3;
-        if (Room.currRoomInfo.MJPlayType == 2)
+        if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
             zhuangIdx = (byte)(2 - zhuangIdx);
             otherPlayerNum = 1;
@@ -1273,7 +1273,7 @@ public class GameRun : GlobalConstant
             playerDeskPai.Fapai(1, true, false);
             playerDachupai.ShowLeftChuPai(index, leftpai[i]);
             yield return new WaitForSeconds(0.04f);
-            index = (byte)(Room.currRoomInfo.MJPlayType == 2 ? 2 - index : (index + 1) % 4);
+            index = (byte)(Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2 ? 2 - index : (index + 1) % 4);
         }
         // The server is notified once every leftover tile is shown, before the replay moves on to
         // scoring.
@@ -2098,7 +2098,7 @@ public class GameRun : GlobalConstant
         {
             playerDeskPai.Fapai(1, true, true);
             playerDachupai.ShowLeftChuPai(index, leftpai[i]);
-            if (Room.currRoomInfo.MJPlayType == 2)
+            if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
             {
                 index = (byte)(2 - index);
             }

@@ -37,7 +37,7 @@ public class TableTranManager : MonoBehaviour
         Transform tableTran;
         // MJPlayType 2 uses Table2, where only the even indicator slots 0 and 2 exist. The odd
         // slots stay null, and every loop skips them.
-        if (Room.currRoomInfo.MJPlayType==2)
+        if (Room.currRoomInfo.MJPlayType==(byte)GameMJPlayType.playMj_2)
         {
             tableTran = selfTran.FindChild("Table2");
         }
@@ -65,7 +65,7 @@ public class TableTranManager : MonoBehaviour
         seatColorTran = tableTran.FindChild("MJ_Table_TiShi");
         for (int i = 0; i < colorAni.Length; i++)
         {
-            if (Room.currRoomInfo.MJPlayType==2&&i%2!=0)
+            if (Room.currRoomInfo.MJPlayType==(byte)GameMJPlayType.playMj_2&&i%2!=0)
             {
                 continue;
             }
@@ -100,7 +100,7 @@ public class TableTranManager : MonoBehaviour
     /// <param name="enable"></param>
     public void SetPosWordEnable(bool enable)
     {
-        if (Room.currRoomInfo.MJPlayType == 2)
+        if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
             return;
         }
@@ -136,7 +136,7 @@ public class TableTranManager : MonoBehaviour
         timerAni = null;
         for (int i = 0; i < colorAni.Length; i++)
         {
-            if (Room.currRoomInfo.MJPlayType == 2 && i % 2 != 0)
+            if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2 && i % 2 != 0)
             {
                 continue;
             }

@@ -96,7 +96,7 @@ public class UITingPai : MonoBehaviour
 
     public void ShowChangeViewTingIconPos()
     {
-        if (ReplayCtrl.Self.IsReplay && Room.currRoomInfo.MJPlayType == 2)
+        if (ReplayCtrl.Self.IsReplay && Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
             ResetTingIcon();
         }

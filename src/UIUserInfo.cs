@@ -324,7 +324,7 @@ public class UIUserInfo : MonoBehaviour {
             CoinsGameEnd[i] = -1;
             // In play type 2 the odd seats are skipped and keep -1, as do empty seats, so -1 marks
             // "no recorded coins".
-            if (Room.currRoomInfo.MJPlayType == 2 && i % 2 != 0) {
+            if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2 && i % 2 != 0) {
                 continue;
             }
             if (Desk.Players[i].Enable) {
