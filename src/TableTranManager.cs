@@ -216,19 +216,19 @@ public class TableTranManager : MonoBehaviour
     /// </summary>
     public void ShowGamePlay(byte gameplay,bool isReplay=false)
     {
-        if (gameplay == 4)
+        if (gameplay == (byte)PlayType.YiJiaoLaiYou)
         {
             gameplayObjs[0].SetActive(true);
             gameplayObjs[1].SetActive(false);
             gameplayObjs[2].SetActive(false);
         }
-        else if (gameplay == 5)
+        else if (gameplay == (byte)PlayType.Bandlai)
         {
             gameplayObjs[1].SetActive(true);
             gameplayObjs[0].SetActive(false);
             gameplayObjs[2].SetActive(false);
         }
-        else if (gameplay == 6)
+        else if (gameplay == (byte)PlayType.WuLai)
         {
             gameplayObjs[2].SetActive(true);
             gameplayObjs[1].SetActive(false);
@@ -240,15 +240,15 @@ public class TableTranManager : MonoBehaviour
     public void SetChangeViewGamePlayVisible(byte gameplay,bool show)
     {
 
-        if (gameplay == 4)
+        if (gameplay == (byte)PlayType.YiJiaoLaiYou)
         {
             gameplayObjs[0].SetActive(show);
         }
-        else if (gameplay == 5)
+        else if (gameplay == (byte)PlayType.Bandlai)
         {
             gameplayObjs[1].SetActive(show);
         }
-        else if (gameplay == 6)
+        else if (gameplay == (byte)PlayType.WuLai)
         {
             gameplayObjs[2].SetActive(show);
         }
