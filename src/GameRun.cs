@@ -1172,8 +1172,8 @@ public class GameRun : GlobalConstant
                 }
                 playerHandsPai.SortHandsPai(WinSeat[i], false);
             }
-            playerHandsPai.GetHandsPai(WinSeat[i], (byte)0).PaiVal = Winhupai[i];
-            playerHandsPai.GetHandsPai(WinSeat[i], (byte)0).Visible = true;
+            playerHandsPai.GetHandsPai(WinSeat[i], 0).PaiVal = Winhupai[i];
+            playerHandsPai.GetHandsPai(WinSeat[i], 0).Visible = true;
         }
 
         yield return new WaitForSeconds(0.1f);
@@ -1859,7 +1859,7 @@ public class GameRun : GlobalConstant
     /// <param name="hands"></param>
     public void G_ShowTingHands(byte playerindex, List<byte> hands)
     {
-        int chuTmp = 0;
+        int handIdx = 0;
         int plusIndex = 1;
         int tmphandsNum = hands.Count;
         // A count of the form 3n+2 includes a drawn tile, so filling starts at slot 0. Otherwise
@@ -1872,11 +1872,11 @@ public class GameRun : GlobalConstant
 
         for (int i = plusIndex; i < 14; i++)
         {
-            if (chuTmp < hands.Count)
+            if (handIdx < hands.Count)
             {
-                playerHandsPai.GetHandsPai(playerindex, (byte)i).PaiVal = hands[chuTmp];
+                playerHandsPai.GetHandsPai(playerindex, (byte)i).PaiVal = hands[handIdx];
                 playerHandsPai.GetHandsPai(playerindex, (byte)i).Visible = true;
-                chuTmp++;
+                handIdx++;
             }
             else
             {
@@ -2066,7 +2066,7 @@ public class GameRun : GlobalConstant
                     MessageLogic.SendMsg_3_1(ClientMsg.MSG_RETURN_ROOM, Desk.Deskid, 0);
 
                 }
-                MessageLogic.SendMsg_2_11((byte)2, Room.currRoomInfo.roomIndex, 0, (byte)0, (byte)0);
+                MessageLogic.SendMsg_2_11(2, Room.currRoomInfo.roomIndex, 0, 0, 0);
             }
         }
     }
