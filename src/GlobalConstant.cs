@@ -37,7 +37,7 @@ public class GlobalConstant : MonoBehaviour {
     /// <summary>
     /// 10 is the state before a round starts; InitGlobalConstant sets it back to 10.
     /// </summary>
-    private int currDeskState = 10;
+    private int currDeskState = (int)MJ_DeskState.D_STATE_STAY;
     private bool delayShowHu=false;
     private bool isRequestExiting = false;
     private bool isdisband = false;
@@ -269,7 +269,7 @@ public class GlobalConstant : MonoBehaviour {
         // Fields not reset here (opttime, juhao, jushu, totaljushu, istuoguan, lastObdeskId,
         // obEnterFinish, isRequestExiting, isShowHuFen) keep their values across rounds.
         MJ_TotalNum = 108;//麻将总数
-        CurrDeskState = 10;//当前桌子状态
+        CurrDeskState = (int)MJ_DeskState.D_STATE_STAY;//当前桌子状态
         IsLiuJu = false;
         CurrGameState = 1;// 游戏状态
         // Writes the field directly, bypassing the property, unlike the neighbouring lines.
