@@ -164,7 +164,7 @@ public static class Desk
     {
         // Seat counts before and after are compared so event 2 is raised only when the table has
         // just become full.
-        int beforUpdate = (int)currDeskPlayerNum;
+        int beforUpdate = currDeskPlayerNum;
 
         for (int i = 0; i < siteEnable.Length; i++)
         {
@@ -189,9 +189,9 @@ public static class Desk
             }
         }
 
-        int afterUpdate = (int)currDeskPlayerNum;
+        int afterUpdate = currDeskPlayerNum;
 
-        Debug.Log("DeskPlayerNum : " + 4 + " ,beforeUpdateNum : " + beforUpdate + "  ,afterUpdateNum : " + afterUpdate);
+        Debug.Log("DeskPlayerNum : " + DeskPlayerNum + " ,beforeUpdateNum : " + beforUpdate + "  ,afterUpdateNum : " + afterUpdate);
         if (afterUpdate == Desk.DeskPlayerNum && beforUpdate < afterUpdate && event_Desk !=null)
         {
             event_Desk(2, string.Empty);
@@ -290,18 +290,18 @@ public static class Desk
     {
         get
         {
-            byte num = 0;
+            byte count = 0;
             if (Desk.Players != null)
             {
                 for (int i = 0; i < DeskPlayerNum; i++)
                 {
                     if (Players[i] != null && Players[i].Enable == true)
                     {
-                        num++;
+                        count++;
                     }
                 }
             }
-            return num;
+            return count;
         }
     }
 
