@@ -353,7 +353,7 @@ public class Player
                 // fixed-length network strings.
                 value = value.Trim().Trim(new Char[] { '\0' }).Trim(new Char[] { '\0' }).Trim(new Char[] { '\r' }).Trim(new Char[] { '\t' });
                 m_Nick = value;
-                this.shortNick = GameSDK.GetShortNick(this.m_Nick, 4);
+                shortNick = GameSDK.GetShortNick(m_Nick, 4);
 
                 if (event_PlayerChange != null)
                 {
@@ -454,7 +454,7 @@ public class Player
         get { return State; }
     }
 
-    private long[] m_Coin = new long[8];
+    private long[] m_Coin = new long[CoinTypeNum];
     public long m_ReplayCoin = 0;
     public static event Event_PlayerChange event_PlayerChange;
 
@@ -501,8 +501,8 @@ public class Player
     /// </summary>
     public void Clear()
     {
-        this.RegisterTime = 0;
-        this.FangCard = 0;
+        RegisterTime = 0;
+        FangCard = 0;
         Gameid = 0;
         Deskid = 0;
         Token = 0;
@@ -561,7 +561,7 @@ public class Player
     /// </summary>
     public long GetCoin(int coinType)
     {
-        if (coinType >= 8)
+        if (coinType >= CoinTypeNum)
         {
             return 0;
         }
