@@ -75,13 +75,13 @@ public class TableInfo : MonoBehaviour
     /// </summary>
     public void SetBattery(int b)
     {
-        float temp = (float)b / 100f;
-        batteryFg.fillAmount = temp;
-        if (temp <= 0.2f)
+        float fill = b / 100f;
+        batteryFg.fillAmount = fill;
+        if (fill <= 0.2f)
         {
             batteryFg.color = new Color32(236, 70, 33, 255);
         }
-        else if (temp <= 0.4f)
+        else if (fill <= 0.4f)
         {
             batteryFg.color = new Color32(255, 230, 54, 255);
         }
