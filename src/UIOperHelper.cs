@@ -8,7 +8,7 @@ public class UIOperHelper : MonoBehaviour
     private static UIOperHelper self;
     public static UIOperHelper Self
     {
-        get { return UIOperHelper.self; }
+        get { return self; }
     }
     private UISprite btnhuSprite;         //胡按钮
     private GameObject btnPeng;             //碰按钮
@@ -38,8 +38,8 @@ public class UIOperHelper : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        if (UIOperHelper.self == null)
-            UIOperHelper.self = this;
+        if (self == null)
+            self = this;
         selfTran = transform.FindChild("root/btn");
         selfObj = gameObject;
     }
@@ -183,7 +183,7 @@ public class UIOperHelper : MonoBehaviour
         if (ret.Count > 0)
         {
             if (!ReplayCtrl.Self.IsReplay)
-                this.ShowOper(ret);
+                ShowOper(ret);
         }
     }
     /// <summary>
@@ -477,7 +477,7 @@ public class UIOperHelper : MonoBehaviour
         if (!ReplayCtrl.Self.IsReplay)
         {
             List<OPERRet> ret = MJHelper.CurrOper;
-            this.ShowOper(ret);
+            ShowOper(ret);
         }
     }
 
@@ -752,7 +752,7 @@ public class UIOperHelper : MonoBehaviour
     /// Sample data of gang, peng, chaotian and hu. It overwrites MJHelper.CurrOper before it lays
     /// out the buttons.
     /// </summary>
-    private void testc()
+    private void ShowSampleOpers()
     {
         List<OPERRet> ret = new List<OPERRet>();
         OPERRet temp = new OPERRet(PaiOper.OPER_AGANG, 28);
