@@ -12,7 +12,7 @@ public class perOpert : MonoBehaviour
 
     public static perOpert Self
     {
-        get { return perOpert.self; }
+        get { return self; }
     }
 
     public UIToggle BtnperOper;
@@ -23,8 +23,8 @@ public class perOpert : MonoBehaviour
     private TweenPosition tpBg;
     bool isPlayIn = true;
 
-    UnityEngine.Vector3 vect1 = new UnityEngine.Vector3(0, 0, 0);
-    UnityEngine.Vector3 vect2 = new UnityEngine.Vector3(0, 0, 180);
+    Vector3 arrowInEuler = new Vector3(0, 0, 0);
+    Vector3 arrowOutEuler = new Vector3(0, 0, 180);
 
     void Awake()
     {
@@ -111,11 +111,11 @@ public class perOpert : MonoBehaviour
         if (isPlayIn)
         {
             // Arrow at 0 degrees when slid in, flipped 180 degrees when slid out.
-            jiantou.transform.localRotation = Quaternion.Euler(vect1);
+            jiantou.transform.localRotation = Quaternion.Euler(arrowInEuler);
         }
         else
         {
-            jiantou.transform.localRotation = Quaternion.Euler(vect2);
+            jiantou.transform.localRotation = Quaternion.Euler(arrowOutEuler);
         }
     }
 
