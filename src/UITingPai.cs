@@ -31,12 +31,12 @@ public class UITingPai : MonoBehaviour
 
     private GameObject Mask = null;
 
-    public static UITingPai Self { get { return UITingPai.self; } }
+    public static UITingPai Self { get { return self; } }
     private void Awake()
     {
-        if (UITingPai.self == null)
+        if (self == null)
         {
-            UITingPai.self = this;
+            self = this;
         }
 
         UIRoot root = GameObject.FindObjectOfType<UIRoot>();
@@ -188,26 +188,24 @@ public class UITingPai : MonoBehaviour
     /// </summary>
     void Test()
     {
-        byte tempint;
         for (byte i = 0; i < GameRun.Self.playerHandsPai.MyPaiArr.Count; i++)
         {
-            tempint = (byte)(i + 10);
-            GameRun.Self.playerHandsPai.MyPaiArr[i].PaiVal = tempint;
+            GameRun.Self.playerHandsPai.MyPaiArr[i].PaiVal = (byte)(i + 10);
         }
         Majiang tempminajiang = GameRun.Self.playerHandsPai.MyPaiArr[1];
         Dictionary<byte, List<byte>> m_hupai = new Dictionary<byte, List<byte>>();
         Dictionary<byte, List<byte>> hunum = new Dictionary<byte, List<byte>>();
-        List<byte> list = new List<byte>();
+        List<byte> huList = new List<byte>();
         for (byte i = 10; i < 12; i++)
         {
-            list.Add(i);
+            huList.Add(i);
             if (!m_hupai.ContainsKey(i))
             {
-                m_hupai.Add(i, list);
+                m_hupai.Add(i, huList);
             }
             if (!hunum.ContainsKey(i))
             {
-                hunum.Add(i, list);
+                hunum.Add(i, huList);
             }
         }
         ShowTestTingPaiInfo(tempminajiang, m_hupai, hunum);
@@ -226,10 +224,10 @@ public class UITingPai : MonoBehaviour
             zhangNum[i].SetActive(false);
         }
 
-        int temp = SetTingUIPos(2);
+        int bgWidth = SetTingBgWidth(2);
 
-        Vector3 startPos = new Vector3(temp * 0.9f, 0, 0) * scale;
-        Vector3 leftpos = new Vector3(temp * 0.5f, 0, 0) * scale;
+        Vector3 startPos = new Vector3(bgWidth * 0.9f, 0, 0) * scale;
+        Vector3 leftpos = new Vector3(bgWidth * 0.5f, 0, 0) * scale;
 
         bgpos = WorldToUI(mj.PaiRender.transform.position + bgOffSet);
         Debug.Log("bgpos : " + bgpos + ",starPos : " + startPos + " ,leftpos : " + leftpos);
@@ -289,7 +287,7 @@ public class UITingPai : MonoBehaviour
                 huPaiNum = huPaiMaxNum;
             }
 
-            int bgWigth = SetTingUIPos(huPaiNum);
+            int bgWigth = SetTingBgWidth(huPaiNum);
 
             bgkuang.transform.position = WorldToUI(mj.PaiRender.transform.position + bgOffSet);
 
@@ -330,7 +328,7 @@ public class UITingPai : MonoBehaviour
         }
         jiantou.SetActive(true);
 
-        SetTingUIPos(huPaiNum);
+        SetTingBgWidth(huPaiNum);
 
         // Placed to the left of the hu-tips button, 38 px scaled plus a fixed 0.038.
         bgkuang.transform.position = UIHuTips.Self.btnHutips.transform.position + new Vector3(-38 * scale - 0.038f, 0, 0);
@@ -371,18 +369,15 @@ public class UITingPai : MonoBehaviour
         tingRoot.SetActive(false);
     }
 
-    public int SetTingUIPos(int canhuNum)
+    public int SetTingBgWidth(int canhuNum)
     {
 
-        int startIndex = 0;
-        int offset = 0;
         // Each unused slot takes 92 px off the 1000 px panel, e.g. 3 tiles gives 1000 - 92 * 7 =
         // 356. The width is returned.
         int bgLengthTemp = bglength - bgOffset * (huPaiMaxNum - canhuNum);
         bgkuang.transform.GetComponent<UISprite>().width = bgLengthTemp;
 
-        startIndex = bgLengthTemp;
-        return startIndex;
+        return bgLengthTemp;
 
     }
 
@@ -391,9 +386,9 @@ public class UITingPai : MonoBehaviour
     {
         // Goes from world to screen with the game camera, then to world with the UI camera. z is
         // fixed so the panel stays in front of the UI plane.
-        Vector3 pos = gameCamera.WorldToScreenPoint(_point);
-        Vector3 pos2 = uiCamera.ScreenToWorldPoint(pos);
-        pos2.z = 0.1f;
-        return pos2;
+        Vector3 screenPos = gameCamera.WorldToScreenPoint(_point);
+        Vector3 uiPos = uiCamera.ScreenToWorldPoint(screenPos);
+        uiPos.z = 0.1f;
+        return uiPos;
     }
 }
