@@ -28,10 +28,10 @@ public class UIUserInfo : MonoBehaviour {
         for (byte i = 0; i < 4; i++) {
             HideUser(i);
         }
-        UIEventListener.Get(BtnUserInfo[0]).onClick = sm_mousein_user0;
-        UIEventListener.Get(BtnUserInfo[1]).onClick = sm_mousein_user1;
-        UIEventListener.Get(BtnUserInfo[2]).onClick = sm_mousein_user2;
-        UIEventListener.Get(BtnUserInfo[3]).onClick = sm_mousein_user3;
+        UIEventListener.Get(BtnUserInfo[0]).onClick = OnClickUser0;
+        UIEventListener.Get(BtnUserInfo[1]).onClick = OnClickUser1;
+        UIEventListener.Get(BtnUserInfo[2]).onClick = OnClickUser2;
+        UIEventListener.Get(BtnUserInfo[3]).onClick = OnClickUser3;
     }
 
 
@@ -51,7 +51,7 @@ public class UIUserInfo : MonoBehaviour {
         BtnUserInfo[index] = transform.FindChild("user" + index + "/" + "bg").gameObject;
         userBgLight[index] = transform.FindChild("user" + index + "/" + "light").gameObject;
         userlightSprites[index] = transform.FindChild("user" + index + "/" + "light").GetComponent<UISprite>();
-        userSign[index] = transform.FindChild("user" + index + "/" + "bg/Sign").gameObject; ;
+        userSign[index] = transform.FindChild("user" + index + "/" + "bg/Sign").gameObject;
         userlightSprites[index].spriteName = "light_blue";
         userBgSprites[index].spriteName = "bg_g_uinfo";
         userSign[index].SetActive(false);
@@ -166,7 +166,7 @@ public class UIUserInfo : MonoBehaviour {
         if (playerIdx == 255) { return; }
         // The seat is always mapped here, not only for spectators, so the panel a player lands in
         // follows the current viewpoint.
-        byte idx = ReplayChangeView.Self.GetChangeViewPlayerId(playerIdx); ;
+        byte idx = ReplayChangeView.Self.GetChangeViewPlayerId(playerIdx);
         userlightSprites[idx].spriteName = Desk.Players[playerIdx].chatLevel >= 0 ? "light_blue" : "light_blue2";
         userBgSprites[idx].spriteName = Desk.Players[playerIdx].chatLevel >= 0 ? "bg_g_uinfo" : "bg_g_uinfo2";
         userObj[idx].SetActive(true);
@@ -236,11 +236,11 @@ public class UIUserInfo : MonoBehaviour {
         // The turn highlight is only redrawn while someone holds the turn (CurrChuIndex not 255)
         // and the desk state lies from Tou up to, but not including, JieSuanEnd. Panels of empty
         // seats are left untouched.
-        if (GameRun.Self && GameRun.Self.CurrChuIndex != (byte)255 && GameRun.Self.CurrDeskState >= (byte)DeskState.Tou && GameRun.Self.CurrDeskState < (byte)DeskState.JieSuanEnd) {
+        if (GameRun.Self && GameRun.Self.CurrChuIndex != 255 && GameRun.Self.CurrDeskState >= (byte)DeskState.Tou && GameRun.Self.CurrDeskState < (byte)DeskState.JieSuanEnd) {
             byte idx = ReplayChangeView.Self.GetChangeViewPlayerId(GameRun.Self.CurrChuIndex);
             for (int i = 0; i < userBgLight.Length; i++) {
                 if (Desk.Players[ReplayChangeView.Self.GetSevByChangId(i)].Enable) {
-                    if (i == (int)idx) {
+                    if (i == idx) {
                         userBgLight[i].SetActive(true);
                     } else {
                         userBgLight[i].SetActive(false);
@@ -281,7 +281,7 @@ public class UIUserInfo : MonoBehaviour {
     /// </summary>
     public void HideUser(byte playerIdx) {
         if (playerIdx == 255) { return; }
-        byte idx = ReplayChangeView.Self.GetChangeViewPlayerId(playerIdx); ;
+        byte idx = ReplayChangeView.Self.GetChangeViewPlayerId(playerIdx);
         userlightSprites[idx].spriteName = "light_blue";
         userBgSprites[idx].spriteName = "bg_g_uinfo";
         userSign[idx].SetActive(false);
@@ -299,22 +299,22 @@ public class UIUserInfo : MonoBehaviour {
         }
     }
 
-    private void sm_mousein_user0(GameObject go) {
+    private void OnClickUser0(GameObject go) {
         SoundHelper.Self.PlayButtonVolume();
         ShowFrm(0);
     }
 
-    private void sm_mousein_user1(GameObject go) {
+    private void OnClickUser1(GameObject go) {
         SoundHelper.Self.PlayButtonVolume();
         ShowFrm(1);
     }
 
-    private void sm_mousein_user2(GameObject go) {
+    private void OnClickUser2(GameObject go) {
         SoundHelper.Self.PlayButtonVolume();
         ShowFrm(2);
     }
 
-    private void sm_mousein_user3(GameObject go) {
+    private void OnClickUser3(GameObject go) {
         SoundHelper.Self.PlayButtonVolume();
         ShowFrm(3);
     }
