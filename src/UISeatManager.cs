@@ -218,8 +218,7 @@ public class UISeatManager : MonoBehaviour
                 {
                         for (int i = 0; i < Seats.Count; i++)
                         {
-                                GameObject theSeat = Seats[i];
-                                theSeat.SetActive(!Desk.Players[i].Enable);
+                                Seats[i].SetActive(!Desk.Players[i].Enable);
                                 SeatsLight[i].SetActive(Desk.Players[i].Enable == false);
                         }
                 }
@@ -227,8 +226,7 @@ public class UISeatManager : MonoBehaviour
                 {
                         for (int i = 0; i < Seats.Count; i++)
                         {
-                                GameObject theSeat = Seats[i];
-                                theSeat.SetActive(!Desk.Players[i].Enable);
+                                Seats[i].SetActive(!Desk.Players[i].Enable);
                                 SeatsLight[i].SetActive(false);
                         }
                 }
