@@ -29,8 +29,7 @@ public class StopGame : MonoBehaviour
         stopobj = transform.FindChild("Stop").gameObject;
         gameInfo = transform.FindChild("Stop/Info").GetComponent<UILabel>();
         GameTips = transform.FindChild("Stop/Tips").GetComponent<UILabel>();
-        string temp = string.Empty;
-        GameTips.text = gameInfo.text = temp;
+        GameTips.text = gameInfo.text = string.Empty;
         stopobj.SetActive(false);
     }
 
