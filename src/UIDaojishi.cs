@@ -77,8 +77,8 @@ public class UIDaojishi : MonoBehaviour
         while (begintime + optTime > (int)Time.realtimeSinceStartup)
         {
             int lefttime = begintime + optTime - (int)Time.realtimeSinceStartup;
-            int temp = lefttime / 10;
-            shi.SetTextureOffset("_MainTex", new Vector2(0.1f * temp, 1));
+            int tens = lefttime / 10;
+            shi.SetTextureOffset("_MainTex", new Vector2(0.1f * tens, 1));
             ge.SetTextureOffset("_MainTex", new Vector2(0.1f * (lefttime % 10), 1));
             yield return new WaitForSeconds(1f);
         }
@@ -113,8 +113,8 @@ public class UIDaojishi : MonoBehaviour
         {
             deltTime = (int)(Time.time - beginTime);
             showTime = finalTime - deltTime;
-            int temp = (int)(deltTime / 10);
-            shi.SetTextureOffset("_MainTex", new Vector2(0.1f * temp, 1));
+            int tens = (int)(deltTime / 10);
+            shi.SetTextureOffset("_MainTex", new Vector2(0.1f * tens, 1));
             ge.SetTextureOffset("_MainTex",new Vector2(0.1f*(int)(deltTime%10),1));
 
 			// Any plain value yielded resumes on the next frame.
