@@ -25,7 +25,7 @@ public class UIGameStart : MonoBehaviour
 
     private void ShowGameStartTips(bool show)
     {
-        this.gameObject.SetActive(show);
+        gameObject.SetActive(show);
     }
 
     IEnumerator GameStartTips(byte zhuangIndex)
