@@ -16,36 +16,36 @@ public class ShowUserReadyState : MonoBehaviour
 	{
 		get
 		{
-			return ShowUserReadyState.self;
+			return self;
 		}
 	}
 
 	private void Awake()
 	{
-		if (ShowUserReadyState.self == null)
+		if (self == null)
 		{
-			ShowUserReadyState.self = this;
+			self = this;
 		}
 		for (int i = 0; i < 4; i++)
 		{
-			this.userReadyObj[i] = this.transform.FindChild("ready" + i).gameObject;
-			this.userReadyObj[i].SetActive(false);
-			this.ReadyFlag[i] = false;
+			userReadyObj[i] = transform.FindChild("ready" + i).gameObject;
+			userReadyObj[i].SetActive(false);
+			ReadyFlag[i] = false;
 		}
 	}
 
 	public void ShowChangeviewReadyUI()
 	{
 		// Markers are left unchanged at desk states 12–19.
-		if (GameRun.Self.CurrDeskState > 11 && GameRun.Self.CurrDeskState < 20)
+		if (GameRun.Self.CurrDeskState > (int)MJ_DeskState.D_STATE_WAIT_READY_ALL && GameRun.Self.CurrDeskState < (int)MJ_DeskState.D_STATE_SYNC)
 		{
 			return;
 		}
-		for (byte b = 0; b < 4; b++)
+		for (byte seat = 0; seat < 4; seat++)
 		{
-			byte changeViewPlayerId = ReplayChangeView.Self.GetChangeViewPlayerId(b);
+			byte changeViewPlayerId = ReplayChangeView.Self.GetChangeViewPlayerId(seat);
 			// A seat shows ready when its player is enabled and in state 20.
-			this.userReadyObj[(int)changeViewPlayerId].SetActive(Desk.Players[(int)b].Enable && Desk.Players[(int)b].State == 20);
+			userReadyObj[changeViewPlayerId].SetActive(Desk.Players[seat].Enable && Desk.Players[seat].State == (int)MJ_PlayerState.P_STATE_READY);
 		}
 	}
 
@@ -56,27 +56,27 @@ public class ShowUserReadyState : MonoBehaviour
 			return;
 		}
 		// The flag is recorded even in replay, where the marker stays hidden.
-		this.ReadyFlag[(int)index] = true;
+		ReadyFlag[index] = true;
 		byte changeViewPlayerId = ReplayChangeView.Self.GetChangeViewPlayerId(index);
 		Debug.Log("ShowDeskReadyUI:index=" + index + ",showPosIndex=" + changeViewPlayerId);
 		if (ReplayCtrl.Self.IsReplay)
 		{
 			return;
 		}
-		this.userReadyObj[(int)changeViewPlayerId].SetActive(true);
+		userReadyObj[changeViewPlayerId].SetActive(true);
 	}
 
 	public bool GetPlayerReadyState(byte playindex)
 	{
 		// Seats outside 0–3 read as not ready.
-		return playindex < 4 && this.ReadyFlag[(int)playindex];
+		return playindex < 4 && ReadyFlag[playindex];
 	}
 
 	public void HideDeskAllReadyUI()
 	{
 		for (int i = 0; i < 4; i++)
 		{
-			this.userReadyObj[i].SetActive(false);
+			userReadyObj[i].SetActive(false);
 		}
 	}
 
@@ -87,11 +87,11 @@ public class ShowUserReadyState : MonoBehaviour
 		{
 			return;
 		}
-		this.ReadyFlag[(int)index] = false;
+		ReadyFlag[index] = false;
 		byte changeViewPlayerId = ReplayChangeView.Self.GetChangeViewPlayerId(index);
-		if (this.userReadyObj[(int)changeViewPlayerId] != null)
+		if (userReadyObj[changeViewPlayerId] != null)
 		{
-			this.userReadyObj[(int)changeViewPlayerId].SetActive(false);
+			userReadyObj[changeViewPlayerId].SetActive(false);
 		}
 	}
 }
