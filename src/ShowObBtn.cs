@@ -10,29 +10,29 @@ public class ShowObBtn : MonoBehaviour
 	{
 		get
 		{
-			return ShowObBtn.self;
+			return self;
 		}
 	}
 
 	private void Awake()
 	{
-		if (ShowObBtn.self == null)
+		if (self == null)
 		{
-			ShowObBtn.self = this;
+			self = this;
 		}
 		// The children btnReturn, btnChange and btnStart must exist, or FindChild returns null and
 		// the lookup throws here.
-		this.btnReturn = this.transform.FindChild("btnReturn").gameObject;
-		this.btnChange = this.transform.FindChild("btnChange").gameObject;
-		this.btnStart = this.transform.FindChild("btnStart").gameObject;
-		this.ShowOBBtn(false);
+		btnReturn = transform.FindChild("btnReturn").gameObject;
+		btnChange = transform.FindChild("btnChange").gameObject;
+		btnStart = transform.FindChild("btnStart").gameObject;
+		ShowOBBtn(false);
 	}
 
 	private void Start()
 	{
-		UIEventListener.Get(this.btnReturn).onClick = new UIEventListener.VoidDelegate(Return_OnClick);
-		UIEventListener.Get(this.btnChange).onClick = new UIEventListener.VoidDelegate(ChangeDeskOB_OnClick);
-		UIEventListener.Get(this.btnStart).onClick = new UIEventListener.VoidDelegate(StartGame_OnClick);
+		UIEventListener.Get(btnReturn).onClick = Return_OnClick;
+		UIEventListener.Get(btnChange).onClick = ChangeDeskOB_OnClick;
+		UIEventListener.Get(btnStart).onClick = StartGame_OnClick;
 	}
 
 	private void Return_OnClick(GameObject go)
@@ -44,7 +44,7 @@ public class ShowObBtn : MonoBehaviour
 			// The desk-leave message goes out only while seated at a real desk id. The room
 			// message always follows.
 			if (Desk.Deskid >0)
-				MessageLogic.SendMsg_3_1(2, Desk.Deskid, 0);
+				MessageLogic.SendMsg_3_1(ClientMsg.MSG_RETURN_ROOM, Desk.Deskid, 0);
 			MessageLogic.SendMsg_2_11(2, Room.currRoomInfo.roomIndex, 0, 0, 0, 0);
 		}
 	}
@@ -57,8 +57,8 @@ public class ShowObBtn : MonoBehaviour
 			// The current desk id is saved before the leave message, so the desk search can tell
 			// which desk was just left.
 			GameRun.Self.LastObDeskId = Desk.Deskid;
-			MessageLogic.SendMsg_3_1(2, Desk.Deskid, 0);
-			base.gameObject.SetActive(false);
+			MessageLogic.SendMsg_3_1(ClientMsg.MSG_RETURN_ROOM, Desk.Deskid, 0);
+			gameObject.SetActive(false);
 		}
 	}
 
@@ -69,13 +69,13 @@ public class ShowObBtn : MonoBehaviour
 		if (MessageLogic.ISCanenterRoom())
 		{
 			GameRun.Self.IsNeedFindDesk = true;
-			MessageLogic.SendMsg_3_1(2, Desk.Deskid, 0);
-			base.gameObject.SetActive(false);
+			MessageLogic.SendMsg_3_1(ClientMsg.MSG_RETURN_ROOM, Desk.Deskid, 0);
+			gameObject.SetActive(false);
 		}
 		else if (Room.currRoomInfo.coinType == 0)
 		{
-			string text = MessageLogic.MyGameInfo.userid.ToLower();
-			if (text.Contains("tst-"))
+			string userId = MessageLogic.MyGameInfo.userid.ToLower();
+			if (userId.Contains("tst-"))
 			{
 			}
 		}
@@ -83,10 +83,9 @@ public class ShowObBtn : MonoBehaviour
 
 	public void ShowOBBtn(bool show)
 	{
-		base.gameObject.SetActive(show);
+		gameObject.SetActive(show);
 	}
 	
-	// Fields
 	private GameObject btnReturn;
 	private GameObject btnChange;
 	private GameObject btnStart;
