@@ -121,7 +121,7 @@ public class UIFrmTop : MonoBehaviour
         btnDisbandlab.text = (GameRun.Self.GameJuShu <= 0 ? "解散牌桌" : "申请解散");
         // Desk state 12 or higher, or any round already played: any seated player may request
         // disband and only spectators are locked out. Earlier, only the desk owner may disband.
-        if (GameRun.Self.CurrDeskState >= 12 || GameRun.Self.GameJuShu != 0)
+        if (GameRun.Self.CurrDeskState >= (int)DeskState.Tou || GameRun.Self.GameJuShu != 0)
         {
             if (Desk.Me.IsOb)
             {
@@ -224,7 +224,7 @@ public class UIFrmTop : MonoBehaviour
         SoundHelper.Self.PlayButtonVolume();
         // Same test as BtnDisbandClickState: before any round starts the owner gets a confirm box
         // and the request goes out only on "确定"; otherwise it is sent at once.
-        if (GameRun.Self.CurrDeskState < 12 && GameRun.Self.GameJuShu == 0)
+        if (GameRun.Self.CurrDeskState < (int)DeskState.Tou && GameRun.Self.GameJuShu == 0)
         {
             string str1 = "[7D2F00FF]解散房间不扣元宝，是否确定解散?[-]";
             UIMsgInfo.ShowMsgBox(str1, null, delegate ()
