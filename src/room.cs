@@ -69,11 +69,11 @@ public static class Room
 
     public static string GetLimitDesc(RoomType room)
     {
-        string text = string.Empty;
+        string desc = string.Empty;
 
         if (room.Limit_Level > 0)
         {
-            text = text + room.Limit_Level.ToString() + ConstString.Constring.strHuiYuan + ConstString.Constring.strYiShang;
+            desc = desc + room.Limit_Level.ToString() + ConstString.Constring.strHuiYuan + ConstString.Constring.strYiShang;
         }
         for (int i = 0; i < room.LimitCoin.Count; i++)
         {
@@ -84,22 +84,22 @@ public static class Room
            
             if (room.LimitCoin[i].limitMax > 0)
             {
-                string coinName = ConstString.CoinName[(int)room.LimitCoin[i].type];
-                text +=GetCoinNumStr(room.LimitCoin[i].limitMin) + "-" + GetCoinNumStr( room.LimitCoin[i].limitMax) + coinName;
+                string coinName = ConstString.CoinName[room.LimitCoin[i].type];
+                desc +=GetCoinNumStr(room.LimitCoin[i].limitMin) + "-" + GetCoinNumStr( room.LimitCoin[i].limitMax) + coinName;
                 
             }
             else {
 
-                string coinName = ConstString.CoinName[(int)room.LimitCoin[i].type];
-                text += GetCoinNumStr(room.LimitCoin[i].limitMin) + coinName;
+                string coinName = ConstString.CoinName[room.LimitCoin[i].type];
+                desc += GetCoinNumStr(room.LimitCoin[i].limitMin) + coinName;
             }
         }
-        return text;
+        return desc;
     }
 
     public static string GetRoomDiJingDes(RoomType room)
     {
-        string text = string.Empty;
+        string desc = string.Empty;
         string coinName = string.Empty;
 
         if (room.CoinType == 0)
@@ -112,8 +112,8 @@ public static class Room
             coinName = ConstString.CoinName[room.CoinType];
         }
 
-        text =  GameSDK.ToDecimal( room.DiJin) + "/" + GameSDK.ToDecimal(room.DiJin*2L); 
-        return text;
+        desc =  GameSDK.ToDecimal( room.DiJin) + "/" + GameSDK.ToDecimal(room.DiJin*2L); 
+        return desc;
     }
 
     private static string GetCoinNumStr(long num)
@@ -167,15 +167,15 @@ public static class Room
 
     public static string GetRoomTip(Player p, RoomType room)
     {
-        string text = string.Empty;
+        string tip = string.Empty;
         if (Room.checkCanEnterRoom(p, room))
         {
-            text = room.roomDesc1;
+            tip = room.roomDesc1;
         }
         else {
-            text = room.roomDesc2;
+            tip = room.roomDesc2;
         }
-        return text;
+        return tip;
     }
 
 
