@@ -98,7 +98,7 @@ public class UserState : MonoBehaviour {
         //修改index到playerId。
         byte playerId = ReplayChangeView.Self.GetChangeViewPlayerId(index);
         //设置玩家状态
-        userStateObj[playerId].SetActive(state == 3 ? false : true);
+        userStateObj[playerId].SetActive(state != 3);
 
     }
 
