@@ -70,12 +70,12 @@ public class TableInfo : MonoBehaviour
     }
 
     /// <summary>
-    /// b is a percentage from 0 to 100. At 20% or lower the bar is red, up to 40% yellow, and above
+    /// percent is a percentage from 0 to 100. At 20% or lower the bar is red, up to 40% yellow, and above
     /// that green. For example, 35 gives a fill of 0.35 and yellow.
     /// </summary>
-    public void SetBattery(int b)
+    public void SetBattery(int percent)
     {
-        float fill = b / 100f;
+        float fill = percent / 100f;
         batteryFg.fillAmount = fill;
         if (fill <= 0.2f)
         {
