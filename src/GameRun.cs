@@ -628,7 +628,7 @@ public class GameRun : GlobalConstant
             for (int j = 0; j < 4; j++)
             {
                 // 两人版默认两人进行发牌
-                if (Room.currRoomInfo.MJPlayType == 2 && j%2 != 0)
+                if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2 && j%2 != 0)
                 {
                     continue;
                 }
@@ -641,7 +641,7 @@ public class GameRun : GlobalConstant
                 MJ_TotalNum -= 4;
                 TableInfo.Instace.ShowMJNum(MJ_TotalNum);   //减去已发排
                 //切换发牌玩家
-                if (Room.currRoomInfo.MJPlayType == 2)
+                if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
                 {
                     // This only alternates correctly when zhuangIdx is 0 or 2. Any other starting
                     // seat would produce values that are not seats.
@@ -658,7 +658,7 @@ public class GameRun : GlobalConstant
 
         //最后发的两张
         playerDeskPai.Fapai(0);
-        if (Room.currRoomInfo.MJPlayType == 2)
+        if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
             playerDeskPai.Fapai(1);
         }
@@ -673,7 +673,7 @@ public class GameRun : GlobalConstant
         playerHandsPai.Fapai(zhuangIdx, 13, 1);
         playerHandsPai.Fapai(zhuangIdx, 0, 1);
         int otherPlayerNum = 3;
-        if (Room.currRoomInfo.MJPlayType == 2)
+        if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
             zhuangIdx = (byte)(2 - zhuangIdx);
             otherPlayerNum = 1;
@@ -1172,8 +1172,8 @@ public class GameRun : GlobalConstant
                 }
                 playerHandsPai.SortHandsPai(WinSeat[i], false);
             }
-            playerHandsPai.GetHandsPai(WinSeat[i], (byte)0).PaiVal = Winhupai[i];
-            playerHandsPai.GetHandsPai(WinSeat[i], (byte)0).Visible = true;
+            playerHandsPai.GetHandsPai(WinSeat[i], 0).PaiVal = Winhupai[i];
+            playerHandsPai.GetHandsPai(WinSeat[i], 0).Visible = true;
         }
 
         yield return new WaitForSeconds(0.1f);
@@ -1273,7 +1273,7 @@ public class GameRun : GlobalConstant
             playerDeskPai.Fapai(1, true, false);
             playerDachupai.ShowLeftChuPai(index, leftpai[i]);
             yield return new WaitForSeconds(0.04f);
-            index = (byte)(Room.currRoomInfo.MJPlayType == 2 ? 2 - index : (index + 1) % 4);
+            index = (byte)(Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2 ? 2 - index : (index + 1) % 4);
         }
         // The server is notified once every leftover tile is shown, before the replay moves on to
         // scoring.
@@ -1859,7 +1859,7 @@ public class GameRun : GlobalConstant
     /// <param name="hands"></param>
     public void G_ShowTingHands(byte playerindex, List<byte> hands)
     {
-        int chuTmp = 0;
+        int handIdx = 0;
         int plusIndex = 1;
         int tmphandsNum = hands.Count;
         // A count of the form 3n+2 includes a drawn tile, so filling starts at slot 0. Otherwise
@@ -1872,11 +1872,11 @@ public class GameRun : GlobalConstant
 
         for (int i = plusIndex; i < 14; i++)
         {
-            if (chuTmp < hands.Count)
+            if (handIdx < hands.Count)
             {
-                playerHandsPai.GetHandsPai(playerindex, (byte)i).PaiVal = hands[chuTmp];
+                playerHandsPai.GetHandsPai(playerindex, (byte)i).PaiVal = hands[handIdx];
                 playerHandsPai.GetHandsPai(playerindex, (byte)i).Visible = true;
-                chuTmp++;
+                handIdx++;
             }
             else
             {
@@ -2066,7 +2066,7 @@ public class GameRun : GlobalConstant
                     MessageLogic.SendMsg_3_1(ClientMsg.MSG_RETURN_ROOM, Desk.Deskid, 0);
 
                 }
-                MessageLogic.SendMsg_2_11((byte)2, Room.currRoomInfo.roomIndex, 0, (byte)0, (byte)0);
+                MessageLogic.SendMsg_2_11(2, Room.currRoomInfo.roomIndex, 0, 0, 0);
             }
         }
     }
@@ -2098,7 +2098,7 @@ public class GameRun : GlobalConstant
         {
             playerDeskPai.Fapai(1, true, true);
             playerDachupai.ShowLeftChuPai(index, leftpai[i]);
-            if (Room.currRoomInfo.MJPlayType == 2)
+            if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
             {
                 index = (byte)(2 - index);
             }

@@ -70,18 +70,18 @@ public class TableInfo : MonoBehaviour
     }
 
     /// <summary>
-    /// b is a percentage from 0 to 100. At 20% or lower the bar is red, up to 40% yellow, and above
+    /// percent is a percentage from 0 to 100. At 20% or lower the bar is red, up to 40% yellow, and above
     /// that green. For example, 35 gives a fill of 0.35 and yellow.
     /// </summary>
-    public void SetBattery(int b)
+    public void SetBattery(int percent)
     {
-        float temp = (float)b / 100f;
-        batteryFg.fillAmount = temp;
-        if (temp <= 0.2f)
+        float fill = percent / 100f;
+        batteryFg.fillAmount = fill;
+        if (fill <= 0.2f)
         {
             batteryFg.color = new Color32(236, 70, 33, 255);
         }
-        else if (temp <= 0.4f)
+        else if (fill <= 0.4f)
         {
             batteryFg.color = new Color32(255, 230, 54, 255);
         }
