@@ -293,7 +293,7 @@ public class MessageLogic : MonoBehaviour
     /// <summary>
     /// UIGameSet calls this for its click-to-discard toggle, so it raises event_ClickChuPai.
     /// </summary>
-    public static void OnChangeGameQuality(bool val)
+    public static void OnChangeClickChuPai(bool val)
     {
         if (event_ClickChuPai != null)
         {

@@ -187,7 +187,7 @@ public class UIGameSet : MonoBehaviour
             case 3://自动出牌
                 MessageLogic.isClickChuPai = val;
                 PlayerPrefs.SetInt(Desk.Me.Uid + "ClickChuPai", !val ? 0 : 1);
-                MessageLogic.OnChangeGameQuality(val);
+                MessageLogic.OnChangeClickChuPai(val);
                 ClickChuPai.PlayEffects();
                 break;
             case 4://胡牌截图
