@@ -577,23 +577,23 @@ public class GameMsg : MonoBehaviour
         string juhao = msg.ReadUTf8String(15).TrimEnd('\0');
         byte zhuangSite = msg.ReadByte();
         byte siteId = msg.ReadByte();
-        byte[] cardNum = new byte[4];
-        cardNum[0] = msg.ReadByte();
-        cardNum[1] = msg.ReadByte();
-        cardNum[2] = msg.ReadByte();
-        cardNum[3] = msg.ReadByte();
+        byte[] saizi = new byte[4];
+        saizi[0] = msg.ReadByte();
+        saizi[1] = msg.ReadByte();
+        saizi[2] = msg.ReadByte();
+        saizi[3] = msg.ReadByte();
         // G_Begin takes an array of hands. Only slot 0, the local hand, is filled, and it stays
         // empty for observers.
         List<byte>[] phs = new List<byte>[1] ;
         List<byte> ph = new List<byte>();
-        byte opt1, num;
+        byte opt1, paiNum;
         // The local hand block (opt byte, count, tiles) is present only for seated players.
         // Observers' messages go straight to the round counts.
         if (!Desk.Me.IsOb)
         {
             opt1 = msg.ReadByte();
-            num = msg.ReadByte();
-            for (int i = 0; i < num; i++)
+            paiNum = msg.ReadByte();
+            for (int i = 0; i < paiNum; i++)
             {
                 byte val = msg.ReadByte();
                 ph.Add(val);
@@ -625,8 +625,8 @@ public class GameMsg : MonoBehaviour
         // only to keep the layout aligned.
         byte zjIndex = Desk.GetPlayerIndexBySiteId(siteId);
         // Init must run before G_Begin so counts and wild tiles are set before the deal.
-        GameRun.Self.G_GameBeginInit(zjIndex, cardNum, gameCount, gameTotalCount, pizi, laizi);
-        GameRun.Self.G_Begin(zjIndex, juhao, cardNum, phs);
+        GameRun.Self.G_GameBeginInit(zjIndex, saizi, gameCount, gameTotalCount, pizi, laizi);
+        GameRun.Self.G_Begin(zjIndex, juhao, saizi, phs);
         
         Debug.Log(string.Format("DealMsg_4_10, Juhao={0},zjIndex={1},pizi={2},laizi={3},num={4}/{5}", juhao, zjIndex, pizi, laizi, gameCount, gameTotalCount));
     }
