@@ -181,12 +181,12 @@ public class GameMsg : MonoBehaviour
 
         MessageDate msg = new MessageDate();
         MessageManage.InitMessageHead(msg, 4, 1);
-        byte b = 10;
+        byte ready = 10;
         if (isReady)
-            b = 20;
-        msg.WriteDate(b);
+            ready = 20;
+        msg.WriteDate(ready);
         MessageManage.SendMessage(msg);
-        Debug.Log(string.Format("SendMsg_4_1, isReady={0},val={1}", isReady, b));
+        Debug.Log(string.Format("SendMsg_4_1, isReady={0},val={1}", isReady, ready));
     }
     #region TestSend
     /// <summary>
@@ -872,18 +872,18 @@ public class GameMsg : MonoBehaviour
         // buttons are redrawn. Other results redraw without changing the list.
         if (ret == 2 || ret == 1)
         {
-            OPERRet h = null;
+            OPERRet huOper = null;
             if (MJHelper.CurrOper.Count > 0)
             {
                 for (int i = 0; i < MJHelper.CurrOper.Count; i++)
                 {
-                    OPERRet a = MJHelper.CurrOper[i];
-                    if (a.Oper == PaiOper.OPER_HU)
-                        h = a;
+                    OPERRet oper = MJHelper.CurrOper[i];
+                    if (oper.Oper == PaiOper.OPER_HU)
+                        huOper = oper;
                 }
             }
-            if (h != null)
-                MJHelper.CurrOper.Remove(h);
+            if (huOper != null)
+                MJHelper.CurrOper.Remove(huOper);
         }
         
         UIOperHelper.Self.ShowMyOperBtns(true);
@@ -1282,16 +1282,16 @@ public class GameMsg : MonoBehaviour
         }
         else if (opt == 1)
         {
-            bool isNotS0Win = false;
+            bool isMeWin = false;
             for (int i = 0; i < WinPlayId.Count; i++)
             {
                 if (WinPlayId[i] == 0)
                 {
-                    isNotS0Win = true;
+                    isMeWin = true;
                     break;
                 }
             }
-            if (isNotS0Win && !Desk.Me.IsOb)
+            if (isMeWin && !Desk.Me.IsOb)
             {
                 
             }
