@@ -1450,17 +1450,17 @@ public class GameMsg : MonoBehaviour
         Debug.Log("DealMsg_4_60:juhao:" + GameRun.Self.GameJuhao + ",matchId=" + Room.currRoomInfo.matchId +
             ",MJPlayType=" + Room.currRoomInfo.MJPlayType + ",dinjin=" + Desk.BaseRate + ",totalPlayNum=" + GameRun.Self.TotalJuShu +
             ",currPlayNum=" + playCount + ",tabkey=" + Desk.TableKey);
-        byte[] num = new byte[4];
+        byte[] siteHandsNum = new byte[4];
         byte[] pNum = new byte[4];
-        msg.ReadDate(ref num);
+        msg.ReadDate(ref siteHandsNum);
         byte index, i;
         for (i = 0; i < 4; i++)
         {
             // Hand counts arrive in seat order and are stored by player index, so pNum[0] is the
             // local player's count.
             index = Desk.GetPlayerIndexBySiteId(i);
-            pNum[index] = num[i];
-            Debug.Log("DealMsg_4_60:playerindex:" + index + ",handsNum=" + num[i]);
+            pNum[index] = siteHandsNum[i];
+            Debug.Log("DealMsg_4_60:playerindex:" + index + ",handsNum=" + siteHandsNum[i]);
         }
 
         List<byte> myCards = new List<byte>();
@@ -1483,16 +1483,16 @@ public class GameMsg : MonoBehaviour
             myhandsStr += myCards[paiIndex] + ",";
         }
         Debug.Log("DealMsg_4_60:myhandsStr:" + myhandsStr);
-        byte[] lzArr = new byte[4];
-        msg.ReadDate(ref lzArr);
+        byte[] saizi = new byte[4];
+        msg.ReadDate(ref saizi);
         byte pizi = msg.ReadByte();
-        byte leftNum0 = msg.ReadByte(); //赖子数
+        byte laiziNum = msg.ReadByte(); //赖子数
         List<byte> laiArr = new List<byte>();
-        for (i = 0; i < leftNum0; i++)
+        for (i = 0; i < laiziNum; i++)
         {
             laiArr.Add(msg.ReadByte());
         }
-        Debug.Log("DealMsg_4_60:pizi:" + pizi + ",laiziNum=" + leftNum0);
+        Debug.Log("DealMsg_4_60:pizi:" + pizi + ",laiziNum=" + laiziNum);
         byte zhaoZi = msg.ReadByte();
         List<byte> myLeftCards = new List<byte>();
         int i1;
@@ -1597,7 +1597,7 @@ public class GameMsg : MonoBehaviour
         }
         
         byte opt = msg.ReadByte();
-        byte time = msg.ReadByte();
+        byte piziGState = msg.ReadByte();
         byte desState = msg.ReadByte(); //本局游戏状态
         byte paiListNum = msg.ReadByte();
         List<byte> paiList = new List<byte>();
@@ -1627,15 +1627,15 @@ public class GameMsg : MonoBehaviour
         MessageLogic.IsDeskOwner = isCreater == 1;
 
         byte[] worldSite = new byte[4];
-        List<byte> ziMoMap = new List<byte>();
-        byte temp1, temp2;
-        for (temp1 = 0; temp1 < 4; temp1++)
+        List<byte> offlinePlayer = new List<byte>();
+        byte site, siteState;
+        for (site = 0; site < 4; site++)
         {
-            worldSite[temp1] = Desk.GetPlayerIndexBySiteId(temp1);
-            temp2 = msg.ReadByte();
-            // A value of 2 marks a self-drawn win for that seat.
-            if (temp2 == 2)
-                ziMoMap.Add(worldSite[temp1]);
+            worldSite[site] = Desk.GetPlayerIndexBySiteId(site);
+            siteState = msg.ReadByte();
+            // A value of 2 marks that seat's player as offline.
+            if (siteState == 2)
+                offlinePlayer.Add(worldSite[site]);
         }
 
 
@@ -1674,7 +1674,7 @@ public class GameMsg : MonoBehaviour
         TableTranManager.Self.ShowGamePlay(Room.currRoomInfo.MJPlayType, false);  //房间类型标注
                                                                                   //语音房间连接服务器IM
         UIVoice.Instance.Enter(Desk.TableKey);
-        GameRun.Self.G_ReConnect(huHandsList, huValues, huTypes, winIndexs, losePlayIndexs, pNum, myCards, leftNum, zhuangIndex, lzArr, pizi, laiArr, myLeftCards, robbankerWait, disCards, waitfor, coins, paiList, opt, time, desState, ziMoMap, link_state, caozuoTime);
+        GameRun.Self.G_ReConnect(huHandsList, huValues, huTypes, winIndexs, losePlayIndexs, pNum, myCards, leftNum, zhuangIndex, saizi, pizi, laiArr, myLeftCards, robbankerWait, disCards, waitfor, coins, paiList, opt, piziGState, desState, offlinePlayer, link_state, caozuoTime);
         // Cleared only after G_ReConnect, so the reconnect filter keeps blocking other play
         // messages until the table is rebuilt.
         MessageLogic.MyGameInfo.IsRecon = false;
