@@ -1691,16 +1691,16 @@ public class GameMsg : MonoBehaviour
     {
         // Spectator snapshot. It is the only play message an observer accepts before entry
         // finishes.
-        string roomKey = msg.ReadUTf8String(15).TrimEnd('\0');
+        string juhao = msg.ReadUTf8String(15).TrimEnd('\0');
         GameRun.Self.TotalJuShu = msg.ReadInt32();
         byte completeJuShu = msg.ReadByte();
         // As in 4_60, the server sends completed rounds, so the current round is that count plus
         // one.
         GameRun.Self.GameJuShu = completeJuShu + 1;
         GameRun.Self.Pizi = msg.ReadByte();
-        byte num = msg.ReadByte();
+        byte piziGState = msg.ReadByte();
         GameRun.Self.Laizi = msg.ReadByte();
-        GameRun.Self.GameJuhao = roomKey;
+        GameRun.Self.GameJuhao = juhao;
         Debug.Log("Laizi = " + GameRun.Self.Laizi + "Pizi = " + GameRun.Self.Pizi);
         Debug.Log("DealMsg_4_62,GameRun.Self.GameJuhao = " + GameRun.Self.GameJuhao);
         byte i;
@@ -1724,31 +1724,31 @@ public class GameMsg : MonoBehaviour
             }
         }
 
-        byte[] num0 = new byte[4];
+        byte[] siteHandsNum = new byte[4];
         byte[] pNum0 = new byte[4];
-        msg.ReadDate(ref num0);
+        msg.ReadDate(ref siteHandsNum);
         byte index;
         for (i = 0; i < 4; i++)
         {
             index = Desk.GetPlayerIndexBySiteId(i);
-            pNum0[index] = num0[i];
+            pNum0[index] = siteHandsNum[i];
         }
 
 
-        byte[] num1 = new byte[4];
-        msg.ReadDate(ref num1);
+        byte[] saizi = new byte[4];
+        msg.ReadDate(ref saizi);
         byte zhaoNum = msg.ReadByte();
-        List<byte[]> lzArr = new List<byte[]>();
+        List<byte[]> disCards = new List<byte[]>();
         // zhaoNum fixed 4-byte records follow.
         for (i = 0; i < zhaoNum; i++)
         {
-            byte[] a = new byte[4];
-            msg.ReadDate(ref a);
-            lzArr.Add(a);
+            byte[] discard = new byte[4];
+            msg.ReadDate(ref discard);
+            disCards.Add(discard);
         }
 
-        byte next = msg.ReadByte();//剩余的牌
-        byte siteId = Desk.GetPlayerIndexBySiteId(msg.ReadByte());//旁观者自动获取庄家
+        byte leftNum = msg.ReadByte();//剩余的牌
+        byte zhuangIndex = Desk.GetPlayerIndexBySiteId(msg.ReadByte());//旁观者自动获取庄家
         long[] coins = new long[4];
         byte[] siteIds = new byte[4];
         byte j;
@@ -1792,7 +1792,7 @@ public class GameMsg : MonoBehaviour
         byte state = msg.ReadByte();
         // The table is entered before the current player's marker, timer and highlight are shown,
         // because those rely on the seats being built.
-        GameRun.Self.G_EnterOb(siteId, roomKey, next, num1, coins, pNum0, lzArr, huDatas, num, state);
+        GameRun.Self.G_EnterOb(zhuangIndex, juhao, leftNum, saizi, coins, pNum0, disCards, huDatas, piziGState, state);
         TableTranManager.Self.ShowOper((Desk.GetPlayerIndexBySiteId(opt)));
         UIDaojishi.Self.StartOptTimer(Desk.GetPlayerIndexBySiteId(opt), waitfor, PaiOper.OPER_NULL);
         UIUserInfo.Self.ShowBgLight(Desk.GetPlayerIndexBySiteId(opt));
