@@ -183,7 +183,7 @@ public class GameMsg : MonoBehaviour
         MessageManage.InitMessageHead(msg, 4, 1);
         byte ready = 10;
         if (isReady)
-            ready = 20;
+            ready = (byte)MJ_PlayerState.P_STATE_READY;
         msg.WriteDate(ready);
         MessageManage.SendMessage(msg);
         Debug.Log(string.Format("SendMsg_4_1, isReady={0},val={1}", isReady, ready));
@@ -694,7 +694,7 @@ public class GameMsg : MonoBehaviour
         List<List<byte>> losePais = new List<List<byte>>();
         // Types 2 and 3 reset touch input before the result is shown. Type 3 also triggers the
         // drawn-round handling below.
-        if (opt1 == 2 || opt1 == 3)
+        if (opt1 == (byte)XzDDaoType.XZDD_LoseShow || opt1 == (byte)XzDDaoType.XZDD_LoseExpose)
         {
             TouchManager.Self.Init();
         }
@@ -749,13 +749,13 @@ public class GameMsg : MonoBehaviour
             loseCoins.Add(oppCoin);
             loseLzs.Add(oppLz);
         }
-        if (opt1 == 3)
+        if (opt1 == (byte)XzDDaoType.XZDD_LoseExpose)
         {
             //荒庄
             GameRun.Self.G_Huangzhuang();
         }
         //减少所有玩家这轮剩余张数
-        if (opt1 == 1)
+        if (opt1 == (byte)XzDDaoType.XZDD_LosePut)
         {
             // For type 1, each winner card that matches a tile in currHupai lowers that tile's
             // remaining count by one. The count never goes below 0. Example: a count of 2 with two
@@ -1072,7 +1072,7 @@ public class GameMsg : MonoBehaviour
             GameRun.Self.G_Huangzhuang();
         }
         GameRun.Self.IsLiuJu = liuju == 1;
-        GameRun.Self.CurrDeskState = 20;
+        GameRun.Self.CurrDeskState = (byte)MJ_DeskState.D_STATE_SYNC;
         TouchManager.Self.Init();
         UIOperHelper.Self.Hide();
         MyDaojiShi.Self.Init();
@@ -1399,7 +1399,7 @@ public class GameMsg : MonoBehaviour
             // Always 14 tile bytes. After them, the wild-tile pairs are counted by laiziNum.
             for (j = 0; j < 14; j++)
             {
-                pai.Add((int)msg.ReadByte());
+                pai.Add(msg.ReadByte());
             }
             byte laiziNum = msg.ReadByte();
             int k;
