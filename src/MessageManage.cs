@@ -27,7 +27,7 @@ public static class MessageManage
             bool connected;
             try
             {
-                connected = ((TcpClient)Socket).Connected;
+                connected = Socket.Connected;
             }
             catch (System.Exception e)
             {
@@ -87,7 +87,7 @@ public static class MessageManage
             Debug.Log("ConnectServer:IP=" + Socket.Address + ",Port :" + Socket.Port + ",Socketkey=" + Socket.MyIndex);
         }
 
-        if (((TcpClient)Socket).Connected)
+        if (Socket.Connected)
         {
             return true;
         }
@@ -112,7 +112,7 @@ public static class MessageManage
 
     private static void Socket_SocketError(clientSocket socket, string Error)
     {
-        Debug.Log("Socket_SocketError,socketKey=" + socket.MyIndex + ",Error = " + Error + ",Available=" + ((TcpClient)socket).Available);
+        Debug.Log("Socket_SocketError,socketKey=" + socket.MyIndex + ",Error = " + Error + ",Available=" + socket.Available);
         if (event_Socket_Error != null)
         {
             event_Socket_Error(socket, Error);
@@ -175,7 +175,7 @@ public static class MessageManage
         }
         catch (System.Exception e)
         {
-            ((TcpClient)Socket).Close();
+            Socket.Close();
             Debug.Log(string.Format("SendMessage_{0}_{1},fail={2}", msg.MessageCmd, msg.MessageSCmd, e));
             MessageLogic.instance.StartReconnectGame();
             return 0;
