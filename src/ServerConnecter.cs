@@ -21,18 +21,18 @@ public class ServerConnecter
 
     private Thread thread;
 
-    public ServerConnecter(System.Collections.Generic.List<string> ipList, System.Collections.Generic.List<int> portList)
+    public ServerConnecter(List<string> ipList, List<int> portList)
     {
-        this.loginIps = ipList;
-        this.loginPorts = portList;
+        loginIps = ipList;
+        loginPorts = portList;
     }
 
     private void SetConnect(string IP, int port, int Index)
     {
         try
         {
-            this.connectedIP = IP;
-            this.connectedPort = port;
+            connectedIP = IP;
+            connectedPort = port;
             MessageManage.ConnectServer(IP, port, Index);
         }
         catch (System.Exception)
@@ -44,7 +44,7 @@ public class ServerConnecter
     {
         if (thread == null)
         {
-            thread = new Thread(this.Start);
+            thread = new Thread(Start);
             thread.Start();
         }
     }
@@ -65,14 +65,14 @@ public class ServerConnecter
 
     private void Start()
     {
-        this.isConnectFinish = false;
+        isConnectFinish = false;
 
         int i = 0;
         // Stops at the first server that connects; if all fail, connectedIP and connectedPort are
         // left holding the last one tried.
-        while (!MessageManage.IsConnected && i < this.loginIps.Count)
+        while (!MessageManage.IsConnected && i < loginIps.Count)
         {
-            this.SetConnect(loginIps[i], loginPorts[i], SOCKETSERVER_KEY_LOGIN);
+            SetConnect(loginIps[i], loginPorts[i], SOCKETSERVER_KEY_LOGIN);
             i++;
             if (MessageManage.IsConnected)
                 break;
@@ -80,7 +80,7 @@ public class ServerConnecter
 
         // Set even when every server failed, so callers must check MessageManage.IsConnected
         // rather than this flag.
-        this.isConnectFinish = true;        
+        isConnectFinish = true;        
     }
 
     /// <summary>
