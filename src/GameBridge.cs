@@ -83,30 +83,30 @@ public class GameBridge : MonoBehaviour
 
     private Dictionary<string, string> DecodeCallbackUrl(string callbackUrl)
     {
-        Dictionary<string, string> dictionary = new Dictionary<string, string>();
-        string[] array = callbackUrl.Split(new string[] { "://" }, StringSplitOptions.None);
-        if (array.Length >= 2)
+        Dictionary<string, string> query = new Dictionary<string, string>();
+        string[] schemeParts = callbackUrl.Split(new string[] { "://" }, StringSplitOptions.None);
+        if (schemeParts.Length >= 2)
         {
-            string text = string.Empty;
-            for (int i = 1; i < array.Length; i++)
+            string rest = string.Empty;
+            for (int i = 1; i < schemeParts.Length; i++)
             {
-                text += array[i];
+                rest += schemeParts[i];
             }
-            string[] array2 = text.Split('?');
-            if (array2.Length > 1)
+            string[] pathAndQuery = rest.Split('?');
+            if (pathAndQuery.Length > 1)
             {
-                string[] array3 = array2[1].Split('&');
-                for (int j = 0; j < array3.Length; j++)
+                string[] pairs = pathAndQuery[1].Split('&');
+                for (int j = 0; j < pairs.Length; j++)
                 {
-                    string[] array4 = array3[j].Split('=');
-                    if (array4.Length > 1)
+                    string[] pair = pairs[j].Split('=');
+                    if (pair.Length > 1)
                     {
-                        dictionary[array4[0]] = WWW.UnEscapeURL(array4[1]);
+                        query[pair[0]] = WWW.UnEscapeURL(pair[1]);
                     }
                 }
             }
         }
-        return dictionary;
+        return query;
     }
 
     //--------------------------微信授权登录----------------------------
