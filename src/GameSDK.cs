@@ -36,8 +36,7 @@ public static class GameSDK
 
 	public static int GetAccountNum()
 	{
-		int num = PlayerPrefs.GetInt(ACCOUNT_NUM_KEY, 0);
-		return num;
+		return PlayerPrefs.GetInt(ACCOUNT_NUM_KEY, 0);
 	}
 
 	public static string[] GetCurrAccount()
@@ -143,7 +142,7 @@ public static class GameSDK
 	{
 		bool res = true;
 		float r = 1.7777778f;
-		float currR = (float)Screen.width / (float)Screen.height;
+		float currR = (float)Screen.width / Screen.height;
 		float rate = currR / r;
 		if( rate < 0.999f )  
 		{
@@ -160,8 +159,8 @@ public static class GameSDK
 	public static void ExitApp()
 	{
 		MessageLogic.instance.Clear();
-		AndroidJavaObject obj = new AndroidJavaObject("java.lang.System");  
-		obj.CallStatic("exit",0); 
+		AndroidJavaObject javaSystem = new AndroidJavaObject("java.lang.System");  
+		javaSystem.CallStatic("exit",0); 
 	}
 
 	public static string GetInputMoneyKey(string str)
@@ -509,11 +508,11 @@ public static class GameSDK
 		{
 			case 0: return "广东麻将";
 			case 1: return "血战麻将";
-			case 2: return "二人麻将";
+			case (int)GameMJPlayType.playMj_2: return "二人麻将";
 			case 3: return string.Empty;
-			case 4: return "一脚癞油";
-			case 5: return "半癞";
-			case 6: return "无癞到底";
+			case (int)PlayType.YiJiaoLaiYou: return "一脚癞油";
+			case (int)PlayType.Bandlai: return "半癞";
+			case (int)PlayType.WuLai: return "无癞到底";
 		}
 		return string.Empty;
 	}
@@ -533,8 +532,7 @@ public static class GameSDK
 			level++;
 		}
 
-		int temp = level <= 0 ? 0 : level - 1;
-		return temp;
+		return level <= 0 ? 0 : level - 1;
 	}
 
 	public static int GetVipLevelByCoin6(long Coin6)
@@ -703,7 +701,7 @@ public static class GameSDK
             {
                 char ch = str[i];
 
-                if (((int)(ch)) < 127)//小于127认为是英文，和数字
+                if (ch < 127)//小于127认为是英文，和数字
                 {
                     cutLen++;
                 }
