@@ -32,13 +32,13 @@ public class ResHelper : MonoBehaviour
         {
             string instancePath1 = key.ToString();
             MjRes.Add(key, (Texture)Resources.Load("mjTexture/" + instancePath1));
-            string instancePath2 = (object)key + "n";
+            string instancePath2 = key + "n";
             // The largest key plus 200 still fits in a byte, so the three ranges do not overlap.
-            ResHelper.MjRes.Add((byte)((uint)key + 100U), (Texture)Resources.Load("mjTexture/" + instancePath2));
-            string instancePath3 = (object)key + "_lz";
-            ResHelper.MjRes.Add((byte)((uint)key + 200U), (Texture)Resources.Load("mjTexture/" + instancePath3));
+            MjRes.Add((byte)(key + 100), (Texture)Resources.Load("mjTexture/" + instancePath2));
+            string instancePath3 = key + "_lz";
+            MjRes.Add((byte)(key + 200), (Texture)Resources.Load("mjTexture/" + instancePath3));
         }
-        ResHelper.mjInited = true;
+        mjInited = true;
     }
 
     /// <summary>
@@ -47,7 +47,7 @@ public class ResHelper : MonoBehaviour
     /// </summary>
     public static byte TestRandomPai()
     {
-        return ResHelper.mjkey[Random.Range(0, 10000) % ResHelper.mjkey.Length];
+        return mjkey[Random.Range(0, 10000) % mjkey.Length];
     }
 
     /// <summary>
@@ -55,21 +55,21 @@ public class ResHelper : MonoBehaviour
     /// </summary>
     public static Texture GetMJRes(bool isLaizi, byte val, bool isNormal = false)
     {
-        ResHelper.InitMjRes();
+        InitMjRes();
         if (isNormal)
-            val += (byte)100;
-        if ((int)val > 0 && isLaizi)
-            val += (byte)200;
-        if (ResHelper.MjRes.ContainsKey(val))
-            return ResHelper.MjRes[val];
-        return (Texture)null;
+            val += 100;
+        if (val > 0 && isLaizi)
+            val += 200;
+        if (MjRes.ContainsKey(val))
+            return MjRes[val];
+        return null;
     }
 
     public static TextAsset ChinestString()
     {
         TextAsset textAsset = (TextAsset)Resources.Load("Chinese/chineseString");
-        if ((Object)textAsset == (Object)null)
-            Debug.Log((object)" load Chinese/chineseString  false");
+        if (textAsset == null)
+            Debug.Log(" load Chinese/chineseString  false");
         return textAsset;
     }
 }
