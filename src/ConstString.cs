@@ -24,8 +24,8 @@ public class ConstString {
 
     public static void Init()
     {
-        TextAsset s = (TextAsset)HallResHelper.LoadTexgAsset("Chinese/chineseString");
-        ConstChinese chin = XMlDesSer.XmlDeserialize<ConstChinese>(s.text);
+        TextAsset textAsset = HallResHelper.LoadTexgAsset("Chinese/chineseString");
+        ConstChinese chin = XMlDesSer.XmlDeserialize<ConstChinese>(textAsset.text);
         Constring = chin;
         
         // Split never returns an empty array, so an empty list still gives one empty name. A null

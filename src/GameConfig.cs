@@ -83,9 +83,8 @@ public class GameConfig
     /// </summary>
     public static void InitGameConfig()
     {   
-        TextAsset s = (TextAsset)HallResHelper.LoadTexgAsset("Chinese/gameconfig");
-        GameConfigXML xml = XMlDesSer.XmlDeserialize<GameConfigXML>(s.text);
-        configxml = xml;
+        TextAsset textAsset = HallResHelper.LoadTexgAsset("Chinese/gameconfig");
+        configxml = XMlDesSer.XmlDeserialize<GameConfigXML>(textAsset.text);
         string[] Player1Sounds = configxml.Player_Sound1.Split(',');
         string[] Player2Sounds = configxml.Player_Sound2.Split(',');
         // Player_Sound1 fixes the width. Player_Sound2 needs at least as many entries or the loop

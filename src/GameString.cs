@@ -69,7 +69,6 @@ public class GameString
 		// The resource path is relative to the loader's language folder; a missing asset leaves
 		// textAsset null and the next line throws.
 		TextAsset textAsset=HallResHelper.LoadTexgAsset("Chinese/gameString");
-		CNString temp=XMlDesSer.XmlDeserialize <CNString>(textAsset.text ) as CNString;
-		cnString=temp;
+		cnString=XMlDesSer.XmlDeserialize <CNString>(textAsset.text );
 	}
 }
