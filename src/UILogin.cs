@@ -39,12 +39,12 @@ public class UILogin : MonoBehaviour
 
         statementObj = transform.FindChild("statement").gameObject;
         scrollview = transform.FindChild("statement/ScrollView").GetComponent<UIScrollView>();
-        GameObject bg = transform.FindChild("statement/BtnClose").gameObject;
+        GameObject btnCloseGo = transform.FindChild("statement/BtnClose").gameObject;
 
         UIEventListener.Get(btnLoginGo).onClick = btnLoginOnClick;
         UIEventListener.Get(btnClauseGo).onClick = clauseLabelOnClick;
         UIEventListener.Get(btnGuest).onClick = GuestLogin;
-        UIEventListener.Get(bg).onClick = CloseStatement;
+        UIEventListener.Get(btnCloseGo).onClick = CloseStatement;
 
         MessageLogic.event_BeginLogin += BeginLogin;
         MessageLogic.event_LoginGame += LoginGame;
@@ -318,7 +318,7 @@ public class UILogin : MonoBehaviour
         {
             statementObj.SetActive(false);
         }
-        this.gameObject.SetActive(isShow);
+        gameObject.SetActive(isShow);
     }
 
     public bool CheckWechatBtnIsShow()
