@@ -49,11 +49,11 @@ public class Regest
 
         Debug.Log(www.text);
         string ret = www.text.Trim();
-        JsonData jsdArray = JsonMapper.ToObject(www.text);
+        JsonData json = JsonMapper.ToObject(www.text);
 		
         if (www.text.Length > 0)
         {
-            string status = jsdArray["status"].ToString();
+            string status = json["status"].ToString();
             if (status != string.Empty)
             {
                 switch (status)
