@@ -20,15 +20,15 @@ public class GameMsg : MonoBehaviour
     {
         get 
         {
-            return GameMsg.self;
+            return self;
         }
     }
 
     void Start()
     {
-        if (GameMsg.self == null)
+        if (self == null)
         {
-            GameMsg.self = this;
+            self = this;
         }
         // The subscription here is paired with the removal in OnDestroy. Without that removal, a
         // destroyed instance would keep receiving messages.
