@@ -771,11 +771,11 @@ public class GameMsg : MonoBehaviour
                         {
                             // Only the local copy is checked for a negative value, so the log
                             // fires when the stored count was already 0.
-                            int num = GameRun.Self.currHupaiNum[j];
-                            num--;
-                            if (num < 0)
+                            int huNum = GameRun.Self.currHupaiNum[j];
+                            huNum--;
+                            if (huNum < 0)
                             {
-                                Debug.Log("huNumERROR:num=" + num);
+                                Debug.Log("huNumERROR:num=" + huNum);
                             }
                             if (GameRun.Self.currHupaiNum[j] > 0)
                                 GameRun.Self.currHupaiNum[j]--;
