@@ -39,13 +39,13 @@ public class OutputLogOnMobile:MonoBehaviour
 				if (mWriteTxt.Count > 0) {
 						// The loop runs over a copy so that lines can be removed from the list
 						// while iterating.
-						string[] temp = mWriteTxt.ToArray ();
-						foreach (string t in temp) {
+						string[] pending = mWriteTxt.ToArray ();
+						foreach (string line in pending) {
                         
 								using (StreamWriter writer = new StreamWriter (outpath, true, Encoding.UTF8)) {
-										writer.WriteLine (t);
+										writer.WriteLine (line);
 								}
-								mWriteTxt.Remove (t);
+								mWriteTxt.Remove (line);
                         
 						}
 				}
