@@ -109,7 +109,7 @@ public class GameConfig
     /// </summary>
     public static bool isMonitor(int loginSP)
     {
-        bool b = false;
+        bool found = false;
         if (MonitorSp != null)
         {
             string[] sp = MonitorSp.Split(',');
@@ -117,12 +117,12 @@ public class GameConfig
             {
                 if (loginSP == int.Parse(sp[i]))
                 {
-                    b = true;
+                    found = true;
                     break;
                 }
             }
         }
-        return b;
+        return found;
     }
     //微信登录
     public static string URL_WECHAT_LOGIN
