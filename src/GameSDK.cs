@@ -323,8 +323,8 @@ public static class GameSDK
 		string uid = string.Empty;
 		if (userid.Contains("-"))
 		{
-			string[] str = userid.Split('-');
-			uid = str[1];
+			string[] parts = userid.Split('-');
+			uid = parts[1];
 			return uid;
 		}
 		return string.Empty;
@@ -335,8 +335,8 @@ public static class GameSDK
 		string pid = string.Empty;
 		if (userid.Contains("-"))
 		{
-			string[] str = userid.Split('-');
-			pid = str[0];
+			string[] parts = userid.Split('-');
+			pid = parts[0];
 			return pid;
 		}
 		return string.Empty;
