@@ -83,9 +83,8 @@ public class GameConfig
     /// </summary>
     public static void InitGameConfig()
     {   
-        TextAsset s = (TextAsset)HallResHelper.LoadTexgAsset("Chinese/gameconfig");
-        GameConfigXML xml = XMlDesSer.XmlDeserialize<GameConfigXML>(s.text);
-        configxml = xml;
+        TextAsset textAsset = HallResHelper.LoadTexgAsset("Chinese/gameconfig");
+        configxml = XMlDesSer.XmlDeserialize<GameConfigXML>(textAsset.text);
         string[] Player1Sounds = configxml.Player_Sound1.Split(',');
         string[] Player2Sounds = configxml.Player_Sound2.Split(',');
         // Player_Sound1 fixes the width. Player_Sound2 needs at least as many entries or the loop
@@ -110,7 +109,7 @@ public class GameConfig
     /// </summary>
     public static bool isMonitor(int loginSP)
     {
-        bool b = false;
+        bool found = false;
         if (MonitorSp != null)
         {
             string[] sp = MonitorSp.Split(',');
@@ -118,12 +117,12 @@ public class GameConfig
             {
                 if (loginSP == int.Parse(sp[i]))
                 {
-                    b = true;
+                    found = true;
                     break;
                 }
             }
         }
-        return b;
+        return found;
     }
     //微信登录
     public static string URL_WECHAT_LOGIN

@@ -20,15 +20,15 @@ public class GameMsg : MonoBehaviour
     {
         get 
         {
-            return GameMsg.self;
+            return self;
         }
     }
 
     void Start()
     {
-        if (GameMsg.self == null)
+        if (self == null)
         {
-            GameMsg.self = this;
+            self = this;
         }
         // The subscription here is paired with the removal in OnDestroy. Without that removal, a
         // destroyed instance would keep receiving messages.
@@ -181,12 +181,12 @@ public class GameMsg : MonoBehaviour
 
         MessageDate msg = new MessageDate();
         MessageManage.InitMessageHead(msg, 4, 1);
-        byte b = 10;
+        byte ready = 10;
         if (isReady)
-            b = 20;
-        msg.WriteDate(b);
+            ready = (byte)MJ_PlayerState.P_STATE_READY;
+        msg.WriteDate(ready);
         MessageManage.SendMessage(msg);
-        Debug.Log(string.Format("SendMsg_4_1, isReady={0},val={1}", isReady, b));
+        Debug.Log(string.Format("SendMsg_4_1, isReady={0},val={1}", isReady, ready));
     }
     #region TestSend
     /// <summary>
@@ -577,23 +577,23 @@ public class GameMsg : MonoBehaviour
         string juhao = msg.ReadUTf8String(15).TrimEnd('\0');
         byte zhuangSite = msg.ReadByte();
         byte siteId = msg.ReadByte();
-        byte[] cardNum = new byte[4];
-        cardNum[0] = msg.ReadByte();
-        cardNum[1] = msg.ReadByte();
-        cardNum[2] = msg.ReadByte();
-        cardNum[3] = msg.ReadByte();
+        byte[] saizi = new byte[4];
+        saizi[0] = msg.ReadByte();
+        saizi[1] = msg.ReadByte();
+        saizi[2] = msg.ReadByte();
+        saizi[3] = msg.ReadByte();
         // G_Begin takes an array of hands. Only slot 0, the local hand, is filled, and it stays
         // empty for observers.
         List<byte>[] phs = new List<byte>[1] ;
         List<byte> ph = new List<byte>();
-        byte opt1, num;
+        byte opt1, paiNum;
         // The local hand block (opt byte, count, tiles) is present only for seated players.
         // Observers' messages go straight to the round counts.
         if (!Desk.Me.IsOb)
         {
             opt1 = msg.ReadByte();
-            num = msg.ReadByte();
-            for (int i = 0; i < num; i++)
+            paiNum = msg.ReadByte();
+            for (int i = 0; i < paiNum; i++)
             {
                 byte val = msg.ReadByte();
                 ph.Add(val);
@@ -625,8 +625,8 @@ public class GameMsg : MonoBehaviour
         // only to keep the layout aligned.
         byte zjIndex = Desk.GetPlayerIndexBySiteId(siteId);
         // Init must run before G_Begin so counts and wild tiles are set before the deal.
-        GameRun.Self.G_GameBeginInit(zjIndex, cardNum, gameCount, gameTotalCount, pizi, laizi);
-        GameRun.Self.G_Begin(zjIndex, juhao, cardNum, phs);
+        GameRun.Self.G_GameBeginInit(zjIndex, saizi, gameCount, gameTotalCount, pizi, laizi);
+        GameRun.Self.G_Begin(zjIndex, juhao, saizi, phs);
         
         Debug.Log(string.Format("DealMsg_4_10, Juhao={0},zjIndex={1},pizi={2},laizi={3},num={4}/{5}", juhao, zjIndex, pizi, laizi, gameCount, gameTotalCount));
     }
@@ -694,7 +694,7 @@ public class GameMsg : MonoBehaviour
         List<List<byte>> losePais = new List<List<byte>>();
         // Types 2 and 3 reset touch input before the result is shown. Type 3 also triggers the
         // drawn-round handling below.
-        if (opt1 == 2 || opt1 == 3)
+        if (opt1 == (byte)XzDDaoType.XZDD_LoseShow || opt1 == (byte)XzDDaoType.XZDD_LoseExpose)
         {
             TouchManager.Self.Init();
         }
@@ -749,13 +749,13 @@ public class GameMsg : MonoBehaviour
             loseCoins.Add(oppCoin);
             loseLzs.Add(oppLz);
         }
-        if (opt1 == 3)
+        if (opt1 == (byte)XzDDaoType.XZDD_LoseExpose)
         {
             //荒庄
             GameRun.Self.G_Huangzhuang();
         }
         //减少所有玩家这轮剩余张数
-        if (opt1 == 1)
+        if (opt1 == (byte)XzDDaoType.XZDD_LosePut)
         {
             // For type 1, each winner card that matches a tile in currHupai lowers that tile's
             // remaining count by one. The count never goes below 0. Example: a count of 2 with two
@@ -771,11 +771,11 @@ public class GameMsg : MonoBehaviour
                         {
                             // Only the local copy is checked for a negative value, so the log
                             // fires when the stored count was already 0.
-                            int num = GameRun.Self.currHupaiNum[j];
-                            num--;
-                            if (num < 0)
+                            int huNum = GameRun.Self.currHupaiNum[j];
+                            huNum--;
+                            if (huNum < 0)
                             {
-                                Debug.Log("huNumERROR:num=" + num);
+                                Debug.Log("huNumERROR:num=" + huNum);
                             }
                             if (GameRun.Self.currHupaiNum[j] > 0)
                                 GameRun.Self.currHupaiNum[j]--;
@@ -872,18 +872,18 @@ public class GameMsg : MonoBehaviour
         // buttons are redrawn. Other results redraw without changing the list.
         if (ret == 2 || ret == 1)
         {
-            OPERRet h = null;
+            OPERRet huOper = null;
             if (MJHelper.CurrOper.Count > 0)
             {
                 for (int i = 0; i < MJHelper.CurrOper.Count; i++)
                 {
-                    OPERRet a = MJHelper.CurrOper[i];
-                    if (a.Oper == PaiOper.OPER_HU)
-                        h = a;
+                    OPERRet oper = MJHelper.CurrOper[i];
+                    if (oper.Oper == PaiOper.OPER_HU)
+                        huOper = oper;
                 }
             }
-            if (h != null)
-                MJHelper.CurrOper.Remove(h);
+            if (huOper != null)
+                MJHelper.CurrOper.Remove(huOper);
         }
         
         UIOperHelper.Self.ShowMyOperBtns(true);
@@ -1072,7 +1072,7 @@ public class GameMsg : MonoBehaviour
             GameRun.Self.G_Huangzhuang();
         }
         GameRun.Self.IsLiuJu = liuju == 1;
-        GameRun.Self.CurrDeskState = 20;
+        GameRun.Self.CurrDeskState = (byte)MJ_DeskState.D_STATE_SYNC;
         TouchManager.Self.Init();
         UIOperHelper.Self.Hide();
         MyDaojiShi.Self.Init();
@@ -1282,16 +1282,16 @@ public class GameMsg : MonoBehaviour
         }
         else if (opt == 1)
         {
-            bool isNotS0Win = false;
+            bool isMeWin = false;
             for (int i = 0; i < WinPlayId.Count; i++)
             {
                 if (WinPlayId[i] == 0)
                 {
-                    isNotS0Win = true;
+                    isMeWin = true;
                     break;
                 }
             }
-            if (isNotS0Win && !Desk.Me.IsOb)
+            if (isMeWin && !Desk.Me.IsOb)
             {
                 
             }
@@ -1399,7 +1399,7 @@ public class GameMsg : MonoBehaviour
             // Always 14 tile bytes. After them, the wild-tile pairs are counted by laiziNum.
             for (j = 0; j < 14; j++)
             {
-                pai.Add((int)msg.ReadByte());
+                pai.Add(msg.ReadByte());
             }
             byte laiziNum = msg.ReadByte();
             int k;
@@ -1450,17 +1450,17 @@ public class GameMsg : MonoBehaviour
         Debug.Log("DealMsg_4_60:juhao:" + GameRun.Self.GameJuhao + ",matchId=" + Room.currRoomInfo.matchId +
             ",MJPlayType=" + Room.currRoomInfo.MJPlayType + ",dinjin=" + Desk.BaseRate + ",totalPlayNum=" + GameRun.Self.TotalJuShu +
             ",currPlayNum=" + playCount + ",tabkey=" + Desk.TableKey);
-        byte[] num = new byte[4];
+        byte[] siteHandsNum = new byte[4];
         byte[] pNum = new byte[4];
-        msg.ReadDate(ref num);
+        msg.ReadDate(ref siteHandsNum);
         byte index, i;
         for (i = 0; i < 4; i++)
         {
             // Hand counts arrive in seat order and are stored by player index, so pNum[0] is the
             // local player's count.
             index = Desk.GetPlayerIndexBySiteId(i);
-            pNum[index] = num[i];
-            Debug.Log("DealMsg_4_60:playerindex:" + index + ",handsNum=" + num[i]);
+            pNum[index] = siteHandsNum[i];
+            Debug.Log("DealMsg_4_60:playerindex:" + index + ",handsNum=" + siteHandsNum[i]);
         }
 
         List<byte> myCards = new List<byte>();
@@ -1483,16 +1483,16 @@ public class GameMsg : MonoBehaviour
             myhandsStr += myCards[paiIndex] + ",";
         }
         Debug.Log("DealMsg_4_60:myhandsStr:" + myhandsStr);
-        byte[] lzArr = new byte[4];
-        msg.ReadDate(ref lzArr);
+        byte[] saizi = new byte[4];
+        msg.ReadDate(ref saizi);
         byte pizi = msg.ReadByte();
-        byte leftNum0 = msg.ReadByte(); //赖子数
+        byte laiziNum = msg.ReadByte(); //赖子数
         List<byte> laiArr = new List<byte>();
-        for (i = 0; i < leftNum0; i++)
+        for (i = 0; i < laiziNum; i++)
         {
             laiArr.Add(msg.ReadByte());
         }
-        Debug.Log("DealMsg_4_60:pizi:" + pizi + ",laiziNum=" + leftNum0);
+        Debug.Log("DealMsg_4_60:pizi:" + pizi + ",laiziNum=" + laiziNum);
         byte zhaoZi = msg.ReadByte();
         List<byte> myLeftCards = new List<byte>();
         int i1;
@@ -1597,7 +1597,7 @@ public class GameMsg : MonoBehaviour
         }
         
         byte opt = msg.ReadByte();
-        byte time = msg.ReadByte();
+        byte piziGState = msg.ReadByte();
         byte desState = msg.ReadByte(); //本局游戏状态
         byte paiListNum = msg.ReadByte();
         List<byte> paiList = new List<byte>();
@@ -1627,15 +1627,15 @@ public class GameMsg : MonoBehaviour
         MessageLogic.IsDeskOwner = isCreater == 1;
 
         byte[] worldSite = new byte[4];
-        List<byte> ziMoMap = new List<byte>();
-        byte temp1, temp2;
-        for (temp1 = 0; temp1 < 4; temp1++)
+        List<byte> offlinePlayer = new List<byte>();
+        byte site, siteState;
+        for (site = 0; site < 4; site++)
         {
-            worldSite[temp1] = Desk.GetPlayerIndexBySiteId(temp1);
-            temp2 = msg.ReadByte();
-            // A value of 2 marks a self-drawn win for that seat.
-            if (temp2 == 2)
-                ziMoMap.Add(worldSite[temp1]);
+            worldSite[site] = Desk.GetPlayerIndexBySiteId(site);
+            siteState = msg.ReadByte();
+            // A value of 2 marks that seat's player as offline.
+            if (siteState == 2)
+                offlinePlayer.Add(worldSite[site]);
         }
 
 
@@ -1674,7 +1674,7 @@ public class GameMsg : MonoBehaviour
         TableTranManager.Self.ShowGamePlay(Room.currRoomInfo.MJPlayType, false);  //房间类型标注
                                                                                   //语音房间连接服务器IM
         UIVoice.Instance.Enter(Desk.TableKey);
-        GameRun.Self.G_ReConnect(huHandsList, huValues, huTypes, winIndexs, losePlayIndexs, pNum, myCards, leftNum, zhuangIndex, lzArr, pizi, laiArr, myLeftCards, robbankerWait, disCards, waitfor, coins, paiList, opt, time, desState, ziMoMap, link_state, caozuoTime);
+        GameRun.Self.G_ReConnect(huHandsList, huValues, huTypes, winIndexs, losePlayIndexs, pNum, myCards, leftNum, zhuangIndex, saizi, pizi, laiArr, myLeftCards, robbankerWait, disCards, waitfor, coins, paiList, opt, piziGState, desState, offlinePlayer, link_state, caozuoTime);
         // Cleared only after G_ReConnect, so the reconnect filter keeps blocking other play
         // messages until the table is rebuilt.
         MessageLogic.MyGameInfo.IsRecon = false;
@@ -1691,16 +1691,16 @@ public class GameMsg : MonoBehaviour
     {
         // Spectator snapshot. It is the only play message an observer accepts before entry
         // finishes.
-        string roomKey = msg.ReadUTf8String(15).TrimEnd('\0');
+        string juhao = msg.ReadUTf8String(15).TrimEnd('\0');
         GameRun.Self.TotalJuShu = msg.ReadInt32();
         byte completeJuShu = msg.ReadByte();
         // As in 4_60, the server sends completed rounds, so the current round is that count plus
         // one.
         GameRun.Self.GameJuShu = completeJuShu + 1;
         GameRun.Self.Pizi = msg.ReadByte();
-        byte num = msg.ReadByte();
+        byte piziGState = msg.ReadByte();
         GameRun.Self.Laizi = msg.ReadByte();
-        GameRun.Self.GameJuhao = roomKey;
+        GameRun.Self.GameJuhao = juhao;
         Debug.Log("Laizi = " + GameRun.Self.Laizi + "Pizi = " + GameRun.Self.Pizi);
         Debug.Log("DealMsg_4_62,GameRun.Self.GameJuhao = " + GameRun.Self.GameJuhao);
         byte i;
@@ -1724,31 +1724,31 @@ public class GameMsg : MonoBehaviour
             }
         }
 
-        byte[] num0 = new byte[4];
+        byte[] siteHandsNum = new byte[4];
         byte[] pNum0 = new byte[4];
-        msg.ReadDate(ref num0);
+        msg.ReadDate(ref siteHandsNum);
         byte index;
         for (i = 0; i < 4; i++)
         {
             index = Desk.GetPlayerIndexBySiteId(i);
-            pNum0[index] = num0[i];
+            pNum0[index] = siteHandsNum[i];
         }
 
 
-        byte[] num1 = new byte[4];
-        msg.ReadDate(ref num1);
+        byte[] saizi = new byte[4];
+        msg.ReadDate(ref saizi);
         byte zhaoNum = msg.ReadByte();
-        List<byte[]> lzArr = new List<byte[]>();
+        List<byte[]> disCards = new List<byte[]>();
         // zhaoNum fixed 4-byte records follow.
         for (i = 0; i < zhaoNum; i++)
         {
-            byte[] a = new byte[4];
-            msg.ReadDate(ref a);
-            lzArr.Add(a);
+            byte[] discard = new byte[4];
+            msg.ReadDate(ref discard);
+            disCards.Add(discard);
         }
 
-        byte next = msg.ReadByte();//剩余的牌
-        byte siteId = Desk.GetPlayerIndexBySiteId(msg.ReadByte());//旁观者自动获取庄家
+        byte leftNum = msg.ReadByte();//剩余的牌
+        byte zhuangIndex = Desk.GetPlayerIndexBySiteId(msg.ReadByte());//旁观者自动获取庄家
         long[] coins = new long[4];
         byte[] siteIds = new byte[4];
         byte j;
@@ -1792,7 +1792,7 @@ public class GameMsg : MonoBehaviour
         byte state = msg.ReadByte();
         // The table is entered before the current player's marker, timer and highlight are shown,
         // because those rely on the seats being built.
-        GameRun.Self.G_EnterOb(siteId, roomKey, next, num1, coins, pNum0, lzArr, huDatas, num, state);
+        GameRun.Self.G_EnterOb(zhuangIndex, juhao, leftNum, saizi, coins, pNum0, disCards, huDatas, piziGState, state);
         TableTranManager.Self.ShowOper((Desk.GetPlayerIndexBySiteId(opt)));
         UIDaojishi.Self.StartOptTimer(Desk.GetPlayerIndexBySiteId(opt), waitfor, PaiOper.OPER_NULL);
         UIUserInfo.Self.ShowBgLight(Desk.GetPlayerIndexBySiteId(opt));
