@@ -402,18 +402,18 @@ public class ReplayCtrl : MonoBehaviour
         Debug.Log((object)("pizi=" + (object)saiziArr[2] + ",laizi=" + (object)saiziArr[3]));
         GameRun.Self.Pizi = saiziArr[2];
         GameRun.Self.Laizi = saiziArr[3];
-        List<byte>[] list1 = new List<byte>[4];
-        this.GetFirstPai(ref list1);
+        List<byte>[] handPais = new List<byte>[4];
+        this.GetFirstPai(ref handPais);
         for (int index = 0; index < 4; ++index)
         {
-            string str = string.Empty;
-            for (int i = 0; i < list1[index].Count; ++i)
-                str = str + this.GetMajiangName(list1[index][i]) + ",";
-            Debug.Log((object)("handsPai:playerindex=" + (object)index + ",handStr=" + str));
+            string handStr = string.Empty;
+            for (int i = 0; i < handPais[index].Count; ++i)
+                handStr = handStr + this.GetMajiangName(handPais[index][i]) + ",";
+            Debug.Log((object)("handsPai:playerindex=" + (object)index + ",handStr=" + handStr));
         }
         GameRun.Self.playerDeskPai.SetSaiziArr(this.m_zhuangIndex, saiziArr);
-        List<byte> allDeskPai = this.GetAllDeskPai(list1);
-        GameRun.Self.G_Begin(this.m_zhuangIndex, this.replayJuHao, saiziArr, list1);
+        List<byte> allDeskPai = this.GetAllDeskPai(handPais);
+        GameRun.Self.G_Begin(this.m_zhuangIndex, this.replayJuHao, saiziArr, handPais);
     }
 
     /// <summary>
@@ -422,20 +422,18 @@ public class ReplayCtrl : MonoBehaviour
     /// </summary>
     private void GetFirstPai(ref List<byte>[] paiArr)
     {
-        byte num = 15;
-        for (int index1 = 0; index1 < 4; ++index1)
+        byte slotsPerSite = 15;
+        for (int site = 0; site < 4; ++site)
         {
-            List<byte> list = new List<byte>();
-            string str = string.Empty;
-            for (int index2 = 0; (int)index2 < (int)num; ++index2)
+            List<byte> hand = new List<byte>();
+            for (int slot = 0; slot < slotsPerSite; ++slot)
             {
-                if (this.zjMsg.zj_fapai[index1 * (int)num + index2] != 0)
+                if (this.zjMsg.zj_fapai[site * slotsPerSite + slot] != 0)
                 {
-                    list.Add((byte)this.zjMsg.zj_fapai[index1 * (int)num + index2]);
-                    str = str + (object)(byte)this.zjMsg.zj_fapai[index1 * (int)num + index2] + ",";
+                    hand.Add((byte)this.zjMsg.zj_fapai[site * slotsPerSite + slot]);
                 }
             }
-            paiArr[(int)Desk.GetPlayerIndexBySiteId((byte)index1)] = list;
+            paiArr[Desk.GetPlayerIndexBySiteId((byte)site)] = hand;
         }
     }
 
@@ -448,19 +446,19 @@ public class ReplayCtrl : MonoBehaviour
     {
         List<byte> allDeskPais = new List<byte>();
         List<byte> reverseGangPai = new List<byte>();
-        bool flag1 = false;
+        bool afterGang = false;
         int index = 0;
         for (int index1 = 0; index1 < 3; ++index1)
         {
             for (int index2 = 0; index2 < allhandpai.Length; ++index2)
             {
-                int index3 = (index2 + (int)this.m_zhuangIndex) % 4;
+                int playerIdx = (index2 + (int)this.m_zhuangIndex) % 4;
                 // The index here is (offset + dealer) % 4. For example, with dealer 3 the order is
                 // 3, 0, 1, 2.
-                if ((int)Room.currRoomInfo.MJPlayType != 2 || index3 % 2 == 0)
+                if ((int)Room.currRoomInfo.MJPlayType != 2 || playerIdx % 2 == 0)
                 {
                     for (index = 0; index < 4; ++index)
-                        allDeskPais.Add(allhandpai[index3][index1 * 4 + index]);
+                        allDeskPais.Add(allhandpai[playerIdx][index1 * 4 + index]);
                 }
             }
         }
@@ -478,16 +476,16 @@ public class ReplayCtrl : MonoBehaviour
             // is appended reversed at the end, after the leftover tiles.
             if (this.zjMsg.zj_opt[index1].opt == 20U)
             {
-                if (flag1)
+                if (afterGang)
                 {
                     reverseGangPai.Add((byte)this.zjMsg.zj_opt[index1].pai);
-                    flag1 = false;
+                    afterGang = false;
                 }
                 else
                     allDeskPais.Add((byte)this.zjMsg.zj_opt[index1].pai);
             }
             else if (this.zjMsg.zj_opt[index1].opt == 8U || (int)this.zjMsg.zj_opt[index1].opt == 9 || (int)this.zjMsg.zj_opt[index1].opt == 10 || this.zjMsg.zj_opt[index1].opt == 12U || (int)this.zjMsg.zj_opt[index1].opt == 22)
-                flag1 = true;
+                afterGang = true;
         }
         if (this.zjMsg.zj_last_pai.Count > 0)
         {
@@ -495,8 +493,7 @@ public class ReplayCtrl : MonoBehaviour
             // append. As a result they end up in the record's own order.
             for (int index1 = this.zjMsg.zj_last_pai.Count - 1; index1 >= 0; --index1)
             {
-                byte num = (byte)this.zjMsg.zj_last_pai[index1];
-                reverseGangPai.Add(num);
+                reverseGangPai.Add((byte)this.zjMsg.zj_last_pai[index1]);
             }
         }
         if (reverseGangPai.Count > 0)
@@ -508,13 +505,13 @@ public class ReplayCtrl : MonoBehaviour
         return allDeskPais;
     }
 
-    private int PlayerOpt(int num)
+    private int PlayerOpt(int step)
     {
-        byte playerSite = (byte)this.zjMsg.zj_opt[num].site;
-        PaiOper paiOper = (PaiOper)(int)this.zjMsg.zj_opt[num].opt;
-        byte pai = (byte)this.zjMsg.zj_opt[num].pai;
-        byte playerIndexBySiteId1 = Desk.GetPlayerIndexBySiteId(playerSite);
-        Debug.Log((object)("PlayerOpt siteId = " + (object)playerSite + "playerindex=" + (object)playerIndexBySiteId1 + ",step=" + (object)num + ",paiOper = " + (object)paiOper + ",pai=" + (object)pai));
+        byte playerSite = (byte)this.zjMsg.zj_opt[step].site;
+        PaiOper paiOper = (PaiOper)(int)this.zjMsg.zj_opt[step].opt;
+        byte pai = (byte)this.zjMsg.zj_opt[step].pai;
+        byte operPlayerIndex = Desk.GetPlayerIndexBySiteId(playerSite);
+        Debug.Log((object)("PlayerOpt siteId = " + (object)playerSite + "playerindex=" + (object)operPlayerIndex + ",step=" + (object)step + ",paiOper = " + (object)paiOper + ",pai=" + (object)pai));
         if (paiOper == PaiOper.OPER_GUO)
             return 0;
         // A draw with no tiles left in the wall ends the round (result 3) instead of drawing.
@@ -528,33 +525,33 @@ public class ReplayCtrl : MonoBehaviour
                 paiOper = PaiOper.OPER_FAPAI;
                 // A plain draw right after one of the listed move kinds is shown as that kind, not
                 // as a normal deal.
-                if (num >= 1 && (this.zjMsg.zj_opt[num - 1].opt == 10U || (int)this.zjMsg.zj_opt[num - 1].opt == 9 || this.zjMsg.zj_opt[num - 1].opt == 12U || (int)this.zjMsg.zj_opt[num - 1].opt == 8))
-                    paiOper = (PaiOper)(int)this.zjMsg.zj_opt[num - 1].opt;
-                GameRun.Self.G_Qipai(playerIndexBySiteId1, paiOper, pai, (byte)this.m_leftPaiNum, 0);
+                if (step >= 1 && (this.zjMsg.zj_opt[step - 1].opt == 10U || (int)this.zjMsg.zj_opt[step - 1].opt == 9 || this.zjMsg.zj_opt[step - 1].opt == 12U || (int)this.zjMsg.zj_opt[step - 1].opt == 8))
+                    paiOper = (PaiOper)(int)this.zjMsg.zj_opt[step - 1].opt;
+                GameRun.Self.G_Qipai(operPlayerIndex, paiOper, pai, (byte)this.m_leftPaiNum, 0);
             }
             else
-                GameRun.Self.G_Qipai(playerIndexBySiteId1, paiOper, pai, (byte)this.m_leftPaiNum, 0);
-            this.m_MoPaiPlayer = playerIndexBySiteId1;
+                GameRun.Self.G_Qipai(operPlayerIndex, paiOper, pai, (byte)this.m_leftPaiNum, 0);
+            this.m_MoPaiPlayer = operPlayerIndex;
             this.m_MoPaiVal = pai;
             return 1;
         }
         // These move kinds also show a score change for this step before the move itself is
         // played.
         if (paiOper == PaiOper.OPER_AGANG || paiOper == PaiOper.OPER_BGANG || paiOper == PaiOper.OPER_MGANG || paiOper == PaiOper.OPER_PIZI)
-            this.Replay_4_15(num);
+            this.Replay_4_15(step);
         byte playerIndex = 0;
-        byte isPlay = 0;
+        byte piziType = 0;
         if (paiOper == PaiOper.OPER_AGANG || paiOper == PaiOper.OPER_BGANG || (paiOper == PaiOper.OPER_MGANG || paiOper == PaiOper.OPER_PENG) || (paiOper == PaiOper.OPER_RUANLAIYOU || paiOper == PaiOper.OPER_RUANZIMO || (paiOper == PaiOper.OPER_YINGLAIYOU || paiOper == PaiOper.OPER_YINGZIMO)) || (paiOper == PaiOper.OPER_PIZI || paiOper == PaiOper.OPER_LAIZIG))
         {
             if (paiOper == PaiOper.OPER_PIZI)
-                isPlay = (byte)this.zjMsg.zj_opt[num].is_cb;
-            int previousOptId = this.GetPreviousOptId(num);
+                piziType = (byte)this.zjMsg.zj_opt[step].is_cb;
+            int previousOptId = this.GetPreviousOptId(step);
             // The source player is the one at the nearest move at or before this step that has one
             // of the two listed kinds. If there is none, the dealer is used.
             playerIndex = previousOptId == -1 ? this.m_zhuangIndex : Desk.GetPlayerIdxBySiteId((byte)this.zjMsg.zj_opt[previousOptId].site);
         }
-        Debug.Log((object)("PlayerOpt-->num = " + (object)num + ",m_leftPaiNum = " + (object)this.m_leftPaiNum + ",paiOper = " + (object)paiOper + ",pai = " + (object)pai + "pitype=" + (object)isPlay));
-        GameRun.Self.G_Oper(playerIndexBySiteId1, playerIndex, isPlay, paiOper, pai, null);
+        Debug.Log((object)("PlayerOpt-->num = " + (object)step + ",m_leftPaiNum = " + (object)this.m_leftPaiNum + ",paiOper = " + (object)paiOper + ",pai = " + (object)pai + "pitype=" + (object)piziType));
+        GameRun.Self.G_Oper(operPlayerIndex, playerIndex, piziType, paiOper, pai, null);
         switch (paiOper)
         {
             case PaiOper.OPER_RUANZIMO:
@@ -569,11 +566,11 @@ public class ReplayCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Collects the coin changes recorded for step num. Sites with a positive change are gainers
+    /// Collects the coin changes recorded for this step. Sites with a positive change are gainers
     /// and negative are losers, and zero is ignored. The first gainer is shown as the single
     /// winner; with no gainer nothing is shown.
     /// </summary>
-    private void Replay_4_15(int num)
+    private void Replay_4_15(int step)
     {
         List<byte> self_win = new List<byte>();
         List<long> self_coin1 = new List<long>();
@@ -581,7 +578,7 @@ public class ReplayCtrl : MonoBehaviour
         List<long> self_coin2 = new List<long>();
         for (int index = 0; index < this.zjMsg.zj_opt_money.Count; ++index)
         {
-            if ((long)num == (long)this.zjMsg.zj_opt_money[index].opt_win_step)
+            if (step == this.zjMsg.zj_opt_money[index].opt_win_step)
             {
                 for (int siteId = 0; siteId < this.zjMsg.zj_opt_money[index].opt_lose_coin.Count; ++siteId)
                 {
@@ -601,7 +598,7 @@ public class ReplayCtrl : MonoBehaviour
         if (self_win.Count != 1)
             Debug.Log((object)("Replay_4_15_Data-->杠数据不对，_winPlayerindexs.Count = " + (object)self_win.Count));
         if (self_win.Count > 0)
-            ShowUserFen.Self.ShowOper((PaiOper)(int)this.zjMsg.zj_opt[num].opt, self_win[0], self_coin1[0], 0L, self_lose, self_coin2);
+            ShowUserFen.Self.ShowOper((PaiOper)(int)this.zjMsg.zj_opt[step].opt, self_win[0], self_coin1[0], 0L, self_lose, self_coin2);
     }
 
     private void Replay_4_49()
@@ -615,11 +612,11 @@ public class ReplayCtrl : MonoBehaviour
         for (int index = 0; index < this.zjMsg.zj_acInfo.winUser.Count; ++index)
         {
             byte playerIndexBySiteId = Desk.GetPlayerIndexBySiteId((byte)this.zjMsg.zj_acInfo.winUser[index].w_site);
-            byte num1 = (byte)this.zjMsg.zj_acInfo.winUser[index].w_hupai;
-            byte num2 = (byte)this.zjMsg.zj_acInfo.endUser[(int)this.zjMsg.zj_acInfo.winUser[index].w_site].u_hutype;
+            byte huPai = (byte)this.zjMsg.zj_acInfo.winUser[index].w_hupai;
+            byte huType = (byte)this.zjMsg.zj_acInfo.endUser[(int)this.zjMsg.zj_acInfo.winUser[index].w_site].u_hutype;
             self_ZhuangIndex.Add(playerIndexBySiteId);
-            self_hupai.Add(num1);
-            self_fen.Add((long)num2);
+            self_hupai.Add(huPai);
+            self_fen.Add(huType);
         }
         // No winners means a drawn round. Otherwise the next dealer follows the first winner. For
         // example, winner 3 gives next dealer 0.
@@ -634,8 +631,7 @@ public class ReplayCtrl : MonoBehaviour
         List<byte> lastPai = new List<byte>();
         for (int index = 0; index < this.zjMsg.zj_last_pai.Count; ++index)
         {
-            byte num = (byte)this.zjMsg.zj_last_pai[index];
-            lastPai.Add(num);
+            lastPai.Add((byte)this.zjMsg.zj_last_pai[index]);
         }
         GameRun.Self.G_SetLeftPai(self_enddata, self_ZhuangIndex, self_hupai, lastPai, _nextZhuangIndex, self_fen);
     }
@@ -655,17 +651,17 @@ public class ReplayCtrl : MonoBehaviour
         for (byte index = 0; (int)index < count; ++index)
         {
             playerindex[(int)index] = Desk.GetPlayerIndexBySiteId(index);
-            long num1 = this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_hup;
-            long num2 = this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_bhup;
-            if (num1 > 0L)
+            long huFen = this.zjMsg.zj_acInfo.endUser[index].u_fen_hup;
+            long beiHuFen = this.zjMsg.zj_acInfo.endUser[index].u_fen_bhup;
+            if (huFen > 0L)
             {
                 _ZhuangIndex = playerindex[(int)index];
-                _zhuangfen = num1;
+                _zhuangfen = huFen;
             }
             else
             {
                 playerindexs.Add(playerindex[(int)index]);
-                fen.Add(num2);
+                fen.Add(beiHuFen);
             }
             Debug.Log((object)("Replay_4_50 :index= " + (object)playerindex[(int)index] + ",hcoin=" + (object)this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_hup + ",bhcoin=" + (object)this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_bhup));
         }
@@ -678,31 +674,31 @@ public class ReplayCtrl : MonoBehaviour
 
     private bool FindNextSpecialType(int steps)
     {
-        bool flag = false;
+        bool found = false;
         // Checks steps, steps+1 and steps+2, ignoring indices past the end of the list.
         for (int index = steps; index < steps + 3; ++index)
         {
             if (index < this.zjMsg.zj_opt.Count && (this.zjMsg.zj_opt[index].opt == 7U || this.zjMsg.zj_opt[index].opt == 11U || (this.zjMsg.zj_opt[index].opt == 12U || (int)this.zjMsg.zj_opt[index].opt == 10) || ((int)this.zjMsg.zj_opt[index].opt == 9 || (int)this.zjMsg.zj_opt[index].opt == 8)))
             {
-                flag = true;
+                found = true;
                 break;
             }
         }
-        return flag;
+        return found;
     }
 
     private int GetPreviousOptId(int steps)
     {
-        int num = -1;
+        int optId = -1;
         for (int index = steps; index >= 0; --index)
         {
             if (this.zjMsg.zj_opt[index].opt == 3U || this.zjMsg.zj_opt[index].opt == 12U)
             {
-                num = index;
+                optId = index;
                 break;
             }
         }
-        return num;
+        return optId;
     }
 
     /// <summary>
@@ -718,16 +714,16 @@ public class ReplayCtrl : MonoBehaviour
             Desk.Players[0].m_Uid = playerID;
         }
         Debug.Log((object)("GetMySite ----> myUin = " + (object)playerID + ",zjMsg.zj_uid.count = " + (object)this.zjMsg.zj_uid.Count));
-        byte num = 0;
+        byte mySite = 0;
         for (int index = 0; index < 4; ++index)
         {
             if ((long)playerID == (long)this.zjMsg.zj_uid[index])
             {
-                num = (byte)index;
+                mySite = (byte)index;
                 break;
             }
         }
-        return num;
+        return mySite;
     }
 
     /// <summary>
@@ -749,13 +745,13 @@ public class ReplayCtrl : MonoBehaviour
     /// </summary>
     private void InitReplayCtrlUI()
     {
-        GameObject gameObject1 = ((Component)this.transform.FindChild("slider")).gameObject;
-        this.sliderBar = gameObject1.GetComponent<UISlider>();
-        GameObject gameObject2 = ((Component)this.transform.FindChild("playBtn")).gameObject;
-        this.playBG = gameObject2.GetComponent<UISprite>();
-        UIEventListener.Get(gameObject2).onClick = new UIEventListener.VoidDelegate(this.PlayOnClick);
-        UIEventListener.Get(gameObject1).onClick = new UIEventListener.VoidDelegate(this.SliderOnClick);
-        UIEventListener.Get(gameObject1).onDrag = new UIEventListener.VectorDelegate(this.SliderOnDrag);
+        GameObject sliderGo = this.transform.FindChild("slider").gameObject;
+        this.sliderBar = sliderGo.GetComponent<UISlider>();
+        GameObject playBtnGo = this.transform.FindChild("playBtn").gameObject;
+        this.playBG = playBtnGo.GetComponent<UISprite>();
+        UIEventListener.Get(playBtnGo).onClick = this.PlayOnClick;
+        UIEventListener.Get(sliderGo).onClick = this.SliderOnClick;
+        UIEventListener.Get(sliderGo).onDrag = this.SliderOnDrag;
         ((Component)this.sliderBar).gameObject.SetActive(false);
         ((Component)this.playBG).gameObject.SetActive(false);
     }
