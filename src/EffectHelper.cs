@@ -50,7 +50,7 @@ public class EffectHelper : MonoBehaviour {
 		Transform ep;
 		// Play type 2 reads its points from "effectPos2", every other type from "effectPos"; the
 		// chosen child must exist or the lookups below throw.
-		if(Room.currRoomInfo.MJPlayType == 2){
+		if(Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2){
 			ep = selfTran.FindChild ("effectPos2");
 		}else{
 			ep = selfTran.FindChild ("effectPos");

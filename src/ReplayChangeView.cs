@@ -110,7 +110,7 @@ public class ReplayChangeView : MonoBehaviour
 	{
 		if (flag) {
 			//Play type 2 only shows the opposite view button
-			if (Room.currRoomInfo.MJPlayType == 2) {
+			if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2) {
 				m_change1.SetActive (false);
 				m_change2.SetActive (true);
 				m_change3.SetActive (false);

@@ -455,7 +455,7 @@ public class ReplayCtrl : MonoBehaviour
                 int playerIdx = (index2 + (int)this.m_zhuangIndex) % 4;
                 // The index here is (offset + dealer) % 4. For example, with dealer 3 the order is
                 // 3, 0, 1, 2.
-                if ((int)Room.currRoomInfo.MJPlayType != 2 || playerIdx % 2 == 0)
+                if (Room.currRoomInfo.MJPlayType != (byte)GameMJPlayType.playMj_2 || playerIdx % 2 == 0)
                 {
                     for (index = 0; index < 4; ++index)
                         allDeskPais.Add(allhandpai[playerIdx][index1 * 4 + index]);
@@ -465,7 +465,7 @@ public class ReplayCtrl : MonoBehaviour
         for (int index1 = 0; index1 < allhandpai.Length; ++index1)
         {
             int index2 = (index1 + (int)this.m_zhuangIndex) % 4;
-            if ((int)Room.currRoomInfo.MJPlayType != 2 || index2 % 2 == 0)
+            if (Room.currRoomInfo.MJPlayType != (byte)GameMJPlayType.playMj_2 || index2 % 2 == 0)
                 allDeskPais.Add(allhandpai[index2][12]);
         }
         allDeskPais.Add(allhandpai[(int)this.m_zhuangIndex][13]);
@@ -474,7 +474,7 @@ public class ReplayCtrl : MonoBehaviour
             Debug.Log((object)("GetAllDeskPai:siteId=" + (object)this.zjMsg.zj_opt[index1].site + ",outsiteId=" + (object)this.zjMsg.zj_opt[index1].outsite + ",opt=" + (object)(PaiOper)this.zjMsg.zj_opt[index1].opt + ",pai=" + (object)this.zjMsg.zj_opt[index1].pai + ",piziType=" + (object)this.zjMsg.zj_opt[index1].is_cb));
             // After one of the listed move kinds, the next such tile goes to a separate list that
             // is appended reversed at the end, after the leftover tiles.
-            if (this.zjMsg.zj_opt[index1].opt == 20U)
+            if (this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_MOPAI)
             {
                 if (afterGang)
                 {
@@ -484,7 +484,7 @@ public class ReplayCtrl : MonoBehaviour
                 else
                     allDeskPais.Add((byte)this.zjMsg.zj_opt[index1].pai);
             }
-            else if (this.zjMsg.zj_opt[index1].opt == 8U || (int)this.zjMsg.zj_opt[index1].opt == 9 || (int)this.zjMsg.zj_opt[index1].opt == 10 || this.zjMsg.zj_opt[index1].opt == 12U || (int)this.zjMsg.zj_opt[index1].opt == 22)
+            else if (this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_MGANG || this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_BGANG || this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_AGANG || this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_LAIZIG || this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_BUHUA)
                 afterGang = true;
         }
         if (this.zjMsg.zj_last_pai.Count > 0)
@@ -525,7 +525,7 @@ public class ReplayCtrl : MonoBehaviour
                 paiOper = PaiOper.OPER_FAPAI;
                 // A plain draw right after one of the listed move kinds is shown as that kind, not
                 // as a normal deal.
-                if (step >= 1 && (this.zjMsg.zj_opt[step - 1].opt == 10U || (int)this.zjMsg.zj_opt[step - 1].opt == 9 || this.zjMsg.zj_opt[step - 1].opt == 12U || (int)this.zjMsg.zj_opt[step - 1].opt == 8))
+                if (step >= 1 && (this.zjMsg.zj_opt[step - 1].opt == (uint)PaiOper.OPER_AGANG || this.zjMsg.zj_opt[step - 1].opt == (uint)PaiOper.OPER_BGANG || this.zjMsg.zj_opt[step - 1].opt == (uint)PaiOper.OPER_LAIZIG || this.zjMsg.zj_opt[step - 1].opt == (uint)PaiOper.OPER_MGANG))
                     paiOper = (PaiOper)(int)this.zjMsg.zj_opt[step - 1].opt;
                 GameRun.Self.G_Qipai(operPlayerIndex, paiOper, pai, (byte)this.m_leftPaiNum, 0);
             }
@@ -678,7 +678,7 @@ public class ReplayCtrl : MonoBehaviour
         // Checks steps, steps+1 and steps+2, ignoring indices past the end of the list.
         for (int index = steps; index < steps + 3; ++index)
         {
-            if (index < this.zjMsg.zj_opt.Count && (this.zjMsg.zj_opt[index].opt == 7U || this.zjMsg.zj_opt[index].opt == 11U || (this.zjMsg.zj_opt[index].opt == 12U || (int)this.zjMsg.zj_opt[index].opt == 10) || ((int)this.zjMsg.zj_opt[index].opt == 9 || (int)this.zjMsg.zj_opt[index].opt == 8)))
+            if (index < this.zjMsg.zj_opt.Count && (this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_PENG || this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_PIZI || (this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_LAIZIG || this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_AGANG) || (this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_BGANG || this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_MGANG)))
             {
                 found = true;
                 break;
@@ -692,7 +692,7 @@ public class ReplayCtrl : MonoBehaviour
         int optId = -1;
         for (int index = steps; index >= 0; --index)
         {
-            if (this.zjMsg.zj_opt[index].opt == 3U || this.zjMsg.zj_opt[index].opt == 12U)
+            if (this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_CHUPAI || this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_LAIZIG)
             {
                 optId = index;
                 break;
