@@ -104,7 +104,7 @@ public class ReplayCtrl : MonoBehaviour
     {
         // Only the first instance becomes Self. Later instances keep running but are not reachable
         // through Self.
-        if ((UnityEngine.Object)ReplayCtrl.self == (UnityEngine.Object)null)
+        if (ReplayCtrl.self == null)
             ReplayCtrl.self = this;
         this.InitReplayCtrlUI();
     }
@@ -130,7 +130,7 @@ public class ReplayCtrl : MonoBehaviour
         this.IsReplay = true;
         Desk.Me.IsOb = false;
         this.m_state = ReplayState.State_NotStart;
-        Room.currRoomInfo.coinType = (byte)0;
+        Room.currRoomInfo.coinType = 0;
         MessageLogic.CurrView = CurrGameView.Game;
     }
 
@@ -145,13 +145,13 @@ public class ReplayCtrl : MonoBehaviour
             GameObject hoveredObject = UICamera.hoveredObject;
             // A click anywhere except on the play button toggles the button's visibility, but only
             // once the control bar is active.
-            if ((UnityEngine.Object)hoveredObject == (UnityEngine.Object)null || !((UnityEngine.Object)hoveredObject == (UnityEngine.Object)((UIWidget)this.playBG).gameObject))
+            if (hoveredObject == null || !(hoveredObject == this.playBG.gameObject))
             {
-                bool activeSelf = ((Component)this.playBG).gameObject.activeSelf;
-                ((Component)this.playBG).gameObject.SetActive(!activeSelf);
+                bool activeSelf = this.playBG.gameObject.activeSelf;
+                this.playBG.gameObject.SetActive(!activeSelf);
             }
         }
-        if ((double)this.beginClickTime == 0.0)
+        if (this.beginClickTime == 0f)
         {
             this.beginClickTime = Time.time;
         }
@@ -161,8 +161,8 @@ public class ReplayCtrl : MonoBehaviour
             {
                 // The speed cycles 1 → 2 → 3 → 1. For example, (2+1)%3 is 0, which is turned into
                 // 3, and (3+1)%3 gives 1.
-                this.playSpeed = (double)((this.playSpeed + 1f) % 3f) != 0.0 ? (this.playSpeed + 1f) % 3f : 3f;
-                Debug.Log((object)("playSpeed:" + this.playSpeed));
+                this.playSpeed = (this.playSpeed + 1f) % 3f != 0f ? (this.playSpeed + 1f) % 3f : 3f;
+                Debug.Log("playSpeed:" + this.playSpeed);
             }
             this.beginClickTime = 0.0f;
         }
@@ -182,7 +182,7 @@ public class ReplayCtrl : MonoBehaviour
             this.BeginReplay();
         }
         else
-            Debug.Log((object)"LoadReplayData--->data = null");
+            Debug.Log("LoadReplayData--->data = null");
     }
 
     /// <summary>
@@ -194,7 +194,7 @@ public class ReplayCtrl : MonoBehaviour
         this.handsPai1.localRotation = new Quaternion(1f, 0.0f, 0.0f, 0.0f) * new Quaternion(0.0f, -0.7071f, 0.0f, 0.7071f);
         this.handsPai2.localRotation = new Quaternion(1f, 0.0f, 0.0f, 0.0f);
         this.handsPai3.localRotation = new Quaternion(1f, 0.0f, 0.0f, 0.0f) * new Quaternion(0.0f, 0.7071f, 0.0f, 0.7071f);
-        ((Component)this.handsPai0).transform.localRotation = Quaternion.Euler(90f, 180f, 0.0f);
+        this.handsPai0.transform.localRotation = Quaternion.Euler(90f, 180f, 0.0f);
         this.StartCoroutine(this.PlayReplay());
     }
 
@@ -205,7 +205,7 @@ public class ReplayCtrl : MonoBehaviour
     /// </summary>
     private IEnumerator PlayReplay()
     {
-        yield return (object)new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
         float waittime = 1f;
         while (true)
         {
@@ -244,7 +244,7 @@ public class ReplayCtrl : MonoBehaviour
                         // at a time.
                         if (this.IsPlaying || this.m_PlaySteps > 0)
                         {
-                            Debug.Log((object)("State_Opt:m_steps = " + (object)this.m_steps));
+                            Debug.Log("State_Opt:m_steps = " + this.m_steps);
                             if (this.m_steps >= this.zjMsg.zj_opt.Count)
                             {
                                 this.m_state = ReplayState.State_Hupai;
@@ -253,7 +253,7 @@ public class ReplayCtrl : MonoBehaviour
                                 this.m_steps = this.zjMsg.zj_opt.Count - 1;
                                 break;
                             }
-                            Debug.Log((object)("State_Opt:,opt = " + (object)(PaiOper)this.zjMsg.zj_opt[this.m_steps].opt + ",m_leftPaiNum = " + (object)this.m_leftPaiNum));
+                            Debug.Log("State_Opt:,opt = " + (PaiOper)this.zjMsg.zj_opt[this.m_steps].opt + ",m_leftPaiNum = " + this.m_leftPaiNum);
                             this.SetSliderVal((float)this.m_steps / (float)this.zjMsg.zj_opt.Count);
                             int ret = this.PlayerOpt(this.m_steps);
                             // PlayerOpt result: 0 means pass, 1 means draw, 2 means a table move,
@@ -279,7 +279,7 @@ public class ReplayCtrl : MonoBehaviour
                                     waittime = 2f;
                                     break;
                                 default:
-                                    Debug.Log((object)"PlayerOpt Error ret--->ret");
+                                    Debug.Log("PlayerOpt Error ret--->ret");
                                     break;
                             }
                             // In stepping mode a pass does not use up a step, so passes are
@@ -321,7 +321,7 @@ public class ReplayCtrl : MonoBehaviour
             // directly.
             if (!this.IsReplay)
                 break;
-            yield return (object)new WaitForSeconds(waittime / this.playSpeed);
+            yield return new WaitForSeconds(waittime / this.playSpeed);
         }
         yield return null;
     }
@@ -337,7 +337,7 @@ public class ReplayCtrl : MonoBehaviour
             this.m_steps += addSteps;
             this.m_state = AfterState;
         }
-        Debug.Log((object)("SetReplayState,Nowstate = " + (object)Nowstate + ",m_state = " + (object)this.m_state + ",addSteps = " + (object)addSteps));
+        Debug.Log("SetReplayState,Nowstate = " + Nowstate + ",m_state = " + this.m_state + ",addSteps = " + addSteps);
     }
 
     private void ShowReplayUI()
@@ -381,7 +381,7 @@ public class ReplayCtrl : MonoBehaviour
             Desk.Players[(int)playerIdxBySiteId].Usex = (byte)this.zjMsg.zj_sex[index1];
             Desk.Players[(int)playerIdxBySiteId].Siteid = (byte)index1;
             Desk.Players[(int)playerIdxBySiteId].m_Coin0 = this.zjMsg.zj_coin[index1];
-            Debug.Log((object)("ShowPlayerInfo:playerindex= " + (object)playerIdxBySiteId + ",siteId=" + (object)index1 + "uid=" + (object)Desk.Players[(int)playerIdxBySiteId].m_Uid + ",nick=" + Desk.Players[(int)playerIdxBySiteId].Nick));
+            Debug.Log("ShowPlayerInfo:playerindex= " + playerIdxBySiteId + ",siteId=" + index1 + "uid=" + Desk.Players[(int)playerIdxBySiteId].m_Uid + ",nick=" + Desk.Players[(int)playerIdxBySiteId].Nick);
         }
         for (int siteId = 0; siteId < 4; ++siteId)
             UIUserInfo.Self.ShowUserInfo((byte)siteId, true);
@@ -399,7 +399,7 @@ public class ReplayCtrl : MonoBehaviour
         saiziArr[1] = (byte)this.zjMsg.zj_saiz[1];
         saiziArr[2] = (byte)this.zjMsg.zj_saiz[2];
         saiziArr[3] = (byte)this.zjMsg.zj_saiz[3];
-        Debug.Log((object)("pizi=" + (object)saiziArr[2] + ",laizi=" + (object)saiziArr[3]));
+        Debug.Log("pizi=" + saiziArr[2] + ",laizi=" + saiziArr[3]);
         GameRun.Self.Pizi = saiziArr[2];
         GameRun.Self.Laizi = saiziArr[3];
         List<byte>[] handPais = new List<byte>[4];
@@ -409,7 +409,7 @@ public class ReplayCtrl : MonoBehaviour
             string handStr = string.Empty;
             for (int i = 0; i < handPais[index].Count; ++i)
                 handStr = handStr + this.GetMajiangName(handPais[index][i]) + ",";
-            Debug.Log((object)("handsPai:playerindex=" + (object)index + ",handStr=" + handStr));
+            Debug.Log("handsPai:playerindex=" + index + ",handStr=" + handStr);
         }
         GameRun.Self.playerDeskPai.SetSaiziArr(this.m_zhuangIndex, saiziArr);
         List<byte> allDeskPai = this.GetAllDeskPai(handPais);
@@ -471,7 +471,7 @@ public class ReplayCtrl : MonoBehaviour
         allDeskPais.Add(allhandpai[(int)this.m_zhuangIndex][13]);
         for (int index1 = 0; index1 < this.zjMsg.zj_opt.Count; ++index1)
         {
-            Debug.Log((object)("GetAllDeskPai:siteId=" + (object)this.zjMsg.zj_opt[index1].site + ",outsiteId=" + (object)this.zjMsg.zj_opt[index1].outsite + ",opt=" + (object)(PaiOper)this.zjMsg.zj_opt[index1].opt + ",pai=" + (object)this.zjMsg.zj_opt[index1].pai + ",piziType=" + (object)this.zjMsg.zj_opt[index1].is_cb));
+            Debug.Log("GetAllDeskPai:siteId=" + this.zjMsg.zj_opt[index1].site + ",outsiteId=" + this.zjMsg.zj_opt[index1].outsite + ",opt=" + (PaiOper)this.zjMsg.zj_opt[index1].opt + ",pai=" + this.zjMsg.zj_opt[index1].pai + ",piziType=" + this.zjMsg.zj_opt[index1].is_cb);
             // After one of the listed move kinds, the next such tile goes to a separate list that
             // is appended reversed at the end, after the leftover tiles.
             if (this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_MOPAI)
@@ -501,7 +501,7 @@ public class ReplayCtrl : MonoBehaviour
             for (int index1 = 0; index1 < reverseGangPai.Count; ++index1)
                 allDeskPais.Add(reverseGangPai[reverseGangPai.Count - index1 - 1]);
         }
-        Debug.Log((object)("GetAllDeskPai:num = " + (object)allDeskPais.Count));
+        Debug.Log("GetAllDeskPai:num = " + allDeskPais.Count);
         return allDeskPais;
     }
 
@@ -511,7 +511,7 @@ public class ReplayCtrl : MonoBehaviour
         PaiOper paiOper = (PaiOper)(int)this.zjMsg.zj_opt[step].opt;
         byte pai = (byte)this.zjMsg.zj_opt[step].pai;
         byte operPlayerIndex = Desk.GetPlayerIndexBySiteId(playerSite);
-        Debug.Log((object)("PlayerOpt siteId = " + (object)playerSite + "playerindex=" + (object)operPlayerIndex + ",step=" + (object)step + ",paiOper = " + (object)paiOper + ",pai=" + (object)pai));
+        Debug.Log("PlayerOpt siteId = " + playerSite + "playerindex=" + operPlayerIndex + ",step=" + step + ",paiOper = " + paiOper + ",pai=" + pai);
         if (paiOper == PaiOper.OPER_GUO)
             return 0;
         // A draw with no tiles left in the wall ends the round (result 3) instead of drawing.
@@ -550,7 +550,7 @@ public class ReplayCtrl : MonoBehaviour
             // of the two listed kinds. If there is none, the dealer is used.
             playerIndex = previousOptId == -1 ? this.m_zhuangIndex : Desk.GetPlayerIdxBySiteId((byte)this.zjMsg.zj_opt[previousOptId].site);
         }
-        Debug.Log((object)("PlayerOpt-->num = " + (object)step + ",m_leftPaiNum = " + (object)this.m_leftPaiNum + ",paiOper = " + (object)paiOper + ",pai = " + (object)pai + "pitype=" + (object)piziType));
+        Debug.Log("PlayerOpt-->num = " + step + ",m_leftPaiNum = " + this.m_leftPaiNum + ",paiOper = " + paiOper + ",pai = " + pai + "pitype=" + piziType);
         GameRun.Self.G_Oper(operPlayerIndex, playerIndex, piziType, paiOper, pai, null);
         switch (paiOper)
         {
@@ -596,7 +596,7 @@ public class ReplayCtrl : MonoBehaviour
             }
         }
         if (self_win.Count != 1)
-            Debug.Log((object)("Replay_4_15_Data-->杠数据不对，_winPlayerindexs.Count = " + (object)self_win.Count));
+            Debug.Log("Replay_4_15_Data-->杠数据不对，_winPlayerindexs.Count = " + self_win.Count);
         if (self_win.Count > 0)
             ShowUserFen.Self.ShowOper((PaiOper)(int)this.zjMsg.zj_opt[step].opt, self_win[0], self_coin1[0], 0L, self_lose, self_coin2);
     }
@@ -663,7 +663,7 @@ public class ReplayCtrl : MonoBehaviour
                 playerindexs.Add(playerindex[(int)index]);
                 fen.Add(beiHuFen);
             }
-            Debug.Log((object)("Replay_4_50 :index= " + (object)playerindex[(int)index] + ",hcoin=" + (object)this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_hup + ",bhcoin=" + (object)this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_bhup));
+            Debug.Log("Replay_4_50 :index= " + playerindex[(int)index] + ",hcoin=" + this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_hup + ",bhcoin=" + this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_bhup);
         }
         // byte.MaxValue marks that no winner was found, so no score popup is shown. The state
         // still moves on to End.
@@ -713,7 +713,7 @@ public class ReplayCtrl : MonoBehaviour
             playerID = Desk.Me.Uid;
             Desk.Players[0].m_Uid = playerID;
         }
-        Debug.Log((object)("GetMySite ----> myUin = " + (object)playerID + ",zjMsg.zj_uid.count = " + (object)this.zjMsg.zj_uid.Count));
+        Debug.Log("GetMySite ----> myUin = " + playerID + ",zjMsg.zj_uid.count = " + this.zjMsg.zj_uid.Count);
         byte mySite = 0;
         for (int index = 0; index < 4; ++index)
         {
@@ -733,8 +733,8 @@ public class ReplayCtrl : MonoBehaviour
     public void HideReplayUI()
     {
         this.StopAllCoroutines();
-        ((Component)this.sliderBar).gameObject.SetActive(false);
-        ((Component)this.playBG).gameObject.SetActive(false);
+        this.sliderBar.gameObject.SetActive(false);
+        this.playBG.gameObject.SetActive(false);
         this.IsReplay = false;
         this.IsPlaying = false;
         this.IsDrag = false;
@@ -752,8 +752,8 @@ public class ReplayCtrl : MonoBehaviour
         UIEventListener.Get(playBtnGo).onClick = this.PlayOnClick;
         UIEventListener.Get(sliderGo).onClick = this.SliderOnClick;
         UIEventListener.Get(sliderGo).onDrag = this.SliderOnDrag;
-        ((Component)this.sliderBar).gameObject.SetActive(false);
-        ((Component)this.playBG).gameObject.SetActive(false);
+        this.sliderBar.gameObject.SetActive(false);
+        this.playBG.gameObject.SetActive(false);
     }
 
     private void showCtrlBar()
@@ -762,8 +762,8 @@ public class ReplayCtrl : MonoBehaviour
         // entry.
         this.m_steps = 0;
         this.sliderBar.value = 0.0f;
-        ((Component)this.sliderBar).gameObject.SetActive(true);
-        ((Component)this.playBG).gameObject.SetActive(true);
+        this.sliderBar.gameObject.SetActive(true);
+        this.playBG.gameObject.SetActive(true);
         this.playBG.spriteName = !this.IsPlaying ? "bg_huifang_play" : "bg_huifang_stop";
         this.playBG.MakePixelPerfect();
         this.IsActiveCtrl = true;
@@ -777,7 +777,7 @@ public class ReplayCtrl : MonoBehaviour
     {
         this.IsPlaying = false;
         this.IsActiveCtrl = false;
-        ((Component)this.playBG).gameObject.SetActive(true);
+        this.playBG.gameObject.SetActive(true);
         this.playBG.spriteName = !this.IsPlaying ? "bg_huifang_play" : "bg_huifang_stop";
         this.playBG.MakePixelPerfect();
     }
@@ -803,8 +803,8 @@ public class ReplayCtrl : MonoBehaviour
         MjIcon.Self.HideIcon();
         TableTranManager.Self.Init();
         UIUserInfo.Self.HideBgLight();
-        ((Component)this.sliderBar).gameObject.SetActive(false);
-        ((Component)this.playBG).gameObject.SetActive(false);
+        this.sliderBar.gameObject.SetActive(false);
+        this.playBG.gameObject.SetActive(false);
         this.m_state = ReplayState.State_Fapai;
         this.IsPlaying = true;
     }
@@ -813,7 +813,7 @@ public class ReplayCtrl : MonoBehaviour
     {
         // A slider value of exactly 1 only comes from the end state, so the button restarts
         // instead of toggling pause.
-        if ((double)this.sliderBar.value == 1.0)
+        if (this.sliderBar.value == 1f)
         {
             this.ResetReplayUI();
         }
@@ -821,13 +821,13 @@ public class ReplayCtrl : MonoBehaviour
         {
             this.IsPlaying = !this.IsPlaying;
             this.playBG.spriteName = !this.IsPlaying ? "bg_huifang_play" : "bg_huifang_stop";
-            Debug.Log((object)("IsPlaying=" + (object)this.IsPlaying));
+            Debug.Log("IsPlaying=" + this.IsPlaying);
         }
     }
 
     private void SliderOnClick(GameObject obj)
     {
-        Debug.Log((object)("SliderOnclick-->value = " + (object)this.sliderBar.value));
+        Debug.Log("SliderOnclick-->value = " + this.sliderBar.value);
     }
 
     private void SliderOnDrag(GameObject go, Vector2 delta)
