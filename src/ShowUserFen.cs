@@ -31,9 +31,9 @@ public class ShowUserFen : MonoBehaviour
 		// Each seat i needs a child "root{i}" with "user_gfen{i}/gangfen" holding a UILabel.
 		for (int i = 0; i < 4; i++)
 		{
-			Transform transform = this.selfTran.FindChild("root" + i);
-			this.fenItem[i] = transform.gameObject;
-			this.fenValue[i] = transform.FindChild("user_gfen" + i + "/gangfen").GetComponent<UILabel>();
+			Transform seatRoot = this.selfTran.FindChild("root" + i);
+			this.fenItem[i] = seatRoot.gameObject;
+			this.fenValue[i] = seatRoot.FindChild("user_gfen" + i + "/gangfen").GetComponent<UILabel>();
 		}
 		this.Init();
 	}
@@ -95,18 +95,16 @@ public class ShowUserFen : MonoBehaviour
 			long winnerCoin = this.ReplayUserCoins[(int)srcPlayerIndex];
 			if (!ReplayCtrl.Self.IsReplay)
 			{
-				long m_Coin = Desk.Players[(int)srcPlayerIndex].m_Coin0;
 				// Live play shows the stored balance plus this change, and the tally is not used.
 				// For example, m_Coin0 1000 and winCoin 200 show 1200.
-				winnerCoin = m_Coin + winCoin;
+				winnerCoin = Desk.Players[(int)srcPlayerIndex].m_Coin0 + winCoin;
 			}
 			// loseCoin is added as given, so a loss must arrive as a negative amount.
 			this.ReplayUserCoins[(int)srcPaiSeat[0]] += loseCoin[0];
 			long loserCoin = this.ReplayUserCoins[(int)srcPaiSeat[0]];
 			if (!ReplayCtrl.Self.IsReplay)
 			{
-				long m_Coin2 = Desk.Players[(int)srcPaiSeat[0]].m_Coin0;
-				loserCoin = m_Coin2 + loseCoin[0];
+				loserCoin = Desk.Players[(int)srcPaiSeat[0]].m_Coin0 + loseCoin[0];
 			}
 			UIUserInfo.Self.RefreshCoinInfo(srcPlayerIndex, winnerCoin);
 			UIUserInfo.Self.RefreshCoinInfo(srcPaiSeat[0], loserCoin);
@@ -123,8 +121,7 @@ public class ShowUserFen : MonoBehaviour
 				long huLoserCoin = this.ReplayUserCoins[(int)srcPaiSeat[j]];
 				if (!ReplayCtrl.Self.IsReplay)
 				{
-					long m_Coin3 = Desk.Players[(int)srcPaiSeat[j]].m_Coin0;
-					huLoserCoin = m_Coin3 + loseCoin[j];
+					huLoserCoin = Desk.Players[(int)srcPaiSeat[j]].m_Coin0 + loseCoin[j];
 				}
 				UIUserInfo.Self.RefreshCoinInfo(srcPaiSeat[j], huLoserCoin);
 				seatState[(int)paiseat[j]] = 2;
@@ -134,8 +131,7 @@ public class ShowUserFen : MonoBehaviour
 			long huWinnerCoin = this.ReplayUserCoins[(int)srcPlayerIndex];
 			if (!ReplayCtrl.Self.IsReplay)
 			{
-				long m_Coin4 = Desk.Players[(int)srcPlayerIndex].m_Coin0;
-				huWinnerCoin = m_Coin4 + winCoin;
+				huWinnerCoin = Desk.Players[(int)srcPlayerIndex].m_Coin0 + winCoin;
 			}
 			UIUserInfo.Self.RefreshCoinInfo(srcPlayerIndex, huWinnerCoin);
 			seatState[(int)playerindex] = 1;
@@ -149,8 +145,7 @@ public class ShowUserFen : MonoBehaviour
 				long agangLoserCoin = this.ReplayUserCoins[(int)srcPaiSeat[k]];
 				if (!ReplayCtrl.Self.IsReplay)
 				{
-					long m_Coin5 = Desk.Players[(int)srcPaiSeat[k]].m_Coin0;
-					agangLoserCoin = m_Coin5 + loseCoin[k];
+					agangLoserCoin = Desk.Players[(int)srcPaiSeat[k]].m_Coin0 + loseCoin[k];
 				}
 				UIUserInfo.Self.RefreshCoinInfo(srcPaiSeat[k], agangLoserCoin);
 				seatState[(int)paiseat[k]] = 2;
@@ -160,8 +155,7 @@ public class ShowUserFen : MonoBehaviour
 			long agangWinnerCoin = this.ReplayUserCoins[(int)srcPlayerIndex];
 			if (!ReplayCtrl.Self.IsReplay)
 			{
-				long m_Coin6 = Desk.Players[(int)srcPlayerIndex].m_Coin0;
-				agangWinnerCoin = m_Coin6 + winCoin;
+				agangWinnerCoin = Desk.Players[(int)srcPlayerIndex].m_Coin0 + winCoin;
 			}
 			UIUserInfo.Self.RefreshCoinInfo(srcPlayerIndex, agangWinnerCoin);
 			seatState[(int)playerindex] = 1;
@@ -175,8 +169,7 @@ public class ShowUserFen : MonoBehaviour
 				long piziLoserCoin = this.ReplayUserCoins[(int)srcPaiSeat[l]];
 				if (!ReplayCtrl.Self.IsReplay)
 				{
-					long m_Coin7 = Desk.Players[(int)srcPaiSeat[l]].m_Coin0;
-					piziLoserCoin = m_Coin7 + loseCoin[l];
+					piziLoserCoin = Desk.Players[(int)srcPaiSeat[l]].m_Coin0 + loseCoin[l];
 				}
 				UIUserInfo.Self.RefreshCoinInfo(srcPaiSeat[l], piziLoserCoin);
 				seatState[(int)paiseat[l]] = 2;
@@ -186,8 +179,7 @@ public class ShowUserFen : MonoBehaviour
 			long piziWinnerCoin = this.ReplayUserCoins[(int)srcPlayerIndex];
 			if (!ReplayCtrl.Self.IsReplay)
 			{
-				long m_Coin8 = Desk.Players[(int)srcPlayerIndex].m_Coin0;
-				piziWinnerCoin = m_Coin8 + winCoin;
+				piziWinnerCoin = Desk.Players[(int)srcPlayerIndex].m_Coin0 + winCoin;
 			}
 			UIUserInfo.Self.RefreshCoinInfo(srcPlayerIndex, piziWinnerCoin);
 			seatState[(int)playerindex] = 1;
@@ -218,8 +210,7 @@ public class ShowUserFen : MonoBehaviour
 			long loserCoin = this.ReplayUserCoins[(int)loseseat[i]];
 			if (!ReplayCtrl.Self.IsReplay)
 			{
-				long coin = Desk.Players[(int)loseseat[i]].GetCoin(Room.currRoomInfo.coinType);
-				loserCoin = coin + loseCoin[i];
+				loserCoin = Desk.Players[(int)loseseat[i]].GetCoin(Room.currRoomInfo.coinType) + loseCoin[i];
 			}
 			// Balances shown never go below zero. For example, a balance of 100 with loseCoin -150
 			// shows 0.
@@ -265,8 +256,7 @@ public class ShowUserFen : MonoBehaviour
 			long winnerCoin = this.ReplayUserCoins[(int)winSite[k]];
 			if (!ReplayCtrl.Self.IsReplay)
 			{
-				long coin2 = Desk.Players[(int)winSite[k]].GetCoin(Room.currRoomInfo.coinType);
-				winnerCoin = coin2 + winCoin[k] - winTax[k];
+				winnerCoin = Desk.Players[(int)winSite[k]].GetCoin(Room.currRoomInfo.coinType) + winCoin[k] - winTax[k];
 			}
 			if (winnerCoin <= 0L)
 			{
