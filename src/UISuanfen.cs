@@ -149,8 +149,6 @@ public class UISuanFen : MonoBehaviour
     //游戏算分
     public void G_Suanfen(byte type, RETSuanfen sf)                   
     {
-        // The new object is replaced at once; only the reference to sf is kept.
-        sfSuanfen = new RETSuanfen();
         sfSuanfen = sf;
         UIHuTips.Self.ShowHuUI(false);
 
@@ -192,8 +190,7 @@ public class UISuanFen : MonoBehaviour
         {
             if (type == 1)
             {
-                string expresionStr1 = "";
-                expresionStr1 = "[7D2F00FF]房间已解散。[-]";
+                string dissolveMsg = "[7D2F00FF]房间已解散。[-]";
                 // The callback resets the table, seats, top bar, chat and voice, and returns to
                 // the hall.
                 if (hj == null)
@@ -214,7 +211,7 @@ public class UISuanFen : MonoBehaviour
                         UIHall.Self.ShowHallView(true);
                     };
                 }
-                UIMsgInfo.ShowMsgBox(expresionStr1, hj, "btn_recharge_hover", "返回大厅", GameSDK.yellowColor, false);
+                UIMsgInfo.ShowMsgBox(dissolveMsg, hj, "btn_recharge_hover", "返回大厅", GameSDK.yellowColor, false);
             }            
             return;
         }
@@ -313,19 +310,19 @@ public class UISuanFen : MonoBehaviour
                     case 1:
                         // Types 38 to 41 are the player's own win kinds; any other value is shown
                         // as "被胡" and the row uses bhufen instead.
-                        if (sf.hupaiType[i] == 38)
+                        if (sf.hupaiType[i] == (long)PaiOper.OPER_YINGLAIYOU)
                         {
                             tempname = "硬癞油";
                         }
-                        else if (sf.hupaiType[i] == 39)
+                        else if (sf.hupaiType[i] == (long)PaiOper.OPER_RUANLAIYOU)
                         {
                             tempname = "软癞油";
                         }
-                        else if (sf.hupaiType[i] == 40)
+                        else if (sf.hupaiType[i] == (long)PaiOper.OPER_YINGZIMO)
                         {
                             tempname = "硬自摸";
                         }
-                        else if (sf.hupaiType[i] == 41)
+                        else if (sf.hupaiType[i] == (long)PaiOper.OPER_RUANZIMO)
                         {
                             tempname = "软自摸";
                         }
@@ -514,21 +511,19 @@ public class UISuanFen : MonoBehaviour
 
     /// <summary>
     /// Rolls digits from the last one to the first. Each digit gets time / digit count to spin, and
-    /// the first digit spins for 0.4 s. When the last digit has settled, the label shows num2
+    /// the first digit spins for 0.4 s. When the last digit has settled, the label shows endNum
     /// exactly.
     /// </summary>
-    IEnumerator numberAni(UILabel lable, long num1, long num2, string Bstr, string decimals,float time)
+    IEnumerator numberAni(UILabel lable, long beginNum, long endNum, string Bstr, string decimals,float time)
     {
         //数字动画
-        long beginNum = num1;
-        long endNum = num2;
         string lable_bstr = Bstr;
 
         float maxNumTime = 0.4f;
 
         bool bPlayer = false;
-        string expresionStr1 = num1.ToString();
-        string expresionStr2 = num2.ToString();
+        string expresionStr1 = beginNum.ToString();
+        string expresionStr2 = endNum.ToString();
         int len1 = expresionStr1.Length;
         int len2 = expresionStr2.Length;
         string preStr = string.Empty;
@@ -575,8 +570,8 @@ public class UISuanFen : MonoBehaviour
         }
         int currlen = len - 1;
 
-        // When num1 equals num2 nothing is shown, and the loop just waits out the time.
-        if (num1 != num2)
+        // When beginNum equals endNum nothing is shown, and the loop just waits out the time.
+        if (beginNum != endNum)
         {
             bPlayer = true;
         }
