@@ -190,7 +190,7 @@ public class UIChat : MonoBehaviour
     {
         // These codes mirror the SendMsg_3_10 calls below. Clicking expression "4" sends (3, 1, 0,
         // 4), which returns here as type2 1 with effID 4. effID is the expression or phrase index.
-        if (type1 == 3)
+        if (type1 == (int)ChatType.equickchat)
         {
             switch (type2)
             {
@@ -204,7 +204,7 @@ public class UIChat : MonoBehaviour
 
     void SendTool(int type1, int type2, int toolId, int sendSiteId, int toSiteId)
     {
-        if (type1 != 3 || type2 != 4) return;
+        if (type1 != (int)ChatType.equickchat || type2 != 4) return;
         byte orgIndex = Desk.GetPlayerIndexBySiteId((byte)sendSiteId);
         byte targetIndex = Desk.GetPlayerIndexBySiteId((byte)toSiteId);
         byte toolSendIndex = orgIndex;
@@ -434,10 +434,10 @@ public class UIChat : MonoBehaviour
         if (tempIndex < 4)
         {
             // i is used directly as an index into textsGo, so it must be 0-9.
-            string text = textsGo[i].transform.Find("Text").GetComponent<UILabel>().text;
+            string phraseText = textsGo[i].transform.Find("Text").GetComponent<UILabel>().text;
 
             playersQuickTextGo[tempIndex].SetActive(true);
-            playersQuickTextGo[tempIndex].transform.Find("bg/Text").GetComponent<UILabel>().text = text;
+            playersQuickTextGo[tempIndex].transform.Find("bg/Text").GetComponent<UILabel>().text = phraseText;
 
             // The clip name is built from the phrase index, e.g. phrase 2 plays "duanyu2".
             SoundHelper.Self.PlayChatSound("duanyu" + i,Desk.Players[playerIndex].SoundID);
@@ -459,15 +459,14 @@ public class UIChat : MonoBehaviour
     {
 		SoundHelper.Self.PlayButtonVolume();
         // 向对方发表表情
-        string index = go.name;
-        MessageLogic.SendMsg_3_10(3, 1, 0, byte.Parse(index), string.Empty);
+        MessageLogic.SendMsg_3_10((byte)ChatType.equickchat, 1, 0, byte.Parse(go.name), string.Empty);
         Hide();
     }
     private void OnClickText(GameObject go)
     {
 		SoundHelper.Self.PlayButtonVolume();
         // 向对方发短语
-        MessageLogic.SendMsg_3_10(3, 3, 0, byte.Parse(go.name), string.Empty);
+        MessageLogic.SendMsg_3_10((byte)ChatType.equickchat, 3, 0, byte.Parse(go.name), string.Empty);
         Hide();
     }
 }
