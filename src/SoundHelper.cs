@@ -37,7 +37,7 @@ public class SoundHelper : MonoBehaviour
             self = this;
         }
         DontDestroyOnLoad(this.gameObject);
-        MessageLogic.event_SetSound += new Event_SetSound(MessageLogic_event_SetSound);
+        MessageLogic.event_SetSound += MessageLogic_event_SetSound;
         #region 背景声效
         // A missing key is written as 1, so both switches default to on; a stored 0 turns them
         // off, any other value counts as on.
@@ -65,23 +65,23 @@ public class SoundHelper : MonoBehaviour
         BackSoundEnable = backsoundenable;
         // Volumes go through SetSoundVal so the sources are updated and the BGM may start; missing
         // keys are seeded with the field defaults (0.1 music, 0.5 effects).
-        if (PlayerPrefs.HasKey("MAJIANG_BGMUSIC"))
+        if (PlayerPrefs.HasKey(PrefsCacheKey.MAJIANG_BGMUSIC))
         {
-            SetSoundVal(true, PlayerPrefs.GetFloat("MAJIANG_BGMUSIC"));
+            SetSoundVal(true, PlayerPrefs.GetFloat(PrefsCacheKey.MAJIANG_BGMUSIC));
         }
         else
         {
             SetSoundVal(true, currBackSoundVal);
-            PlayerPrefs.SetFloat("MAJIANG_BGMUSIC", currBackSoundVal);
+            PlayerPrefs.SetFloat(PrefsCacheKey.MAJIANG_BGMUSIC, currBackSoundVal);
         }
-        if (PlayerPrefs.HasKey("MAJIANG_SOUNDEFFECT"))
+        if (PlayerPrefs.HasKey(PrefsCacheKey.MAJIANG_SOUNDEFFECT))
         {
-            SetSoundVal(false, PlayerPrefs.GetFloat("MAJIANG_SOUNDEFFECT"));
+            SetSoundVal(false, PlayerPrefs.GetFloat(PrefsCacheKey.MAJIANG_SOUNDEFFECT));
         }
         else
         {
             SetSoundVal(false, currSoundEffectVal);
-            PlayerPrefs.SetFloat("MAJIANG_SOUNDEFFECT", currSoundEffectVal);
+            PlayerPrefs.SetFloat(PrefsCacheKey.MAJIANG_SOUNDEFFECT, currSoundEffectVal);
         }
         // Save once after all writes, so first-run defaults are flushed together.
         PlayerPrefs.Save();
@@ -98,7 +98,7 @@ public class SoundHelper : MonoBehaviour
         // type 1 sets the effects switch and volume, type 2 the music switch and volume; other
         // values are ignored. The volume is stored even when the switch is turned off; the music
         // then stays silent until its switch is on again.
-        if (type == 1)
+        if (type == (int)GameMusicType.EFFECTMUSIC)
         {
             if (this.OtherSoundEnable != On_Off)
             {
@@ -106,7 +106,7 @@ public class SoundHelper : MonoBehaviour
             }
             SetSoundVal(false, value);
         }
-        else if (type == 2)
+        else if (type == (int)GameMusicType.BACKMUSIC)
         {
             if (this.BackSoundEnable != On_Off)
             {
@@ -311,8 +311,7 @@ public class SoundHelper : MonoBehaviour
     /// </summary>
     public void OperPaiSound(byte playerIndex, PaiOper oper, byte pai)
     {
-        PaiOper currOper = oper;
-        switch (currOper)
+        switch (oper)
         {
             case PaiOper.OPER_CHI_L:
             case PaiOper.OPER_CHI_M:
@@ -416,10 +415,10 @@ public class SoundHelper : MonoBehaviour
     IEnumerator setSmoothsound(SoundType st, float val, int count)
     {
         float start = targets[(int)st].volume;
-        float static_temp = (val - start) / count;
+        float step = (val - start) / count;
         while (count-->0)
         {
-            targets[(int)st].volume += static_temp;
+            targets[(int)st].volume += step;
             yield return 1;
         }
     }
@@ -442,10 +441,10 @@ public class SoundHelper : MonoBehaviour
         if (isBack)
         {
             currBackSoundVal = val;
-            targets[0].volume = backsoundenable ? Mathf.Clamp01(val) : 0f;
+            targets[(int)SoundType.backSound].volume = backsoundenable ? Mathf.Clamp01(val) : 0f;
             // Starting the music when the volume rises above 0 and nothing is playing covers
             // turning up a muted track; only the Game and Hall views have a track.
-            if (val > 0 && !targets[0].isPlaying)
+            if (val > 0 && !targets[(int)SoundType.backSound].isPlaying)
             {
                 switch (MessageLogic.CurrView)
                 {
@@ -464,7 +463,7 @@ public class SoundHelper : MonoBehaviour
             {
                 // Index 0 belongs to the music, so the effect volume applies to every other
                 // source.
-                if (i!=0)
+                if (i != (int)SoundType.backSound)
                 {
                     targets[i].volume = Mathf.Clamp01(val);
                 }
