@@ -89,10 +89,9 @@ public class UIVoice : MonoBehaviour
     private string YunvaChannel;
     static UIVoice()
     {
-        int zero = 0;
         // Derived from the runtime hash of the string "0", so the value depends on how that
         // runtime hashes strings.
-        ZeroChannel = Math.Abs(zero.ToString().GetHashCode()).ToString();
+        ZeroChannel = Math.Abs(0.ToString().GetHashCode()).ToString();
     }
 
     #endregion
@@ -214,8 +213,8 @@ public class UIVoice : MonoBehaviour
 
             // The stored index is a logical seat; it must be mapped to the view seat the same way
             // CreatePlayerVoice mapped it, or the wrong bubble stays visible.
-            int tempid = ReplayChangeView.Self.GetChangeViewPlayerId((byte)lastPlayerIdx);
-            playerVoices[tempid].SetActive(false);
+            int viewIndex = ReplayChangeView.Self.GetChangeViewPlayerId((byte)lastPlayerIdx);
+            playerVoices[viewIndex].SetActive(false);
             lastPlayerIdx = -1;
         }
 
@@ -229,8 +228,8 @@ public class UIVoice : MonoBehaviour
             yield break;
         }
         lastPlayerIdx = speakPlayer;
-        int tempid = ReplayChangeView.Self.GetChangeViewPlayerId(speakPlayer);
-        GameObject playerVoice = playerVoices[tempid];
+        int viewIndex = ReplayChangeView.Self.GetChangeViewPlayerId(speakPlayer);
+        GameObject playerVoice = playerVoices[viewIndex];
         playerVoice.SetActive(true);
         GameObject[] mics = new GameObject[3];
         for (int i = 0; i < 3; i++)
@@ -349,7 +348,7 @@ public class UIVoice : MonoBehaviour
                 }
                 // The countdown length matches MAX_TIME; at 10 seconds the countdown stops the
                 // recording itself.
-                countDownEnumerator = CreateCountDown(0f, 10f);
+                countDownEnumerator = CreateCountDown(0f, MAX_TIME);
                 StartCoroutine(countDownEnumerator);
             }
             else
@@ -969,7 +968,7 @@ public class UIVoice : MonoBehaviour
             Desk.Players[i].Siteid = (byte)i;
             Desk.Players[i].m_Uid = i;
         }
-        ShowPlayerVoice((byte)0, 3);
+        ShowPlayerVoice(0, 3);
     }
 
 
