@@ -157,26 +157,26 @@ public class EffectHelper : MonoBehaviour {
 		obj.transform.parent = trans;
 		obj.transform.localPosition = Vector3.zero;
 		obj.transform.localRotation = Quaternion.identity;
-		GameObject obj2 = Instantiate (prfEffect [16]) as GameObject;
-		obj2.transform.parent = trans;
-		obj2.transform.localPosition = Vector3.zero;
+		GameObject ring = Instantiate (prfEffect [16]) as GameObject;
+		ring.transform.parent = trans;
+		ring.transform.localPosition = Vector3.zero;
 		switch(index)
 		{
 		case 0:
-			obj2.transform.localRotation = Quaternion.Euler(0,0,-180);
+			ring.transform.localRotation = Quaternion.Euler(0,0,-180);
 			break;
 		case 1:
-			obj2.transform.localRotation = Quaternion.Euler(0,-90,-180);
+			ring.transform.localRotation = Quaternion.Euler(0,-90,-180);
 			break;
 		case 2:
-			obj2.transform.localRotation = Quaternion.Euler(0,-180,-180);
+			ring.transform.localRotation = Quaternion.Euler(0,-180,-180);
 			break;
 		case 3:
-			obj2.transform.localRotation = Quaternion.Euler(0,90,-180);
+			ring.transform.localRotation = Quaternion.Euler(0,90,-180);
 			break;
 		}
 		Destroy(obj,1.2f);
-		Destroy(obj2,1.2f);
+		Destroy(ring,1.2f);
 	}
 
 	//赖子特效
