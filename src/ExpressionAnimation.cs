@@ -7,7 +7,7 @@ using UnityEngine;
 public class ExpressionAnimation : MonoBehaviour
 {
         public float Fps = 30f;
-        UISprite s;
+        UISprite sprite;
 
         public string namePrefix;
         public bool isLoop;
@@ -30,7 +30,7 @@ public class ExpressionAnimation : MonoBehaviour
         // Use this for initialization
         void Start()
         {
-                s = GetComponent<UISprite>();
+                sprite = GetComponent<UISprite>();
 
         }
 
@@ -60,11 +60,11 @@ public class ExpressionAnimation : MonoBehaviour
                         {
                                 if (frameCount == frameList[listIndex])
                                 {
-                                        s.spriteName = namePrefix + spriteList[listIndex];
+                                        sprite.spriteName = namePrefix + spriteList[listIndex];
 
                                         if (isMakePixelPerfect)
                                         {
-                                                s.MakePixelPerfect();
+                                                sprite.MakePixelPerfect();
                                         }
 
                                         listIndex++;

@@ -6,7 +6,7 @@ using UnityEngine;
 public class ExpressionAnimation2 : MonoBehaviour
 {
 	public float Fps = 30f;
-	UISprite s;
+	UISprite sprite;
 
 	public string namePrefix;
 
@@ -34,7 +34,7 @@ public class ExpressionAnimation2 : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		s = GetComponent<UISprite>();
+		sprite = GetComponent<UISprite>();
 
 	}
 
@@ -58,11 +58,11 @@ public class ExpressionAnimation2 : MonoBehaviour
 			{
 				if (frameCount%showEveryXFrame == 0)
 				{
-					s.spriteName = namePrefix + spriteList[listIndex];
+					sprite.spriteName = namePrefix + spriteList[listIndex];
 					
 					if (isMakePixelPerfect)
 					{
-						s.MakePixelPerfect();
+						sprite.MakePixelPerfect();
 					}
 					
 					listIndex++;
