@@ -21,8 +21,7 @@ public class Duanyu : MonoBehaviour {
 		// Only sends while in a game; SendChatMsg checks the same state again.
 		if(MessageLogic.m_LoginState == (int)EnPlayState.EM_GAMING)
 		{
-			string txt = dunyu;
-			SendChatMsg(txt,(int)ChatType.equickchat, 0);
+			SendChatMsg(dunyu,(int)ChatType.equickchat, 0);
 		}
     }
 

@@ -227,8 +227,7 @@ public class ReplayChangeView : MonoBehaviour
 	{
 		// Maps a server seat into the current view; with nowplayerId 2, seat 1 becomes (1-2+4)%4 =
 		// 3.
-		byte index = (byte)((befId - nowplayerId + 4) % 4);
-		return index;
+		return (byte)((befId - nowplayerId + 4) % 4);
 	}
 	/// <summary>
 	/// Gets the sev(服务器座位) by chang identifier.
@@ -239,7 +238,6 @@ public class ReplayChangeView : MonoBehaviour
 	public byte GetSevByChangId (int OldMyId)
 	{
 		// The reverse of GetChangeViewPlayerId: adds the viewed seat offset back, modulo 4.
-		int MyPlayerId = (OldMyId + nowplayerId) % 4;
-		return (byte)MyPlayerId;
+		return (byte)((OldMyId + nowplayerId) % 4);
 	}
 }
