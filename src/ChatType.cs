@@ -1,4 +1,4 @@
-// 3_10 type: 3 = quick chat (UIChat.cs:184-196).
+// 3_10 type: 3 = quick chat (see UIChat.ChatMsg).
 public enum ChatType
 {
     equickchat = 3,

@@ -1,4 +1,4 @@
-// Index into EffectHelper.prfEffect (the table at EffectHelper.cs:5-22); no member is named in the code.
+// Index into EffectHelper.prfEffect (the table at the top of EffectHelper); no member is named in the code.
 public enum EffectNameIndex
 {
 }

@@ -1,4 +1,4 @@
-// The sound-set type of MessageLogic.OnGameSoundSet: 1 effects, 2 music (SoundHelper.cs:96-116).
+// The sound-set type of MessageLogic.OnGameSoundSet: 1 effects, 2 music (see SoundHelper.MessageLogic_event_SetSound).
 public enum GameMusicType
 {
     EFFECTMUSIC = 1,
