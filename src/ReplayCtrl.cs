@@ -369,19 +369,19 @@ public class ReplayCtrl : MonoBehaviour
         }
         // The record is indexed by site. Each site is mapped to a local player index, and an empty
         // slot gets a new Player.
-        for (int index1 = 0; index1 < 4; ++index1)
+        for (int siteId = 0; siteId < 4; ++siteId)
         {
-            byte playerIdxBySiteId = Desk.GetPlayerIdxBySiteId((byte)index1);
+            byte playerIdxBySiteId = Desk.GetPlayerIdxBySiteId((byte)siteId);
             if (Desk.Players[(int)playerIdxBySiteId] == null)
                 Desk.Players[(int)playerIdxBySiteId] = new Player();
             Desk.Players[(int)playerIdxBySiteId].Enable = true;
-            Desk.Players[(int)playerIdxBySiteId].m_Uid = (int)this.zjMsg.zj_uid[index1];
-            Desk.Players[(int)playerIdxBySiteId].Nick = this.zjMsg.zj_nick[index1].strNich;
-            Desk.Players[(int)playerIdxBySiteId].shortNick = GameSDK.GetShortNick(this.zjMsg.zj_nick[index1].strNich, 5);
-            Desk.Players[(int)playerIdxBySiteId].Usex = (byte)this.zjMsg.zj_sex[index1];
-            Desk.Players[(int)playerIdxBySiteId].Siteid = (byte)index1;
-            Desk.Players[(int)playerIdxBySiteId].m_Coin0 = this.zjMsg.zj_coin[index1];
-            Debug.Log("ShowPlayerInfo:playerindex= " + playerIdxBySiteId + ",siteId=" + index1 + "uid=" + Desk.Players[(int)playerIdxBySiteId].m_Uid + ",nick=" + Desk.Players[(int)playerIdxBySiteId].Nick);
+            Desk.Players[(int)playerIdxBySiteId].m_Uid = (int)this.zjMsg.zj_uid[siteId];
+            Desk.Players[(int)playerIdxBySiteId].Nick = this.zjMsg.zj_nick[siteId].strNich;
+            Desk.Players[(int)playerIdxBySiteId].shortNick = GameSDK.GetShortNick(this.zjMsg.zj_nick[siteId].strNich, 5);
+            Desk.Players[(int)playerIdxBySiteId].Usex = (byte)this.zjMsg.zj_sex[siteId];
+            Desk.Players[(int)playerIdxBySiteId].Siteid = (byte)siteId;
+            Desk.Players[(int)playerIdxBySiteId].m_Coin0 = this.zjMsg.zj_coin[siteId];
+            Debug.Log("ShowPlayerInfo:playerindex= " + playerIdxBySiteId + ",siteId=" + siteId + "uid=" + Desk.Players[(int)playerIdxBySiteId].m_Uid + ",nick=" + Desk.Players[(int)playerIdxBySiteId].Nick);
         }
         for (int siteId = 0; siteId < 4; ++siteId)
             UIUserInfo.Self.ShowUserInfo((byte)siteId, true);
@@ -448,25 +448,25 @@ public class ReplayCtrl : MonoBehaviour
         List<byte> reverseGangPai = new List<byte>();
         bool afterGang = false;
         int index = 0;
-        for (int index1 = 0; index1 < 3; ++index1)
+        for (int round = 0; round < 3; ++round)
         {
-            for (int index2 = 0; index2 < allhandpai.Length; ++index2)
+            for (int offset = 0; offset < allhandpai.Length; ++offset)
             {
-                int playerIdx = (index2 + (int)this.m_zhuangIndex) % 4;
-                // The index here is (offset + dealer) % 4. For example, with dealer 3 the order is
+                int playerIdx = (offset + (int)this.m_zhuangIndex) % 4;
+                // playerIdx is (offset + dealer) % 4. For example, with dealer 3 the order is
                 // 3, 0, 1, 2.
                 if (Room.currRoomInfo.MJPlayType != (byte)GameMJPlayType.playMj_2 || playerIdx % 2 == 0)
                 {
                     for (index = 0; index < 4; ++index)
-                        allDeskPais.Add(allhandpai[playerIdx][index1 * 4 + index]);
+                        allDeskPais.Add(allhandpai[playerIdx][round * 4 + index]);
                 }
             }
         }
-        for (int index1 = 0; index1 < allhandpai.Length; ++index1)
+        for (int offset = 0; offset < allhandpai.Length; ++offset)
         {
-            int index2 = (index1 + (int)this.m_zhuangIndex) % 4;
-            if (Room.currRoomInfo.MJPlayType != (byte)GameMJPlayType.playMj_2 || index2 % 2 == 0)
-                allDeskPais.Add(allhandpai[index2][12]);
+            int playerIdx = (offset + (int)this.m_zhuangIndex) % 4;
+            if (Room.currRoomInfo.MJPlayType != (byte)GameMJPlayType.playMj_2 || playerIdx % 2 == 0)
+                allDeskPais.Add(allhandpai[playerIdx][12]);
         }
         allDeskPais.Add(allhandpai[(int)this.m_zhuangIndex][13]);
         for (int index1 = 0; index1 < this.zjMsg.zj_opt.Count; ++index1)
@@ -573,9 +573,9 @@ public class ReplayCtrl : MonoBehaviour
     private void Replay_4_15(int step)
     {
         List<byte> self_win = new List<byte>();
-        List<long> self_coin1 = new List<long>();
+        List<long> self_winCoin = new List<long>();
         List<byte> self_lose = new List<byte>();
-        List<long> self_coin2 = new List<long>();
+        List<long> self_loseCoin = new List<long>();
         for (int index = 0; index < this.zjMsg.zj_opt_money.Count; ++index)
         {
             if (step == this.zjMsg.zj_opt_money[index].opt_win_step)
@@ -585,12 +585,12 @@ public class ReplayCtrl : MonoBehaviour
                     if (this.zjMsg.zj_opt_money[index].opt_lose_coin[siteId] > 0)
                     {
                         self_win.Add(Desk.GetPlayerIndexBySiteId((byte)siteId));
-                        self_coin1.Add((long)this.zjMsg.zj_opt_money[index].opt_lose_coin[siteId]);
+                        self_winCoin.Add((long)this.zjMsg.zj_opt_money[index].opt_lose_coin[siteId]);
                     }
                     else if (this.zjMsg.zj_opt_money[index].opt_lose_coin[siteId] < 0)
                     {
                         self_lose.Add(Desk.GetPlayerIndexBySiteId((byte)siteId));
-                        self_coin2.Add((long)this.zjMsg.zj_opt_money[index].opt_lose_coin[siteId]);
+                        self_loseCoin.Add((long)this.zjMsg.zj_opt_money[index].opt_lose_coin[siteId]);
                     }
                 }
             }
@@ -598,7 +598,7 @@ public class ReplayCtrl : MonoBehaviour
         if (self_win.Count != 1)
             Debug.Log("Replay_4_15_Data-->杠数据不对，_winPlayerindexs.Count = " + self_win.Count);
         if (self_win.Count > 0)
-            ShowUserFen.Self.ShowOper((PaiOper)(int)this.zjMsg.zj_opt[step].opt, self_win[0], self_coin1[0], 0L, self_lose, self_coin2);
+            ShowUserFen.Self.ShowOper((PaiOper)(int)this.zjMsg.zj_opt[step].opt, self_win[0], self_winCoin[0], 0L, self_lose, self_loseCoin);
     }
 
     private void Replay_4_49()
