@@ -286,26 +286,26 @@ public class ShowUserFen : MonoBehaviour
 		{
 			// seat is indexed by view position. Each loop index is mapped to a view position
 			// before it is read.
-			int tempid = i;
+			int viewIndex = i;
 			if (ReplayCtrl.Self.IsReplay || Desk.Me.IsOb)
 			{
-				tempid = (int)ReplayChangeView.Self.GetChangeViewPlayerId((byte)i);
+				viewIndex = ReplayChangeView.Self.GetChangeViewPlayerId((byte)i);
 			}
 			else
 			{
-				tempid = i;
+				viewIndex = i;
 			}
-			if (seat[tempid] == 1)
+			if (seat[viewIndex] == 1)
 			{
-				this.fenItem[tempid].SetActive(true);
-				this.fenValue[tempid].gradientTop = gradientTop_win;
-				this.fenValue[tempid].gradientBottom = gradientBottom_win;
+				this.fenItem[viewIndex].SetActive(true);
+				this.fenValue[viewIndex].gradientTop = gradientTop_win;
+				this.fenValue[viewIndex].gradientBottom = gradientBottom_win;
 			}
-			else if (seat[tempid] == 2)
+			else if (seat[viewIndex] == 2)
 			{
-				this.fenItem[tempid].SetActive(true);
-				this.fenValue[tempid].gradientTop = gradientTop_lose;
-				this.fenValue[tempid].gradientBottom = gradientBottom_lose;
+				this.fenItem[viewIndex].SetActive(true);
+				this.fenValue[viewIndex].gradientTop = gradientTop_lose;
+				this.fenValue[viewIndex].gradientBottom = gradientBottom_lose;
 			}
 		}
 		// Popups hide after 2.5 s only for spectators, in replay, or at desk states 12–19.

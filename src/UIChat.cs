@@ -395,15 +395,15 @@ public class UIChat : MonoBehaviour
     public void ShowExpression(byte siteId, int i)
     {
         byte playerIndex = Desk.GetPlayerIdxBySiteId(siteId);
-        byte tempIndex = playerIndex;
+        byte viewIndex = playerIndex;
         if (Desk.Me.IsOb)
         {
-            tempIndex = ReplayChangeView.Self.GetChangeViewPlayerId(playerIndex);
+            viewIndex = ReplayChangeView.Self.GetChangeViewPlayerId(playerIndex);
         }
         // Only view seats 0-3 have an expression holder.
-        if (tempIndex >= 0 && tempIndex < 4)
+        if (viewIndex >= 0 && viewIndex < 4)
         {
-            UIUserInfo.Self.ShowExpression(tempIndex, i);
+            UIUserInfo.Self.ShowExpression(viewIndex, i);
         }
     }
 
@@ -414,37 +414,37 @@ public class UIChat : MonoBehaviour
 
     private void CreateShowQuickText(byte siteId, int i)
     {
-        // playerIndex stays the real seat and picks the speaker's voice. tempIndex is the view
+        // playerIndex stays the real seat and picks the speaker's voice. viewIndex is the view
         // seat and picks the bubble.
         byte playerIndex = Desk.GetPlayerIdxBySiteId(siteId);
-        byte tempIndex = playerIndex;
+        byte viewIndex = playerIndex;
         if (Desk.Me.IsOb)
         {
-            tempIndex = ReplayChangeView.Self.GetChangeViewPlayerId(playerIndex);
+            viewIndex = ReplayChangeView.Self.GetChangeViewPlayerId(playerIndex);
         }
 
         // A new phrase from the same seat replaces its bubble and restarts the 3 s timer. A bubble
         // at another seat keeps its own running timer and still hides on time.
-        if (lastPlayQuickTextIndex == tempIndex && hideQuickTextEnumerator != null)
+        if (lastPlayQuickTextIndex == viewIndex && hideQuickTextEnumerator != null)
         {
             StopCoroutine(hideQuickTextEnumerator);
             playersQuickTextGo[lastPlayQuickTextIndex].SetActive(false);
             hideQuickTextEnumerator = null;
         }
-        if (tempIndex < 4)
+        if (viewIndex < 4)
         {
             // i is used directly as an index into textsGo, so it must be 0-9.
             string phraseText = textsGo[i].transform.Find("Text").GetComponent<UILabel>().text;
 
-            playersQuickTextGo[tempIndex].SetActive(true);
-            playersQuickTextGo[tempIndex].transform.Find("bg/Text").GetComponent<UILabel>().text = phraseText;
+            playersQuickTextGo[viewIndex].SetActive(true);
+            playersQuickTextGo[viewIndex].transform.Find("bg/Text").GetComponent<UILabel>().text = phraseText;
 
             // The clip name is built from the phrase index, e.g. phrase 2 plays "duanyu2".
             SoundHelper.Self.PlayChatSound("duanyu" + i,Desk.Players[playerIndex].SoundID);
 
-            lastPlayQuickTextIndex = tempIndex;
+            lastPlayQuickTextIndex = viewIndex;
 
-            hideQuickTextEnumerator = HideQuickText(tempIndex);
+            hideQuickTextEnumerator = HideQuickText(viewIndex);
             StartCoroutine(hideQuickTextEnumerator);
         }
     }
