@@ -104,7 +104,7 @@ public class ReplayCtrl : MonoBehaviour
     {
         // Only the first instance becomes Self. Later instances keep running but are not reachable
         // through Self.
-        if ((UnityEngine.Object)ReplayCtrl.self == (UnityEngine.Object)null)
+        if (ReplayCtrl.self == null)
             ReplayCtrl.self = this;
         this.InitReplayCtrlUI();
     }
@@ -130,7 +130,7 @@ public class ReplayCtrl : MonoBehaviour
         this.IsReplay = true;
         Desk.Me.IsOb = false;
         this.m_state = ReplayState.State_NotStart;
-        Room.currRoomInfo.coinType = (byte)0;
+        Room.currRoomInfo.coinType = 0;
         MessageLogic.CurrView = CurrGameView.Game;
     }
 
@@ -145,13 +145,13 @@ public class ReplayCtrl : MonoBehaviour
             GameObject hoveredObject = UICamera.hoveredObject;
             // A click anywhere except on the play button toggles the button's visibility, but only
             // once the control bar is active.
-            if ((UnityEngine.Object)hoveredObject == (UnityEngine.Object)null || !((UnityEngine.Object)hoveredObject == (UnityEngine.Object)((UIWidget)this.playBG).gameObject))
+            if (hoveredObject == null || !(hoveredObject == this.playBG.gameObject))
             {
-                bool activeSelf = ((Component)this.playBG).gameObject.activeSelf;
-                ((Component)this.playBG).gameObject.SetActive(!activeSelf);
+                bool activeSelf = this.playBG.gameObject.activeSelf;
+                this.playBG.gameObject.SetActive(!activeSelf);
             }
         }
-        if ((double)this.beginClickTime == 0.0)
+        if (this.beginClickTime == 0f)
         {
             this.beginClickTime = Time.time;
         }
@@ -161,8 +161,8 @@ public class ReplayCtrl : MonoBehaviour
             {
                 // The speed cycles 1 → 2 → 3 → 1. For example, (2+1)%3 is 0, which is turned into
                 // 3, and (3+1)%3 gives 1.
-                this.playSpeed = (double)((this.playSpeed + 1f) % 3f) != 0.0 ? (this.playSpeed + 1f) % 3f : 3f;
-                Debug.Log((object)("playSpeed:" + this.playSpeed));
+                this.playSpeed = (this.playSpeed + 1f) % 3f != 0f ? (this.playSpeed + 1f) % 3f : 3f;
+                Debug.Log("playSpeed:" + this.playSpeed);
             }
             this.beginClickTime = 0.0f;
         }
@@ -182,7 +182,7 @@ public class ReplayCtrl : MonoBehaviour
             this.BeginReplay();
         }
         else
-            Debug.Log((object)"LoadReplayData--->data = null");
+            Debug.Log("LoadReplayData--->data = null");
     }
 
     /// <summary>
@@ -194,7 +194,7 @@ public class ReplayCtrl : MonoBehaviour
         this.handsPai1.localRotation = new Quaternion(1f, 0.0f, 0.0f, 0.0f) * new Quaternion(0.0f, -0.7071f, 0.0f, 0.7071f);
         this.handsPai2.localRotation = new Quaternion(1f, 0.0f, 0.0f, 0.0f);
         this.handsPai3.localRotation = new Quaternion(1f, 0.0f, 0.0f, 0.0f) * new Quaternion(0.0f, 0.7071f, 0.0f, 0.7071f);
-        ((Component)this.handsPai0).transform.localRotation = Quaternion.Euler(90f, 180f, 0.0f);
+        this.handsPai0.transform.localRotation = Quaternion.Euler(90f, 180f, 0.0f);
         this.StartCoroutine(this.PlayReplay());
     }
 
@@ -205,7 +205,7 @@ public class ReplayCtrl : MonoBehaviour
     /// </summary>
     private IEnumerator PlayReplay()
     {
-        yield return (object)new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
         float waittime = 1f;
         while (true)
         {
@@ -244,7 +244,7 @@ public class ReplayCtrl : MonoBehaviour
                         // at a time.
                         if (this.IsPlaying || this.m_PlaySteps > 0)
                         {
-                            Debug.Log((object)("State_Opt:m_steps = " + (object)this.m_steps));
+                            Debug.Log("State_Opt:m_steps = " + this.m_steps);
                             if (this.m_steps >= this.zjMsg.zj_opt.Count)
                             {
                                 this.m_state = ReplayState.State_Hupai;
@@ -253,7 +253,7 @@ public class ReplayCtrl : MonoBehaviour
                                 this.m_steps = this.zjMsg.zj_opt.Count - 1;
                                 break;
                             }
-                            Debug.Log((object)("State_Opt:,opt = " + (object)(PaiOper)this.zjMsg.zj_opt[this.m_steps].opt + ",m_leftPaiNum = " + (object)this.m_leftPaiNum));
+                            Debug.Log("State_Opt:,opt = " + (PaiOper)this.zjMsg.zj_opt[this.m_steps].opt + ",m_leftPaiNum = " + this.m_leftPaiNum);
                             this.SetSliderVal((float)this.m_steps / (float)this.zjMsg.zj_opt.Count);
                             int ret = this.PlayerOpt(this.m_steps);
                             // PlayerOpt result: 0 means pass, 1 means draw, 2 means a table move,
@@ -279,7 +279,7 @@ public class ReplayCtrl : MonoBehaviour
                                     waittime = 2f;
                                     break;
                                 default:
-                                    Debug.Log((object)"PlayerOpt Error ret--->ret");
+                                    Debug.Log("PlayerOpt Error ret--->ret");
                                     break;
                             }
                             // In stepping mode a pass does not use up a step, so passes are
@@ -321,7 +321,7 @@ public class ReplayCtrl : MonoBehaviour
             // directly.
             if (!this.IsReplay)
                 break;
-            yield return (object)new WaitForSeconds(waittime / this.playSpeed);
+            yield return new WaitForSeconds(waittime / this.playSpeed);
         }
         yield return null;
     }
@@ -337,7 +337,7 @@ public class ReplayCtrl : MonoBehaviour
             this.m_steps += addSteps;
             this.m_state = AfterState;
         }
-        Debug.Log((object)("SetReplayState,Nowstate = " + (object)Nowstate + ",m_state = " + (object)this.m_state + ",addSteps = " + (object)addSteps));
+        Debug.Log("SetReplayState,Nowstate = " + Nowstate + ",m_state = " + this.m_state + ",addSteps = " + addSteps);
     }
 
     private void ShowReplayUI()
@@ -369,19 +369,19 @@ public class ReplayCtrl : MonoBehaviour
         }
         // The record is indexed by site. Each site is mapped to a local player index, and an empty
         // slot gets a new Player.
-        for (int index1 = 0; index1 < 4; ++index1)
+        for (int siteId = 0; siteId < 4; ++siteId)
         {
-            byte playerIdxBySiteId = Desk.GetPlayerIdxBySiteId((byte)index1);
+            byte playerIdxBySiteId = Desk.GetPlayerIdxBySiteId((byte)siteId);
             if (Desk.Players[(int)playerIdxBySiteId] == null)
                 Desk.Players[(int)playerIdxBySiteId] = new Player();
             Desk.Players[(int)playerIdxBySiteId].Enable = true;
-            Desk.Players[(int)playerIdxBySiteId].m_Uid = (int)this.zjMsg.zj_uid[index1];
-            Desk.Players[(int)playerIdxBySiteId].Nick = this.zjMsg.zj_nick[index1].strNich;
-            Desk.Players[(int)playerIdxBySiteId].shortNick = GameSDK.GetShortNick(this.zjMsg.zj_nick[index1].strNich, 5);
-            Desk.Players[(int)playerIdxBySiteId].Usex = (byte)this.zjMsg.zj_sex[index1];
-            Desk.Players[(int)playerIdxBySiteId].Siteid = (byte)index1;
-            Desk.Players[(int)playerIdxBySiteId].m_Coin0 = this.zjMsg.zj_coin[index1];
-            Debug.Log((object)("ShowPlayerInfo:playerindex= " + (object)playerIdxBySiteId + ",siteId=" + (object)index1 + "uid=" + (object)Desk.Players[(int)playerIdxBySiteId].m_Uid + ",nick=" + Desk.Players[(int)playerIdxBySiteId].Nick));
+            Desk.Players[(int)playerIdxBySiteId].m_Uid = (int)this.zjMsg.zj_uid[siteId];
+            Desk.Players[(int)playerIdxBySiteId].Nick = this.zjMsg.zj_nick[siteId].strNich;
+            Desk.Players[(int)playerIdxBySiteId].shortNick = GameSDK.GetShortNick(this.zjMsg.zj_nick[siteId].strNich, 5);
+            Desk.Players[(int)playerIdxBySiteId].Usex = (byte)this.zjMsg.zj_sex[siteId];
+            Desk.Players[(int)playerIdxBySiteId].Siteid = (byte)siteId;
+            Desk.Players[(int)playerIdxBySiteId].m_Coin0 = this.zjMsg.zj_coin[siteId];
+            Debug.Log("ShowPlayerInfo:playerindex= " + playerIdxBySiteId + ",siteId=" + siteId + "uid=" + Desk.Players[(int)playerIdxBySiteId].m_Uid + ",nick=" + Desk.Players[(int)playerIdxBySiteId].Nick);
         }
         for (int siteId = 0; siteId < 4; ++siteId)
             UIUserInfo.Self.ShowUserInfo((byte)siteId, true);
@@ -399,21 +399,21 @@ public class ReplayCtrl : MonoBehaviour
         saiziArr[1] = (byte)this.zjMsg.zj_saiz[1];
         saiziArr[2] = (byte)this.zjMsg.zj_saiz[2];
         saiziArr[3] = (byte)this.zjMsg.zj_saiz[3];
-        Debug.Log((object)("pizi=" + (object)saiziArr[2] + ",laizi=" + (object)saiziArr[3]));
+        Debug.Log("pizi=" + saiziArr[2] + ",laizi=" + saiziArr[3]);
         GameRun.Self.Pizi = saiziArr[2];
         GameRun.Self.Laizi = saiziArr[3];
-        List<byte>[] list1 = new List<byte>[4];
-        this.GetFirstPai(ref list1);
+        List<byte>[] handPais = new List<byte>[4];
+        this.GetFirstPai(ref handPais);
         for (int index = 0; index < 4; ++index)
         {
-            string str = string.Empty;
-            for (int i = 0; i < list1[index].Count; ++i)
-                str = str + this.GetMajiangName(list1[index][i]) + ",";
-            Debug.Log((object)("handsPai:playerindex=" + (object)index + ",handStr=" + str));
+            string handStr = string.Empty;
+            for (int i = 0; i < handPais[index].Count; ++i)
+                handStr = handStr + this.GetMajiangName(handPais[index][i]) + ",";
+            Debug.Log("handsPai:playerindex=" + index + ",handStr=" + handStr);
         }
         GameRun.Self.playerDeskPai.SetSaiziArr(this.m_zhuangIndex, saiziArr);
-        List<byte> allDeskPai = this.GetAllDeskPai(list1);
-        GameRun.Self.G_Begin(this.m_zhuangIndex, this.replayJuHao, saiziArr, list1);
+        List<byte> allDeskPai = this.GetAllDeskPai(handPais);
+        GameRun.Self.G_Begin(this.m_zhuangIndex, this.replayJuHao, saiziArr, handPais);
     }
 
     /// <summary>
@@ -422,20 +422,18 @@ public class ReplayCtrl : MonoBehaviour
     /// </summary>
     private void GetFirstPai(ref List<byte>[] paiArr)
     {
-        byte num = 15;
-        for (int index1 = 0; index1 < 4; ++index1)
+        byte slotsPerSite = 15;
+        for (int site = 0; site < 4; ++site)
         {
-            List<byte> list = new List<byte>();
-            string str = string.Empty;
-            for (int index2 = 0; (int)index2 < (int)num; ++index2)
+            List<byte> hand = new List<byte>();
+            for (int slot = 0; slot < slotsPerSite; ++slot)
             {
-                if (this.zjMsg.zj_fapai[index1 * (int)num + index2] != 0)
+                if (this.zjMsg.zj_fapai[site * slotsPerSite + slot] != 0)
                 {
-                    list.Add((byte)this.zjMsg.zj_fapai[index1 * (int)num + index2]);
-                    str = str + (object)(byte)this.zjMsg.zj_fapai[index1 * (int)num + index2] + ",";
+                    hand.Add((byte)this.zjMsg.zj_fapai[site * slotsPerSite + slot]);
                 }
             }
-            paiArr[(int)Desk.GetPlayerIndexBySiteId((byte)index1)] = list;
+            paiArr[Desk.GetPlayerIndexBySiteId((byte)site)] = hand;
         }
     }
 
@@ -448,46 +446,46 @@ public class ReplayCtrl : MonoBehaviour
     {
         List<byte> allDeskPais = new List<byte>();
         List<byte> reverseGangPai = new List<byte>();
-        bool flag1 = false;
+        bool afterGang = false;
         int index = 0;
-        for (int index1 = 0; index1 < 3; ++index1)
+        for (int round = 0; round < 3; ++round)
         {
-            for (int index2 = 0; index2 < allhandpai.Length; ++index2)
+            for (int offset = 0; offset < allhandpai.Length; ++offset)
             {
-                int index3 = (index2 + (int)this.m_zhuangIndex) % 4;
-                // The index here is (offset + dealer) % 4. For example, with dealer 3 the order is
+                int playerIdx = (offset + (int)this.m_zhuangIndex) % 4;
+                // playerIdx is (offset + dealer) % 4. For example, with dealer 3 the order is
                 // 3, 0, 1, 2.
-                if ((int)Room.currRoomInfo.MJPlayType != 2 || index3 % 2 == 0)
+                if (Room.currRoomInfo.MJPlayType != (byte)GameMJPlayType.playMj_2 || playerIdx % 2 == 0)
                 {
                     for (index = 0; index < 4; ++index)
-                        allDeskPais.Add(allhandpai[index3][index1 * 4 + index]);
+                        allDeskPais.Add(allhandpai[playerIdx][round * 4 + index]);
                 }
             }
         }
-        for (int index1 = 0; index1 < allhandpai.Length; ++index1)
+        for (int offset = 0; offset < allhandpai.Length; ++offset)
         {
-            int index2 = (index1 + (int)this.m_zhuangIndex) % 4;
-            if ((int)Room.currRoomInfo.MJPlayType != 2 || index2 % 2 == 0)
-                allDeskPais.Add(allhandpai[index2][12]);
+            int playerIdx = (offset + (int)this.m_zhuangIndex) % 4;
+            if (Room.currRoomInfo.MJPlayType != (byte)GameMJPlayType.playMj_2 || playerIdx % 2 == 0)
+                allDeskPais.Add(allhandpai[playerIdx][12]);
         }
         allDeskPais.Add(allhandpai[(int)this.m_zhuangIndex][13]);
         for (int index1 = 0; index1 < this.zjMsg.zj_opt.Count; ++index1)
         {
-            Debug.Log((object)("GetAllDeskPai:siteId=" + (object)this.zjMsg.zj_opt[index1].site + ",outsiteId=" + (object)this.zjMsg.zj_opt[index1].outsite + ",opt=" + (object)(PaiOper)this.zjMsg.zj_opt[index1].opt + ",pai=" + (object)this.zjMsg.zj_opt[index1].pai + ",piziType=" + (object)this.zjMsg.zj_opt[index1].is_cb));
+            Debug.Log("GetAllDeskPai:siteId=" + this.zjMsg.zj_opt[index1].site + ",outsiteId=" + this.zjMsg.zj_opt[index1].outsite + ",opt=" + (PaiOper)this.zjMsg.zj_opt[index1].opt + ",pai=" + this.zjMsg.zj_opt[index1].pai + ",piziType=" + this.zjMsg.zj_opt[index1].is_cb);
             // After one of the listed move kinds, the next such tile goes to a separate list that
             // is appended reversed at the end, after the leftover tiles.
-            if (this.zjMsg.zj_opt[index1].opt == 20U)
+            if (this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_MOPAI)
             {
-                if (flag1)
+                if (afterGang)
                 {
                     reverseGangPai.Add((byte)this.zjMsg.zj_opt[index1].pai);
-                    flag1 = false;
+                    afterGang = false;
                 }
                 else
                     allDeskPais.Add((byte)this.zjMsg.zj_opt[index1].pai);
             }
-            else if (this.zjMsg.zj_opt[index1].opt == 8U || (int)this.zjMsg.zj_opt[index1].opt == 9 || (int)this.zjMsg.zj_opt[index1].opt == 10 || this.zjMsg.zj_opt[index1].opt == 12U || (int)this.zjMsg.zj_opt[index1].opt == 22)
-                flag1 = true;
+            else if (this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_MGANG || this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_BGANG || this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_AGANG || this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_LAIZIG || this.zjMsg.zj_opt[index1].opt == (uint)PaiOper.OPER_BUHUA)
+                afterGang = true;
         }
         if (this.zjMsg.zj_last_pai.Count > 0)
         {
@@ -495,8 +493,7 @@ public class ReplayCtrl : MonoBehaviour
             // append. As a result they end up in the record's own order.
             for (int index1 = this.zjMsg.zj_last_pai.Count - 1; index1 >= 0; --index1)
             {
-                byte num = (byte)this.zjMsg.zj_last_pai[index1];
-                reverseGangPai.Add(num);
+                reverseGangPai.Add((byte)this.zjMsg.zj_last_pai[index1]);
             }
         }
         if (reverseGangPai.Count > 0)
@@ -504,17 +501,17 @@ public class ReplayCtrl : MonoBehaviour
             for (int index1 = 0; index1 < reverseGangPai.Count; ++index1)
                 allDeskPais.Add(reverseGangPai[reverseGangPai.Count - index1 - 1]);
         }
-        Debug.Log((object)("GetAllDeskPai:num = " + (object)allDeskPais.Count));
+        Debug.Log("GetAllDeskPai:num = " + allDeskPais.Count);
         return allDeskPais;
     }
 
-    private int PlayerOpt(int num)
+    private int PlayerOpt(int step)
     {
-        byte playerSite = (byte)this.zjMsg.zj_opt[num].site;
-        PaiOper paiOper = (PaiOper)(int)this.zjMsg.zj_opt[num].opt;
-        byte pai = (byte)this.zjMsg.zj_opt[num].pai;
-        byte playerIndexBySiteId1 = Desk.GetPlayerIndexBySiteId(playerSite);
-        Debug.Log((object)("PlayerOpt siteId = " + (object)playerSite + "playerindex=" + (object)playerIndexBySiteId1 + ",step=" + (object)num + ",paiOper = " + (object)paiOper + ",pai=" + (object)pai));
+        byte playerSite = (byte)this.zjMsg.zj_opt[step].site;
+        PaiOper paiOper = (PaiOper)(int)this.zjMsg.zj_opt[step].opt;
+        byte pai = (byte)this.zjMsg.zj_opt[step].pai;
+        byte operPlayerIndex = Desk.GetPlayerIndexBySiteId(playerSite);
+        Debug.Log("PlayerOpt siteId = " + playerSite + "playerindex=" + operPlayerIndex + ",step=" + step + ",paiOper = " + paiOper + ",pai=" + pai);
         if (paiOper == PaiOper.OPER_GUO)
             return 0;
         // A draw with no tiles left in the wall ends the round (result 3) instead of drawing.
@@ -528,33 +525,33 @@ public class ReplayCtrl : MonoBehaviour
                 paiOper = PaiOper.OPER_FAPAI;
                 // A plain draw right after one of the listed move kinds is shown as that kind, not
                 // as a normal deal.
-                if (num >= 1 && (this.zjMsg.zj_opt[num - 1].opt == 10U || (int)this.zjMsg.zj_opt[num - 1].opt == 9 || this.zjMsg.zj_opt[num - 1].opt == 12U || (int)this.zjMsg.zj_opt[num - 1].opt == 8))
-                    paiOper = (PaiOper)(int)this.zjMsg.zj_opt[num - 1].opt;
-                GameRun.Self.G_Qipai(playerIndexBySiteId1, paiOper, pai, (byte)this.m_leftPaiNum, 0);
+                if (step >= 1 && (this.zjMsg.zj_opt[step - 1].opt == (uint)PaiOper.OPER_AGANG || this.zjMsg.zj_opt[step - 1].opt == (uint)PaiOper.OPER_BGANG || this.zjMsg.zj_opt[step - 1].opt == (uint)PaiOper.OPER_LAIZIG || this.zjMsg.zj_opt[step - 1].opt == (uint)PaiOper.OPER_MGANG))
+                    paiOper = (PaiOper)(int)this.zjMsg.zj_opt[step - 1].opt;
+                GameRun.Self.G_Qipai(operPlayerIndex, paiOper, pai, (byte)this.m_leftPaiNum, 0);
             }
             else
-                GameRun.Self.G_Qipai(playerIndexBySiteId1, paiOper, pai, (byte)this.m_leftPaiNum, 0);
-            this.m_MoPaiPlayer = playerIndexBySiteId1;
+                GameRun.Self.G_Qipai(operPlayerIndex, paiOper, pai, (byte)this.m_leftPaiNum, 0);
+            this.m_MoPaiPlayer = operPlayerIndex;
             this.m_MoPaiVal = pai;
             return 1;
         }
         // These move kinds also show a score change for this step before the move itself is
         // played.
         if (paiOper == PaiOper.OPER_AGANG || paiOper == PaiOper.OPER_BGANG || paiOper == PaiOper.OPER_MGANG || paiOper == PaiOper.OPER_PIZI)
-            this.Replay_4_15(num);
+            this.Replay_4_15(step);
         byte playerIndex = 0;
-        byte isPlay = 0;
+        byte piziType = 0;
         if (paiOper == PaiOper.OPER_AGANG || paiOper == PaiOper.OPER_BGANG || (paiOper == PaiOper.OPER_MGANG || paiOper == PaiOper.OPER_PENG) || (paiOper == PaiOper.OPER_RUANLAIYOU || paiOper == PaiOper.OPER_RUANZIMO || (paiOper == PaiOper.OPER_YINGLAIYOU || paiOper == PaiOper.OPER_YINGZIMO)) || (paiOper == PaiOper.OPER_PIZI || paiOper == PaiOper.OPER_LAIZIG))
         {
             if (paiOper == PaiOper.OPER_PIZI)
-                isPlay = (byte)this.zjMsg.zj_opt[num].is_cb;
-            int previousOptId = this.GetPreviousOptId(num);
+                piziType = (byte)this.zjMsg.zj_opt[step].is_cb;
+            int previousOptId = this.GetPreviousOptId(step);
             // The source player is the one at the nearest move at or before this step that has one
             // of the two listed kinds. If there is none, the dealer is used.
             playerIndex = previousOptId == -1 ? this.m_zhuangIndex : Desk.GetPlayerIdxBySiteId((byte)this.zjMsg.zj_opt[previousOptId].site);
         }
-        Debug.Log((object)("PlayerOpt-->num = " + (object)num + ",m_leftPaiNum = " + (object)this.m_leftPaiNum + ",paiOper = " + (object)paiOper + ",pai = " + (object)pai + "pitype=" + (object)isPlay));
-        GameRun.Self.G_Oper(playerIndexBySiteId1, playerIndex, isPlay, paiOper, pai, null);
+        Debug.Log("PlayerOpt-->num = " + step + ",m_leftPaiNum = " + this.m_leftPaiNum + ",paiOper = " + paiOper + ",pai = " + pai + "pitype=" + piziType);
+        GameRun.Self.G_Oper(operPlayerIndex, playerIndex, piziType, paiOper, pai, null);
         switch (paiOper)
         {
             case PaiOper.OPER_RUANZIMO:
@@ -569,39 +566,39 @@ public class ReplayCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Collects the coin changes recorded for step num. Sites with a positive change are gainers
+    /// Collects the coin changes recorded for this step. Sites with a positive change are gainers
     /// and negative are losers, and zero is ignored. The first gainer is shown as the single
     /// winner; with no gainer nothing is shown.
     /// </summary>
-    private void Replay_4_15(int num)
+    private void Replay_4_15(int step)
     {
         List<byte> self_win = new List<byte>();
-        List<long> self_coin1 = new List<long>();
+        List<long> self_winCoin = new List<long>();
         List<byte> self_lose = new List<byte>();
-        List<long> self_coin2 = new List<long>();
+        List<long> self_loseCoin = new List<long>();
         for (int index = 0; index < this.zjMsg.zj_opt_money.Count; ++index)
         {
-            if ((long)num == (long)this.zjMsg.zj_opt_money[index].opt_win_step)
+            if (step == this.zjMsg.zj_opt_money[index].opt_win_step)
             {
                 for (int siteId = 0; siteId < this.zjMsg.zj_opt_money[index].opt_lose_coin.Count; ++siteId)
                 {
                     if (this.zjMsg.zj_opt_money[index].opt_lose_coin[siteId] > 0)
                     {
                         self_win.Add(Desk.GetPlayerIndexBySiteId((byte)siteId));
-                        self_coin1.Add((long)this.zjMsg.zj_opt_money[index].opt_lose_coin[siteId]);
+                        self_winCoin.Add((long)this.zjMsg.zj_opt_money[index].opt_lose_coin[siteId]);
                     }
                     else if (this.zjMsg.zj_opt_money[index].opt_lose_coin[siteId] < 0)
                     {
                         self_lose.Add(Desk.GetPlayerIndexBySiteId((byte)siteId));
-                        self_coin2.Add((long)this.zjMsg.zj_opt_money[index].opt_lose_coin[siteId]);
+                        self_loseCoin.Add((long)this.zjMsg.zj_opt_money[index].opt_lose_coin[siteId]);
                     }
                 }
             }
         }
         if (self_win.Count != 1)
-            Debug.Log((object)("Replay_4_15_Data-->杠数据不对，_winPlayerindexs.Count = " + (object)self_win.Count));
+            Debug.Log("Replay_4_15_Data-->杠数据不对，_winPlayerindexs.Count = " + self_win.Count);
         if (self_win.Count > 0)
-            ShowUserFen.Self.ShowOper((PaiOper)(int)this.zjMsg.zj_opt[num].opt, self_win[0], self_coin1[0], 0L, self_lose, self_coin2);
+            ShowUserFen.Self.ShowOper((PaiOper)(int)this.zjMsg.zj_opt[step].opt, self_win[0], self_winCoin[0], 0L, self_lose, self_loseCoin);
     }
 
     private void Replay_4_49()
@@ -615,11 +612,11 @@ public class ReplayCtrl : MonoBehaviour
         for (int index = 0; index < this.zjMsg.zj_acInfo.winUser.Count; ++index)
         {
             byte playerIndexBySiteId = Desk.GetPlayerIndexBySiteId((byte)this.zjMsg.zj_acInfo.winUser[index].w_site);
-            byte num1 = (byte)this.zjMsg.zj_acInfo.winUser[index].w_hupai;
-            byte num2 = (byte)this.zjMsg.zj_acInfo.endUser[(int)this.zjMsg.zj_acInfo.winUser[index].w_site].u_hutype;
+            byte huPai = (byte)this.zjMsg.zj_acInfo.winUser[index].w_hupai;
+            byte huType = (byte)this.zjMsg.zj_acInfo.endUser[(int)this.zjMsg.zj_acInfo.winUser[index].w_site].u_hutype;
             self_ZhuangIndex.Add(playerIndexBySiteId);
-            self_hupai.Add(num1);
-            self_fen.Add((long)num2);
+            self_hupai.Add(huPai);
+            self_fen.Add(huType);
         }
         // No winners means a drawn round. Otherwise the next dealer follows the first winner. For
         // example, winner 3 gives next dealer 0.
@@ -634,8 +631,7 @@ public class ReplayCtrl : MonoBehaviour
         List<byte> lastPai = new List<byte>();
         for (int index = 0; index < this.zjMsg.zj_last_pai.Count; ++index)
         {
-            byte num = (byte)this.zjMsg.zj_last_pai[index];
-            lastPai.Add(num);
+            lastPai.Add((byte)this.zjMsg.zj_last_pai[index]);
         }
         GameRun.Self.G_SetLeftPai(self_enddata, self_ZhuangIndex, self_hupai, lastPai, _nextZhuangIndex, self_fen);
     }
@@ -655,19 +651,19 @@ public class ReplayCtrl : MonoBehaviour
         for (byte index = 0; (int)index < count; ++index)
         {
             playerindex[(int)index] = Desk.GetPlayerIndexBySiteId(index);
-            long num1 = this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_hup;
-            long num2 = this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_bhup;
-            if (num1 > 0L)
+            long huFen = this.zjMsg.zj_acInfo.endUser[index].u_fen_hup;
+            long beiHuFen = this.zjMsg.zj_acInfo.endUser[index].u_fen_bhup;
+            if (huFen > 0L)
             {
                 _ZhuangIndex = playerindex[(int)index];
-                _zhuangfen = num1;
+                _zhuangfen = huFen;
             }
             else
             {
                 playerindexs.Add(playerindex[(int)index]);
-                fen.Add(num2);
+                fen.Add(beiHuFen);
             }
-            Debug.Log((object)("Replay_4_50 :index= " + (object)playerindex[(int)index] + ",hcoin=" + (object)this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_hup + ",bhcoin=" + (object)this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_bhup));
+            Debug.Log("Replay_4_50 :index= " + playerindex[(int)index] + ",hcoin=" + this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_hup + ",bhcoin=" + this.zjMsg.zj_acInfo.endUser[(int)index].u_fen_bhup);
         }
         // byte.MaxValue marks that no winner was found, so no score popup is shown. The state
         // still moves on to End.
@@ -678,31 +674,31 @@ public class ReplayCtrl : MonoBehaviour
 
     private bool FindNextSpecialType(int steps)
     {
-        bool flag = false;
+        bool found = false;
         // Checks steps, steps+1 and steps+2, ignoring indices past the end of the list.
         for (int index = steps; index < steps + 3; ++index)
         {
-            if (index < this.zjMsg.zj_opt.Count && (this.zjMsg.zj_opt[index].opt == 7U || this.zjMsg.zj_opt[index].opt == 11U || (this.zjMsg.zj_opt[index].opt == 12U || (int)this.zjMsg.zj_opt[index].opt == 10) || ((int)this.zjMsg.zj_opt[index].opt == 9 || (int)this.zjMsg.zj_opt[index].opt == 8)))
+            if (index < this.zjMsg.zj_opt.Count && (this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_PENG || this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_PIZI || (this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_LAIZIG || this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_AGANG) || (this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_BGANG || this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_MGANG)))
             {
-                flag = true;
+                found = true;
                 break;
             }
         }
-        return flag;
+        return found;
     }
 
     private int GetPreviousOptId(int steps)
     {
-        int num = -1;
+        int optId = -1;
         for (int index = steps; index >= 0; --index)
         {
-            if (this.zjMsg.zj_opt[index].opt == 3U || this.zjMsg.zj_opt[index].opt == 12U)
+            if (this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_CHUPAI || this.zjMsg.zj_opt[index].opt == (uint)PaiOper.OPER_LAIZIG)
             {
-                num = index;
+                optId = index;
                 break;
             }
         }
-        return num;
+        return optId;
     }
 
     /// <summary>
@@ -717,17 +713,17 @@ public class ReplayCtrl : MonoBehaviour
             playerID = Desk.Me.Uid;
             Desk.Players[0].m_Uid = playerID;
         }
-        Debug.Log((object)("GetMySite ----> myUin = " + (object)playerID + ",zjMsg.zj_uid.count = " + (object)this.zjMsg.zj_uid.Count));
-        byte num = 0;
+        Debug.Log("GetMySite ----> myUin = " + playerID + ",zjMsg.zj_uid.count = " + this.zjMsg.zj_uid.Count);
+        byte mySite = 0;
         for (int index = 0; index < 4; ++index)
         {
             if ((long)playerID == (long)this.zjMsg.zj_uid[index])
             {
-                num = (byte)index;
+                mySite = (byte)index;
                 break;
             }
         }
-        return num;
+        return mySite;
     }
 
     /// <summary>
@@ -737,8 +733,8 @@ public class ReplayCtrl : MonoBehaviour
     public void HideReplayUI()
     {
         this.StopAllCoroutines();
-        ((Component)this.sliderBar).gameObject.SetActive(false);
-        ((Component)this.playBG).gameObject.SetActive(false);
+        this.sliderBar.gameObject.SetActive(false);
+        this.playBG.gameObject.SetActive(false);
         this.IsReplay = false;
         this.IsPlaying = false;
         this.IsDrag = false;
@@ -749,15 +745,15 @@ public class ReplayCtrl : MonoBehaviour
     /// </summary>
     private void InitReplayCtrlUI()
     {
-        GameObject gameObject1 = ((Component)this.transform.FindChild("slider")).gameObject;
-        this.sliderBar = gameObject1.GetComponent<UISlider>();
-        GameObject gameObject2 = ((Component)this.transform.FindChild("playBtn")).gameObject;
-        this.playBG = gameObject2.GetComponent<UISprite>();
-        UIEventListener.Get(gameObject2).onClick = new UIEventListener.VoidDelegate(this.PlayOnClick);
-        UIEventListener.Get(gameObject1).onClick = new UIEventListener.VoidDelegate(this.SliderOnClick);
-        UIEventListener.Get(gameObject1).onDrag = new UIEventListener.VectorDelegate(this.SliderOnDrag);
-        ((Component)this.sliderBar).gameObject.SetActive(false);
-        ((Component)this.playBG).gameObject.SetActive(false);
+        GameObject sliderGo = this.transform.FindChild("slider").gameObject;
+        this.sliderBar = sliderGo.GetComponent<UISlider>();
+        GameObject playBtnGo = this.transform.FindChild("playBtn").gameObject;
+        this.playBG = playBtnGo.GetComponent<UISprite>();
+        UIEventListener.Get(playBtnGo).onClick = this.PlayOnClick;
+        UIEventListener.Get(sliderGo).onClick = this.SliderOnClick;
+        UIEventListener.Get(sliderGo).onDrag = this.SliderOnDrag;
+        this.sliderBar.gameObject.SetActive(false);
+        this.playBG.gameObject.SetActive(false);
     }
 
     private void showCtrlBar()
@@ -766,8 +762,8 @@ public class ReplayCtrl : MonoBehaviour
         // entry.
         this.m_steps = 0;
         this.sliderBar.value = 0.0f;
-        ((Component)this.sliderBar).gameObject.SetActive(true);
-        ((Component)this.playBG).gameObject.SetActive(true);
+        this.sliderBar.gameObject.SetActive(true);
+        this.playBG.gameObject.SetActive(true);
         this.playBG.spriteName = !this.IsPlaying ? "bg_huifang_play" : "bg_huifang_stop";
         this.playBG.MakePixelPerfect();
         this.IsActiveCtrl = true;
@@ -781,7 +777,7 @@ public class ReplayCtrl : MonoBehaviour
     {
         this.IsPlaying = false;
         this.IsActiveCtrl = false;
-        ((Component)this.playBG).gameObject.SetActive(true);
+        this.playBG.gameObject.SetActive(true);
         this.playBG.spriteName = !this.IsPlaying ? "bg_huifang_play" : "bg_huifang_stop";
         this.playBG.MakePixelPerfect();
     }
@@ -807,8 +803,8 @@ public class ReplayCtrl : MonoBehaviour
         MjIcon.Self.HideIcon();
         TableTranManager.Self.Init();
         UIUserInfo.Self.HideBgLight();
-        ((Component)this.sliderBar).gameObject.SetActive(false);
-        ((Component)this.playBG).gameObject.SetActive(false);
+        this.sliderBar.gameObject.SetActive(false);
+        this.playBG.gameObject.SetActive(false);
         this.m_state = ReplayState.State_Fapai;
         this.IsPlaying = true;
     }
@@ -817,7 +813,7 @@ public class ReplayCtrl : MonoBehaviour
     {
         // A slider value of exactly 1 only comes from the end state, so the button restarts
         // instead of toggling pause.
-        if ((double)this.sliderBar.value == 1.0)
+        if (this.sliderBar.value == 1f)
         {
             this.ResetReplayUI();
         }
@@ -825,13 +821,13 @@ public class ReplayCtrl : MonoBehaviour
         {
             this.IsPlaying = !this.IsPlaying;
             this.playBG.spriteName = !this.IsPlaying ? "bg_huifang_play" : "bg_huifang_stop";
-            Debug.Log((object)("IsPlaying=" + (object)this.IsPlaying));
+            Debug.Log("IsPlaying=" + this.IsPlaying);
         }
     }
 
     private void SliderOnClick(GameObject obj)
     {
-        Debug.Log((object)("SliderOnclick-->value = " + (object)this.sliderBar.value));
+        Debug.Log("SliderOnclick-->value = " + this.sliderBar.value);
     }
 
     private void SliderOnDrag(GameObject go, Vector2 delta)
