@@ -274,14 +274,14 @@ public class UIHall : MonoBehaviour
 
             StartCoroutine(DelPlayerVoices());
 
-            int roomId = GameSDK.GetGameServerId();
+            int serverId = GameSDK.GetGameServerId();
 
             // The recharge button and the room view only appear on the server whose id equals
             // GameConfig.GameId; any other server id shows the match view instead.
-            btnAdd.SetActive(roomId == GameConfig.GameId);
+            btnAdd.SetActive(serverId == GameConfig.GameId);
 
             //金币场通知
-            if (roomId == GameConfig.GameId)
+            if (serverId == GameConfig.GameId)
             {
                 mainViewObj.SetActive(true);
                 TabSelect(rankTabSprite.gameObject);
@@ -458,13 +458,13 @@ public class UIHall : MonoBehaviour
         yield return www;
         if (www.error == null && !string.IsNullOrEmpty(www.text))
         {
-            JsonData jsdArray = JsonMapper.ToObject(www.text);
-            JsonData resultCode = jsdArray["result"];
+            JsonData json = JsonMapper.ToObject(www.text);
+            JsonData resultCode = json["result"];
             // Only a result of 200 counts as success; a result that is not numeric makes int.Parse
             // throw and ends the coroutine.
             if (resultCode != null && int.Parse(resultCode.ToString()) == 200)
             {
-                JsonData data = jsdArray["data"];
+                JsonData data = json["data"];
                 if (data.IsArray && data.Count > 0)
                 {
                     // Only the first announcement in the array is shown.
@@ -543,11 +543,8 @@ public class UIHall : MonoBehaviour
             hostIp = "未知";
         }
         long totalGameCount = Desk.Me.GameLoseNum + Desk.Me.GameWinNum;
-        int time = (int)Desk.Me.RegisterTime;
-        // RegisterTime is cut to int before it is formatted, so a value above int.MaxValue would
-        // wrap around.
-        string nn = GameSDK.GetNoralTime(time.ToString()).ToString("yyyy/MM/dd");
-        Debug.Log(nn + " , " + Desk.Me.RegisterTime + " , " + Desk.Me.GameLoseNum + " , " + Desk.Me.GameWinNum + " , " + Desk.Me.GameAllNum);
+        string registerDate = GameSDK.GetNoralTime(Desk.Me.RegisterTime.ToString()).ToString("yyyy/MM/dd");
+        Debug.Log(registerDate + " , " + Desk.Me.RegisterTime + " , " + Desk.Me.GameLoseNum + " , " + Desk.Me.GameWinNum + " , " + Desk.Me.GameAllNum);
 
         string address = string.Empty;
         try
@@ -569,7 +566,7 @@ public class UIHall : MonoBehaviour
             address = "无法获取";
         }
 
-        UIPlayerInfoCard.Instance.ShowHallInfo(Desk.Me.Uid, Desk.Me.Nick, Desk.Me.Usex, hostIp, address, totalGameCount, Desk.Me.chatLevel, nn);
+        UIPlayerInfoCard.Instance.ShowHallInfo(Desk.Me.Uid, Desk.Me.Nick, Desk.Me.Usex, hostIp, address, totalGameCount, Desk.Me.chatLevel, registerDate);
     }
 
     /// <summary>
