@@ -161,11 +161,11 @@ public class UICreatDesk : MonoBehaviour
          Debug.Log("LoadDeskConfig:" + www.text);
         if (!string.IsNullOrEmpty(www.text))
         {
-            JsonData jsdArray = JsonMapper.ToObject(www.text);
-            string result = jsdArray["result"].ToString();
+            JsonData json = JsonMapper.ToObject(www.text);
+            string result = json["result"].ToString();
             if (result.Equals("200"))
             {
-                JsonData jsdList = jsdArray["record"];
+                JsonData jsdList = json["record"];
                 if (jsdList != null && jsdList.IsArray && jsdList.Count > 0)
                 {
                     for (int i = 0; i < jsdList.Count; i++)
@@ -261,16 +261,16 @@ public class UICreatDesk : MonoBehaviour
                 gameplayToggles[i].value = false;
                 if (i < gameplayLabel.Length)
                 {
-                    int strGamePlay = int.Parse(gamePlayList[i]);
-                    switch (strGamePlay)
+                    int playType = int.Parse(gamePlayList[i]);
+                    switch (playType)
                     { 
-                        case 4:
+                        case (int)PlayType.YiJiaoLaiYou:
                             gameplayLabel[i].text = "一脚癞油";
                             break;
-                        case 5:
+                        case (int)PlayType.Bandlai:
                             gameplayLabel[i].text = "半癞";
                             break;
-                        case 6:
+                        case (int)PlayType.WuLai:
                             gameplayLabel[i].text = "无癞到底";
                             break;
                     }
@@ -439,14 +439,14 @@ public class UICreatDesk : MonoBehaviour
             payLabel[i].color = payTypeToggles[i].value ? selectedColor : normalColor;
         }
         // Pay type 1 means the owner pays in full; any other value divides by four.
-        int paytype = int.Parse(payList[payIndex]) == 1 ? 1 : 4;
+        int payerCount = int.Parse(payList[payIndex]) == 1 ? 1 : 4;
         for (int i = 0; i < jushuToggles.Length; i++)
         {
             yuanbaoLabel[i].color = jushuToggles[i].value ? selectedColor : normalColor;
             jushuLabel[i].color = jushuToggles[i].value ? selectedColor : normalColor;
             // Uses the jushu toggle index for yuanbaoList, so that list must have at least two
             // entries.
-            yuanbaoLabel[i].text = string.Format("({0}个元宝)", int.Parse(yuanbaoList[i]) / paytype);
+            yuanbaoLabel[i].text = string.Format("({0}个元宝)", int.Parse(yuanbaoList[i]) / payerCount);
         }
         limitIpChecked.SetActive(IsLimitIp);
         ipLabel.color = IsLimitIp ? selectedColor : normalColor;
@@ -459,10 +459,10 @@ public class UICreatDesk : MonoBehaviour
             return;
         
         SoundHelper.Self.PlayButtonVolume();
-        int paytype = int.Parse(payList[payIndex]) == 1 ? 1 : 4;
+        int payerCount = int.Parse(payList[payIndex]) == 1 ? 1 : 4;
         // Same cost rule as the display: the owner pays the full amount, otherwise a quarter
         // rounded down.
-        long needCoin = int.Parse(yuanbaoList[jushuIndex]) / paytype;
+        long needCoin = int.Parse(yuanbaoList[jushuIndex]) / payerCount;
         Debug.Log("myCoin： " + Desk.Me.FangCard + "needCoin： " + needCoin + ",payType:" + payList[payIndex] + ",isLimitIp=" + IsLimitIp);
         if (Desk.Me.FangCard >= needCoin)
         {
@@ -494,24 +494,23 @@ public class UICreatDesk : MonoBehaviour
 		wwwForm.AddField("bnear", "0");
         // Order: play type, base score, rounds, ingots, pay type, IP flag. The ingot value is the
         // total at the rounds index, not the per-player share.
-        string str = gamePlayList[gameplayIndex]+"#" + difenList[difenIndex] + "#" + jushuList[jushuIndex] + "#" + yuanbaoList[jushuIndex] + "#" + payList[payIndex] + "#" + (IsLimitIp ? "1" : "0");
-        wwwForm.AddField("arguments", str);
+        string arguments = gamePlayList[gameplayIndex]+"#" + difenList[difenIndex] + "#" + jushuList[jushuIndex] + "#" + yuanbaoList[jushuIndex] + "#" + payList[payIndex] + "#" + (IsLimitIp ? "1" : "0");
+        wwwForm.AddField("arguments", arguments);
         WWW www = new WWW(GameConfig.URL_CreatDesk, wwwForm);
         yield return www;
         if (!string.IsNullOrEmpty(www.error))
         {
             // On error the wait panel stays until its 30-second timeout.
-            Debug.LogError("CreatVIPDesk params=" + str + ",Error :" + www.text);
+            Debug.LogError("CreatVIPDesk params=" + arguments + ",Error :" + www.text);
         }
         else
         {
             Debug.Log("CreatVIPDesk result=" + www.text);
-            JsonData jsdArray = JsonMapper.ToObject(www.text);
-            string result = jsdArray["result"].ToString();
+            JsonData json = JsonMapper.ToObject(www.text);
+            string result = json["result"].ToString();
             if (result.Equals("200"))
             {
-                JsonData jsdList = jsdArray["record"];
-                string key = jsdList.ToString();
+                string key = json["record"].ToString();
                 // "record" holds the new desk key, sent on to join. On success the form is not
                 // closed here.
                 MessageLogic.SendOffline_2_106(key);
