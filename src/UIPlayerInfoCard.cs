@@ -140,10 +140,10 @@ public class UIPlayerInfoCard : MonoBehaviour
         // 255 is the showIndex sentinel for "no seat selected".
         if (showIndex == 255) 
             return;
-        int Uid = Desk.Players[showIndex].Uid;
-        string voicePath = UIVoice.Instance.GetPlayerVoicePath(Uid);
-        string GetVoiceUrl = UIVoice.Instance.GetPlayVoicesUrl(Uid);
-        if (string.IsNullOrEmpty(GetVoiceUrl))
+        int uid = Desk.Players[showIndex].Uid;
+        string voicePath = UIVoice.Instance.GetPlayerVoicePath(uid);
+        string voiceUrl = UIVoice.Instance.GetPlayVoicesUrl(uid);
+        if (string.IsNullOrEmpty(voiceUrl))
             return;
         // Other voice playback is paused while this message plays. The 11-second Invoke resumes it
         // if the SDK callback never arrives. Cancelling first keeps repeated clicks from stacking
@@ -152,7 +152,7 @@ public class UIPlayerInfoCard : MonoBehaviour
         CancelInvoke("ResumeVoice");
         Invoke("ResumeVoice",11);
         gameObject.SetActive(false);
-        YunVaImSDK.instance.RecordStartPlayRequest(voicePath, GetVoiceUrl, voicePath, resp =>
+        YunVaImSDK.instance.RecordStartPlayRequest(voicePath, voiceUrl, voicePath, resp =>
         {
             // Playback finished, so the fallback timer is dropped and audio resumes once.
             CancelInvoke("ResumeVoice");
@@ -248,7 +248,6 @@ public class UIPlayerInfoCard : MonoBehaviour
         int uid = Desk.Players[index].Uid;
         string nick = Desk.Players[index].Nick;
         byte sex = Desk.Players[index].Usex;
-        string ip = Desk.Players[index].LoginCity;
         Int64 jushu = Desk.Players[index].GameWinNum + Desk.Players[index].GameLoseNum;
         string registtime = GameSDK.GetNoralTime(Desk.Players[index].RegisterTime.ToString()).ToString("yyyy/MM/dd");
 
@@ -278,18 +277,18 @@ public class UIPlayerInfoCard : MonoBehaviour
         ImageDownloader.Get(gameObject).DownloadAvatar(uid, GameavatarSprite);
         uint addressIp = Desk.Players[index].addressIP;
         Debug.Log("ShowGameInfo:index="+index+",addressIp="+addressIp);
-        string serverIp = "未知";
+        string playerIp = "未知";
         // If the number cannot be parsed, the label falls back to the unknown text instead of
         // throwing out of the method.
         try
         {
-            serverIp = System.Net.IPAddress.Parse(addressIp.ToString()).ToString();
+            playerIp = System.Net.IPAddress.Parse(addressIp.ToString()).ToString();
         }
         catch (System.Exception)
         {
-            serverIp = "未知";
+            playerIp = "未知";
         }
-        GameipLabel.text = serverIp;
+        GameipLabel.text = playerIp;
         GameipLabel.gameObject.SetActive(!ReplayCtrl.Self.IsReplay);
         GameStartsTips.text = Desk.Players[index].chatLevel >= 0 ? string.Empty : "[ff0000ff](极差)[-]";
         GameStartsSprite.spriteName = Desk.Players[index].chatLevel >= 0 ? "icon_wuxing1" : "icon_yitousu";
