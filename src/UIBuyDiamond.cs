@@ -195,17 +195,17 @@ public class UIBuyDiamond : MonoBehaviour
 
         mItem = item;
         int price = item.price;
-        int num = item.diamond;
+        int diamond = item.diamond;
         int saleNum = item.saleNum;
         if (saleNum == 0)
         {
-            // With no sale number set, the bonus is num divided by 5 rounded up (20%), e.g. 12
+            // With no sale number set, the bonus is diamond divided by 5 rounded up (20%), e.g. 12
             // gives 3 and 10 gives 2.
-            saleNum = num % 5 != 0 ? num / 5 + 1 : num / 5;
+            saleNum = diamond % 5 != 0 ? diamond / 5 + 1 : diamond / 5;
         }
         // Prices are in hundredths. Integer division drops the remainder, so 650 shows as ¥6.
         rmbLabel.text = string.Format("¥{0} =", price / 100);
-        coinLabel.text = "" + num;
+        coinLabel.text = "" + diamond;
         awardCoinLabel.text = "" + saleNum;
     }
 
