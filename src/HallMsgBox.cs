@@ -79,7 +79,7 @@ public class HallMsgBox
 			// Unlisted codes keep the numeric value in the text, e.g. code 9999 shows the
 			// unknown-code message followed by ",Errcode:9999", so an unmapped server code can
 			// still be identified from the player's report.
-			showString = (ConstString.Constring.RET_CODE_UNKNOW + ",Errcode:" + (int)errcode);
+			showString = (ConstString.Constring.RET_CODE_UNKNOW + ",Errcode:" + errcode);
 			break;
 		}
 		
