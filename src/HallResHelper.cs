@@ -13,8 +13,7 @@ public class HallResHelper: MonoBehaviour
     /// <returns></returns>
     public static TextAsset LoadTexgAsset(string path)
     {
-        TextAsset asset = (TextAsset)Resources.Load(path);
-        return asset;
+        return (TextAsset)Resources.Load(path);
     }
 
 	public static void DownLoadRes(string url, MonoBehaviour mon,DownLoadCallBack callback)
