@@ -177,11 +177,11 @@ public class UIGameSet : MonoBehaviour
         switch (id)
         {
             case 1://音效
-                MessageLogic.OnGameSoundSet(1, val, 1f);
+                MessageLogic.OnGameSoundSet((int)GameMusicType.EFFECTMUSIC, val, 1f);
                 SoundEffectToggle.PlayEffects();
                 break;
             case 2://背景音乐
-                MessageLogic.OnGameSoundSet(2, val, 1f);
+                MessageLogic.OnGameSoundSet((int)GameMusicType.BACKMUSIC, val, 1f);
                 SoundBackgroundToggle.PlayEffects();
                 break;
             case 3://自动出牌

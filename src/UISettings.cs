@@ -304,7 +304,7 @@ public class UISettings : MonoBehaviour
                 PlayerPrefs.SetInt("IsOptSoundOpen", 0);
                 PlayerPrefs.Save();
                 hallsoundEffctSlider.value = 0f;
-                MessageLogic.OnGameSoundSet(1, false, 0);
+                MessageLogic.OnGameSoundSet((int)GameMusicType.EFFECTMUSIC, false, 0);
             }
             else
             {
@@ -313,7 +313,7 @@ public class UISettings : MonoBehaviour
                 PlayerPrefs.SetInt("IsOptSoundOpen", 1);
                 PlayerPrefs.Save();
                 hallsoundEffctSlider.value = 0.5f;
-                MessageLogic.OnGameSoundSet(1, true, 0.5f);
+                MessageLogic.OnGameSoundSet((int)GameMusicType.EFFECTMUSIC, true, 0.5f);
             }
         }
         else if (go == gamesoundEffctIcon.gameObject)   //游戏音效
@@ -324,14 +324,14 @@ public class UISettings : MonoBehaviour
                 PlayerPrefs.SetInt("IsOptSoundOpen", 0);
                 PlayerPrefs.Save();
                 gamesoundEffctSlider.value = 0f;
-                MessageLogic.OnGameSoundSet(1, false, 0);
+                MessageLogic.OnGameSoundSet((int)GameMusicType.EFFECTMUSIC, false, 0);
             }
             else
             {
                 PlayerPrefs.SetInt("IsOptSoundOpen", 1);
                 PlayerPrefs.Save();
                 gamesoundEffctSlider.value = 0.5f;
-                MessageLogic.OnGameSoundSet(1, true, 0.5f);
+                MessageLogic.OnGameSoundSet((int)GameMusicType.EFFECTMUSIC, true, 0.5f);
             }
         }
         else if (go == hallbackgroundSoundIcon.gameObject) //大厅背景
@@ -343,7 +343,7 @@ public class UISettings : MonoBehaviour
                 PlayerPrefs.SetInt("IsBackSoundOpen", 0);
                 PlayerPrefs.Save();
                 hallbackgroundSoundSlider.value = 0f;
-                MessageLogic.OnGameSoundSet(2, false, 0);
+                MessageLogic.OnGameSoundSet((int)GameMusicType.BACKMUSIC, false, 0);
             }
             else
             {
@@ -352,7 +352,7 @@ public class UISettings : MonoBehaviour
                 PlayerPrefs.SetInt("IsBackSoundOpen", 1);
                 PlayerPrefs.Save();
                 hallbackgroundSoundSlider.value = 0.1f;
-                MessageLogic.OnGameSoundSet(2, true, 0.1f);
+                MessageLogic.OnGameSoundSet((int)GameMusicType.BACKMUSIC, true, 0.1f);
             }
         }
         else if (go == gamebackgroundSoundIcon.gameObject) //游戏背景
@@ -364,14 +364,14 @@ public class UISettings : MonoBehaviour
                 PlayerPrefs.SetInt("IsBackSoundOpen", 0);
                 PlayerPrefs.Save();
                 gamebackgroundSoundSlider.value = 0f;
-                MessageLogic.OnGameSoundSet(2, false, 0);
+                MessageLogic.OnGameSoundSet((int)GameMusicType.BACKMUSIC, false, 0);
             }
             else
             {
                 PlayerPrefs.SetInt("IsBackSoundOpen", 1);
                 PlayerPrefs.Save();
                 gamebackgroundSoundSlider.value = 0.1f;
-                MessageLogic.OnGameSoundSet(2, true, 0.1f);
+                MessageLogic.OnGameSoundSet((int)GameMusicType.BACKMUSIC, true, 0.1f);
             }
         }
     }
@@ -386,12 +386,12 @@ public class UISettings : MonoBehaviour
         if (hallbackgroundSoundSlider.value == 0)
         {
             hallbackgroundSoundIcon.spriteName = "icon_guanbisy";
-            MessageLogic.OnGameSoundSet(2, false, 0);
+            MessageLogic.OnGameSoundSet((int)GameMusicType.BACKMUSIC, false, 0);
         }
         else
         {
             hallbackgroundSoundIcon.spriteName = "icon_sy";
-            MessageLogic.OnGameSoundSet(2, true, hallbackgroundSoundSlider.value);
+            MessageLogic.OnGameSoundSet((int)GameMusicType.BACKMUSIC, true, hallbackgroundSoundSlider.value);
         }
         // The raw volume is saved even when it is 0, which is why the loaders check the flag
         // rather than this value.
@@ -412,12 +412,12 @@ public class UISettings : MonoBehaviour
         if (hallsoundEffctSlider.value == 0)
         {
             hallsoundEffctIcon.spriteName = "icon_guanbisy";
-            MessageLogic.OnGameSoundSet(1, false, 0);
+            MessageLogic.OnGameSoundSet((int)GameMusicType.EFFECTMUSIC, false, 0);
         }
         else
         {
             hallsoundEffctIcon.spriteName = "icon_sy";
-            MessageLogic.OnGameSoundSet(1, true, hallsoundEffctSlider.value);
+            MessageLogic.OnGameSoundSet((int)GameMusicType.EFFECTMUSIC, true, hallsoundEffctSlider.value);
         }
         PlayerPrefs.SetFloat("MAJIANG_SOUNDEFFECT", hallsoundEffctSlider.value);
         if (hallsoundEffctSlider.value > 0)
@@ -436,12 +436,12 @@ public class UISettings : MonoBehaviour
         if (gamebackgroundSoundSlider.value == 0)
         {
             gamebackgroundSoundIcon.spriteName = "icon_guanbisy";
-            MessageLogic.OnGameSoundSet(2, false, 0);
+            MessageLogic.OnGameSoundSet((int)GameMusicType.BACKMUSIC, false, 0);
         }
         else
         {
             gamebackgroundSoundIcon.spriteName = "icon_sy";
-            MessageLogic.OnGameSoundSet(2, true, gamebackgroundSoundSlider.value);
+            MessageLogic.OnGameSoundSet((int)GameMusicType.BACKMUSIC, true, gamebackgroundSoundSlider.value);
         }
         PlayerPrefs.SetFloat("MAJIANG_BGMUSIC", gamebackgroundSoundSlider.value);
         if (gamebackgroundSoundSlider.value > 0)
@@ -460,12 +460,12 @@ public class UISettings : MonoBehaviour
         if (gamesoundEffctSlider.value == 0)
         {
             gamesoundEffctIcon.spriteName = "icon_guanbisy";
-            MessageLogic.OnGameSoundSet(1, false, 0);
+            MessageLogic.OnGameSoundSet((int)GameMusicType.EFFECTMUSIC, false, 0);
         }
         else
         {
             gamesoundEffctIcon.spriteName = "icon_sy";
-            MessageLogic.OnGameSoundSet(1, true, gamesoundEffctSlider.value);
+            MessageLogic.OnGameSoundSet((int)GameMusicType.EFFECTMUSIC, true, gamesoundEffctSlider.value);
         }
         PlayerPrefs.SetFloat("MAJIANG_SOUNDEFFECT", gamesoundEffctSlider.value);
         if (gamesoundEffctSlider.value > 0)
