@@ -65,11 +65,11 @@ public class UIMsgInfo : MonoBehaviour
     /// <summary>
     /// 设置窗口激活属性
     /// </summary>
-    public static void SetAct(bool boo)
+    public static void SetAct(bool active)
     {
         if (m_gameobject != null)
         {
-            m_gameobject.SetActive(boo);
+            m_gameobject.SetActive(active);
         }
     }
 
