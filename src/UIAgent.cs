@@ -96,8 +96,8 @@ public class UIAgent : MonoBehaviour
         Transform tab = selfTran.FindChild("tab");
         bindSprite = tab.FindChild("bind").GetComponent<UISprite>();
         applySprite = tab.FindChild("apply").GetComponent<UISprite>();
-        GameObject mBackGo = selfTran.FindChild("backBtn").gameObject;
-        UIEventListener.Get(mBackGo).onClick = CloseAgentPanel;
+        GameObject backGo = selfTran.FindChild("backBtn").gameObject;
+        UIEventListener.Get(backGo).onClick = CloseAgentPanel;
         UIEventListener.Get(bindSprite.gameObject).onClick = ShowBlindPanel;
         UIEventListener.Get(applySprite.gameObject).onClick = ShowApplyPanel;
     }
@@ -206,8 +206,8 @@ public class UIAgent : MonoBehaviour
                     StartCoroutine(showTips(bindErrorLabel, "绑定失败，请确认邀请码是否正确！"));
                     return;
                 }
-                // The wait overlay is given 15 here, the same value the other requests in these
-                // files pass.
+                // The wait overlay is given 15 here, the same value the agent application and
+                // UIBuyDiamond's bind pass.
                 _UILoadWait.ShowWaitingMsg(string.Empty, 15);
                 string username = GameSDK.GetUid(MessageLogic.MyGameInfo.userid);
                 int timestamp = (int)GameSDK.GetTimeByDateTime(System.DateTime.Now);
