@@ -153,20 +153,20 @@ public class UICombat : MonoBehaviour
 
     private void TabSelect(GameObject obj)
     {
-        bool flag1 = (obj == friendSprite.gameObject);
-        bool flag2 = (obj == matchSprite.gameObject);
+        bool isFriendTab = (obj == friendSprite.gameObject);
+        bool isMatchTab = (obj == matchSprite.gameObject);
         // Clicking the tab that is already selected is a no-op, so the panels are not shown again.
-        if (flag1 && IsFriendConShow)
+        if (isFriendTab && IsFriendConShow)
         {
             return;
         }
-        if (flag2 && !IsFriendConShow)
+        if (isMatchTab && !IsFriendConShow)
         {
             return;
         }
-        friendSprite.spriteName = flag1 ? "bg_recharge_s" : "bg_recharge_nor";
-        matchSprite.spriteName = flag2 ? "bg_recharge_s" : "bg_recharge_nor";
-        if (flag1)
+        friendSprite.spriteName = isFriendTab ? "bg_recharge_s" : "bg_recharge_nor";
+        matchSprite.spriteName = isMatchTab ? "bg_recharge_s" : "bg_recharge_nor";
+        if (isFriendTab)
         {
             IsFriendConShow = true;
             // The selected tab gets the higher depth so it draws above the other tab.
@@ -175,7 +175,7 @@ public class UICombat : MonoBehaviour
             _UIFriendCombat.Show();
             _UIMatchCombat.Hide(false);
         }
-        else if (flag2)
+        else if (isMatchTab)
         {
             IsFriendConShow = false;
             friendSprite.depth = 1;
