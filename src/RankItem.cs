@@ -61,9 +61,9 @@ public class RankItem : MonoBehaviour
     private UILabel nickLabel;
 
     /// <summary>
-    /// The head sprite.
+    /// The head texture.
     /// </summary>
-    private UITexture headSprite;
+    private UITexture headTexture;
 
     /// <summary>
     /// The head code.
@@ -86,13 +86,13 @@ public class RankItem : MonoBehaviour
             if (headCode >= 1 && headCode <= 24)
             {
                 // Only codes 1 to 24 map to a bundled head image, "Head/h1" to "Head/h24".
-                headSprite.mainTexture = Resources.Load<Texture>("Head/h" + headCode);
+                headTexture.mainTexture = Resources.Load<Texture>("Head/h" + headCode);
             }
             else if (headCode != 99)
             {
                 // This path is lowercase "head" while Clear loads "Head"; Resources paths can be
                 // case-sensitive on some platforms.
-                headSprite.mainTexture = Resources.Load<Texture>("head/hp_default");
+                headTexture.mainTexture = Resources.Load<Texture>("head/hp_default");
             }
         }
     }
@@ -116,17 +116,17 @@ public class RankItem : MonoBehaviour
         {
             rankIndex = value;
             // RankIndex is zero-based; the shown rank is one higher, so index 0 shows as rank 1.
-            int temp = rankIndex+1;
+            int rank = rankIndex+1;
             // Ranks 1 to 3 use their own icon and do not write rankLabel, which relies on Clear
             // having emptied it; from rank 4 on, a generic icon carries the number.
-            if (temp < 4)
+            if (rank < 4)
             {
-                rankIcon.spriteName = "icon_rank_" + temp;
+                rankIcon.spriteName = "icon_rank_" + rank;
             }
             else
             {
                 rankIcon.spriteName = "icon_rank_n";
-                rankLabel.text = temp.ToString();
+                rankLabel.text = rank.ToString();
             }
         }
     }
@@ -178,7 +178,7 @@ public class RankItem : MonoBehaviour
             isInit = true;
             nickLabel = transform.FindChild("labNick").GetComponent<UILabel>();
             moneyLabel = transform.FindChild("labCoinNum").GetComponent<UILabel>();
-            headSprite = transform.FindChild("sprHead").GetComponent<UITexture>();
+            headTexture = transform.FindChild("sprHead").GetComponent<UITexture>();
             rankIcon = transform.FindChild("sprLevelIcon").GetComponent<UISprite>();
             rankLabel = rankIcon.transform.FindChild("rankNum").GetComponent<UILabel>();
         }
@@ -197,7 +197,7 @@ public class RankItem : MonoBehaviour
         StopAllCoroutines();
         Nick = string.Empty;
         moneyLabel.text = string.Empty;
-        headSprite.mainTexture = Resources.Load<Texture>("Head/hp_default");
+        headTexture.mainTexture = Resources.Load<Texture>("Head/hp_default");
         rankIcon.spriteName = string.Empty;
         rankLabel.text = string.Empty;
         Visible = false;
