@@ -53,10 +53,9 @@ public class MsgItem : MonoBehaviour
         {
             content = value;
             // [ENTER] becomes a line break. [TAB] becomes two full-width spaces.
-            string temp = content.Replace("[ENTER]", "\n");
-            temp = temp.Replace("[TAB]", "　　");
-            contentLabel.text = temp;
-            int height = contentLabel.height;
+            string shownText = content.Replace("[ENTER]", "\n");
+            shownText = shownText.Replace("[TAB]", "　　");
+            contentLabel.text = shownText;
             // The time label goes below the content by the label's height. For a 200-high label,
             // time is 200 below oriPos and the author is 250 below.
             timeLabel.transform.localPosition = new Vector3(oriPos.x, oriPos.y - contentLabel.height, 0);
@@ -74,7 +73,7 @@ public class MsgItem : MonoBehaviour
         set
         {
             visible = value;
-            this.gameObject.SetActive(visible);
+            gameObject.SetActive(visible);
         }
     }
     private UILabel titleLabel;
