@@ -191,7 +191,7 @@ public class UIFeedback : MonoBehaviour
         StopAllCoroutines();
         _UILoadWait.HideUI();
         errorLabel.gameObject.SetActive(false);
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
     public void Show()
     {
@@ -200,13 +200,13 @@ public class UIFeedback : MonoBehaviour
         // visible.
         SetLostFocus(inputQuestion);
         SetLostFocus(inputContact);
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
     }
 
     //失去焦点
     void SetLostFocus(UIInput input)
     {
         input.isSelected = false;
-        input.label.color = new Color32((byte)182, (byte)137, (byte)93, 255);
+        input.label.color = new Color32(182, 137, 93, 255);
     }
 }
