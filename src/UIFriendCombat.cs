@@ -147,11 +147,11 @@ public class UIFriendCombat : MonoBehaviour
 
             if (!string.IsNullOrEmpty(data))
             {
-                JsonData jsdArray = JsonMapper.ToObject(data);
-                JsonData resultCode = jsdArray["result"];
+                JsonData json = JsonMapper.ToObject(data);
+                JsonData resultCode = json["result"];
                 if (resultCode != null && int.Parse(resultCode.ToString()) == 200)
                 {
-                    JsonData recordArray = jsdArray["data"];
+                    JsonData recordArray = json["data"];
                     if (recordArray.IsArray && recordArray.Count > 0)
                     {
                         List<UICombatItem.CombateItem> CombatData = new List<UICombatItem.CombateItem>();

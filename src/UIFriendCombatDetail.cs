@@ -111,13 +111,13 @@ public class UIFriendCombatDetail : MonoBehaviour
             string data = www.text;
             if (!string.IsNullOrEmpty(data))
             {
-                JsonData jsdArray = JsonMapper.ToObject(data);
-                JsonData resultCode = jsdArray["result"];
+                JsonData json = JsonMapper.ToObject(data);
+                JsonData resultCode = json["result"];
                 if (resultCode != null && int.Parse(resultCode.ToString()) == 200)
                 {
                     // Only a successful answer is kept; a failed one is asked again on the next Show.
                     loadedOfflinekey = offlinekey;
-                    JsonData recordArray = jsdArray["data"];
+                    JsonData recordArray = json["data"];
                     if (recordArray.IsArray && recordArray.Count > 0)
                     {
                         List<UIDetailsItem.DetailsItem> DetailsData = new List<UIDetailsItem.DetailsItem>();

@@ -89,10 +89,10 @@ public class UIFriendRoom : MonoBehaviour {
 		yield return www;
 		Debug.Log ("RequestRoomList :" + www.text);
 		if(!string.IsNullOrEmpty(www.text)){
-			JsonData jsdArray = JsonMapper.ToObject(www.text);
-			string result = jsdArray["result"].ToString();
-			if(result.Equals("200")&&GameSDK.Has(jsdArray,"record")){
-				JsonData jsdList = jsdArray["record"];
+			JsonData json = JsonMapper.ToObject(www.text);
+			string result = json["result"].ToString();
+			if(result.Equals("200")&&GameSDK.Has(json,"record")){
+				JsonData jsdList = json["record"];
 				if(jsdList!=null&&jsdList.Count>0){
 					// arguments is '#'-separated: index 0 play type, 1 base score, 2 round count,
 					// 4 pay type; at least five fields are needed or indexing throws.
