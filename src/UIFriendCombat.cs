@@ -297,11 +297,11 @@ public class UIFriendCombat : MonoBehaviour
         int beginIndex = ConbatItems.Count;
         for (int a = 0; a < pageSize; a++)
         {
-            GameObject obj = Instantiate(itemPrefab);
-            obj.transform.parent = listTran;
-            obj.transform.localPosition = new Vector3(0, -240 * (beginIndex + a), 0);
-            obj.transform.localScale = Vector3.one;
-            UICombatItem item = obj.GetComponent<UICombatItem>();
+            GameObject rowGo = Instantiate(itemPrefab);
+            rowGo.transform.parent = listTran;
+            rowGo.transform.localPosition = new Vector3(0, -240 * (beginIndex + a), 0);
+            rowGo.transform.localScale = Vector3.one;
+            UICombatItem item = rowGo.GetComponent<UICombatItem>();
             ConbatItems.Add(item);
         }
     }

@@ -169,16 +169,14 @@ public class UIFriendCombatDetail : MonoBehaviour
         for (int a = 0; a < data.Count; a++)
         {
             UIDetailsItem.DetailsItem DataObj = data[a];
-            GameObject obj = null;
-            UIDetailsItem Item = null;
-            obj = GameObject.Instantiate(ItemGo);
-            Item = obj.GetComponent<UIDetailsItem>();
+            GameObject rowGo = GameObject.Instantiate(ItemGo);
+            UIDetailsItem Item = rowGo.GetComponent<UIDetailsItem>();
             DetailsItems.Add(Item);
 
-            obj.SetActive(true);
-            obj.transform.parent = grid.transform;
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
+            rowGo.SetActive(true);
+            rowGo.transform.parent = grid.transform;
+            rowGo.transform.localPosition = Vector3.zero;
+            rowGo.transform.localScale = Vector3.one;
             // The index drives the alternating row background, so it restarts at zero for each
             // load.
             Item.Bind(a, DataObj);
