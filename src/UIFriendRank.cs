@@ -180,7 +180,7 @@ public class UIFriendRank : MonoBehaviour {
 	
 	void InitItemList(){
 		for (int i = 0; i < PageSize; i++) {
-			GameObject friendItemObj = Instantiate(friendRankPrefab) as GameObject;
+			GameObject friendItemObj = Instantiate(friendRankPrefab);
 			friendItemObj.transform.parent = scrollView.transform;
 			// Rows are 82 units apart starting at y 118: row 0 at 118, row 9 at -620.
 			friendItemObj.transform.localPosition = new Vector3(0,118-82*i,0);

@@ -145,7 +145,7 @@ public class UIFriendRoom : MonoBehaviour {
 	void InitDeskItemList(int newAdd){
 		int currentNum = friendItemList.Count;
 		for (int i = 0; i < newAdd; i++) {
-			GameObject friendItemObj = Instantiate(friendItemPrefab) as GameObject;
+			GameObject friendItemObj = Instantiate(friendItemPrefab);
 			friendItemObj.transform.parent = friendScrollView.transform;
 			// Continues numbering after existing rows, 81 apart from y 56; the third row added to
 			// two sits at 56-81*2 = -106.
@@ -174,8 +174,7 @@ public class UIFriendRoom : MonoBehaviour {
 		InitDeskItemList(newAdd);
 		for(int i=0;i<friendItemList.Count;i++){
 			if(i<deskDataList.Count){
-				DeskInfo iif = deskDataList[i];
-				friendItemList[i].SetDeskInfo(iif);
+				friendItemList[i].SetDeskInfo(deskDataList[i]);
 			}else{
 				friendItemList[i].Init();
 			}
