@@ -158,9 +158,9 @@ public class FriendRoomItem : MonoBehaviour
     }
     void ClickInvite(GameObject go)
     {
-        string th = "房号:{0}({1}局) {2}支付，底分:{3}，三缺一，就等你了！";
+        string inviteFormat = "房号:{0}({1}局) {2}支付，底分:{3}，三缺一，就等你了！";
         // PayType 1 is labelled as owner-pays; any other value as split between the four players.
-        string txt = string.Format(th, RoomID, JuShu, PayType == 1? "房主" : "4人", DiFen);
+        string txt = string.Format(inviteFormat, RoomID, JuShu, PayType == 1? "房主" : "4人", DiFen);
         GameBridge.Instance.InviteWeChatFriends(txt, PlayType, RoomID);
         SoundHelper.Self.PlayButtonVolume();
     }
