@@ -360,14 +360,14 @@ public class UIRechage : MonoBehaviour
                 var jsonData = json["data"];
                 for (int i = 0; i < jsonData.Count; i++)
                 {
-                    var good = jsonData[i];
+                    var record = jsonData[i];
                     var item = new RechageRecordItem();
-                    item.tradeno = good["tradeno"].ToString();
-                    item.amount = good["amount"].ToString();
-                    item.coin = int.Parse(good["coin"].ToString());
-                    item.pagentid = int.Parse(good["pagentid"].ToString());
-                    item.order_status = int.Parse(good["order_status"].ToString());
-                    item.dtime = good["dtime"].ToString();
+                    item.tradeno = record["tradeno"].ToString();
+                    item.amount = record["amount"].ToString();
+                    item.coin = int.Parse(record["coin"].ToString());
+                    item.pagentid = int.Parse(record["pagentid"].ToString());
+                    item.order_status = int.Parse(record["order_status"].ToString());
+                    item.dtime = record["dtime"].ToString();
                     recordItems.Add(item);
                 }
                 SetRecords(recordItems, reload);
