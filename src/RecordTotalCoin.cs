@@ -30,19 +30,19 @@ public class RecordTotalCoin : MonoBehaviour
 			self = this;
 		}
 		selfTran = transform;
-		Transform resetroot;
+		Transform numRoot;
 		// Play type 2 uses the "num2" set of text meshes, any other type uses "num"; each must
 		// have children Num_0 to Num_3.
-		if (Room.currRoomInfo.MJPlayType == 2) {
-			resetroot = selfTran.FindChild ("num2");
+		if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2) {
+			numRoot = selfTran.FindChild ("num2");
 		} else {
-			resetroot = selfTran.FindChild ("num");
+			numRoot = selfTran.FindChild ("num");
 		}
-		resetroot.gameObject.SetActive (true);
+		numRoot.gameObject.SetActive (true);
 		//Assigning value respectively
 		for (int i = 0; i < 4; i++) {
 			SavetotalCoin [i] = 0;
-			totalCoin [i] = resetroot.FindChild ("Num_" + i).GetComponent<TextMesh> ();
+			totalCoin [i] = numRoot.FindChild ("Num_" + i).GetComponent<TextMesh> ();
 			totalCoin [i].text = string.Empty;
 		}
 	}
@@ -67,7 +67,7 @@ public class RecordTotalCoin : MonoBehaviour
 				// Positive amounts get a leading "+"; zero and losses show without it.
 				totalCoin [i].text = "+" + GameSDK.ToDecimal (allCoin [i]);
 			} else {
-				totalCoin [i].text = GameSDK.ToDecimal (allCoin [i]).ToString ();
+				totalCoin [i].text = GameSDK.ToDecimal (allCoin [i]);
 			}
 			// Entries are indexed by seat, so allCoin needs at least 4 entries.
 			SavetotalCoin [i] = allCoin [i];
@@ -87,7 +87,7 @@ public class RecordTotalCoin : MonoBehaviour
 		if (wincoin > 0) {
 			totalCoin [winSite].text = "+" + GameSDK.ToDecimal (wincoin);
 		} else {
-			totalCoin [winSite].text = GameSDK.ToDecimal (wincoin).ToString ();
+			totalCoin [winSite].text = GameSDK.ToDecimal (wincoin);
 		}
 		SavetotalCoin [winSite] = wincoin;
 		for (int i = 0; i < loseSite.Count; i++) {	
@@ -96,7 +96,7 @@ public class RecordTotalCoin : MonoBehaviour
 			if (allCoin [i] > 0) {
 				totalCoin [loseSite [i]].text = "+" + GameSDK.ToDecimal (allCoin [i]);
 			} else {
-				totalCoin [loseSite [i]].text = GameSDK.ToDecimal (allCoin [i]).ToString ();
+				totalCoin [loseSite [i]].text = GameSDK.ToDecimal (allCoin [i]);
 			}
 			SavetotalCoin [loseSite [i]] = allCoin [i];
 		}
@@ -136,13 +136,13 @@ public class RecordTotalCoin : MonoBehaviour
 		for (int i = 0; i < allCoin.Length; i++) {
 			// Turns a server seat into a seat relative to mySiteId; with mySiteId 1, seat 0 maps
 			// to (0-1+4)%4 = 3 and seat 1 maps to 0. The +4 keeps the value from going negative.
-			byte SITE_ID = (byte)((i - mySiteId + 4) % 4);
+			byte viewSite = (byte)((i - mySiteId + 4) % 4);
 			if (allCoin [i] > 0) {
-				totalCoin [SITE_ID].text = "+" + GameSDK.ToDecimal (allCoin [i]);
+				totalCoin [viewSite].text = "+" + GameSDK.ToDecimal (allCoin [i]);
 			} else {
-				totalCoin [SITE_ID].text = GameSDK.ToDecimal (allCoin [i]);
+				totalCoin [viewSite].text = GameSDK.ToDecimal (allCoin [i]);
 			}
-			SavetotalCoin [SITE_ID] = allCoin [i];
+			SavetotalCoin [viewSite] = allCoin [i];
 		}
 	}
 }
