@@ -13,10 +13,6 @@ public class UICheckReplay : MonoBehaviour
     private IEnumerator replayEnumerator;
     private IEnumerator tipsEnumerator;
 
-    public UICheckReplay()
-    {
-    }
-
     private bool isInit;
     public void Init()
     {
