@@ -63,13 +63,13 @@ public class FriendRoomItem : MonoBehaviour
             string play = "公安晃晃";
             switch (playtype)
             {
-                case 4:
+                case (byte)global::PlayType.YiJiaoLaiYou:
                     play = "一脚癞油";
                     break;
-                case 5:
+                case (byte)global::PlayType.Bandlai:
                     play = "半癞";
                     break;
-                case 6:
+                case (byte)global::PlayType.WuLai:
                     play = "无癞到底";
                     break;
             }
@@ -192,7 +192,7 @@ public class FriendRoomItem : MonoBehaviour
         Num = "0";
         PayType = 0;
         // Clear resets to 4, which the PlayType switch shows as its case-4 name.
-        PlayType = 4;
+        PlayType = (byte)global::PlayType.YiJiaoLaiYou;
         Visible = false;
     }
 
