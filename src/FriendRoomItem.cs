@@ -63,13 +63,13 @@ public class FriendRoomItem : MonoBehaviour
             string play = "公安晃晃";
             switch (playtype)
             {
-                case 4:
+                case (byte)global::PlayType.YiJiaoLaiYou:
                     play = "一脚癞油";
                     break;
-                case 5:
+                case (byte)global::PlayType.Bandlai:
                     play = "半癞";
                     break;
-                case 6:
+                case (byte)global::PlayType.WuLai:
                     play = "无癞到底";
                     break;
             }
@@ -158,9 +158,9 @@ public class FriendRoomItem : MonoBehaviour
     }
     void ClickInvite(GameObject go)
     {
-        string th = "房号:{0}({1}局) {2}支付，底分:{3}，三缺一，就等你了！";
+        string inviteFormat = "房号:{0}({1}局) {2}支付，底分:{3}，三缺一，就等你了！";
         // PayType 1 is labelled as owner-pays; any other value as split between the four players.
-        string txt = string.Format(th, RoomID, JuShu, PayType == 1? "房主" : "4人", DiFen);
+        string txt = string.Format(inviteFormat, RoomID, JuShu, PayType == 1? "房主" : "4人", DiFen);
         GameBridge.Instance.InviteWeChatFriends(txt, PlayType, RoomID);
         SoundHelper.Self.PlayButtonVolume();
     }
@@ -192,7 +192,7 @@ public class FriendRoomItem : MonoBehaviour
         Num = "0";
         PayType = 0;
         // Clear resets to 4, which the PlayType switch shows as its case-4 name.
-        PlayType = 4;
+        PlayType = (byte)global::PlayType.YiJiaoLaiYou;
         Visible = false;
     }
 

@@ -147,11 +147,11 @@ public class UIFriendCombat : MonoBehaviour
 
             if (!string.IsNullOrEmpty(data))
             {
-                JsonData jsdArray = JsonMapper.ToObject(data);
-                JsonData resultCode = jsdArray["result"];
+                JsonData json = JsonMapper.ToObject(data);
+                JsonData resultCode = json["result"];
                 if (resultCode != null && int.Parse(resultCode.ToString()) == 200)
                 {
-                    JsonData recordArray = jsdArray["data"];
+                    JsonData recordArray = json["data"];
                     if (recordArray.IsArray && recordArray.Count > 0)
                     {
                         List<UICombatItem.CombateItem> CombatData = new List<UICombatItem.CombateItem>();
@@ -297,11 +297,11 @@ public class UIFriendCombat : MonoBehaviour
         int beginIndex = ConbatItems.Count;
         for (int a = 0; a < pageSize; a++)
         {
-            GameObject obj = Instantiate(itemPrefab);
-            obj.transform.parent = listTran;
-            obj.transform.localPosition = new Vector3(0, -240 * (beginIndex + a), 0);
-            obj.transform.localScale = Vector3.one;
-            UICombatItem item = obj.GetComponent<UICombatItem>();
+            GameObject rowGo = Instantiate(itemPrefab);
+            rowGo.transform.parent = listTran;
+            rowGo.transform.localPosition = new Vector3(0, -240 * (beginIndex + a), 0);
+            rowGo.transform.localScale = Vector3.one;
+            UICombatItem item = rowGo.GetComponent<UICombatItem>();
             ConbatItems.Add(item);
         }
     }

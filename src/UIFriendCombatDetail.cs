@@ -111,13 +111,13 @@ public class UIFriendCombatDetail : MonoBehaviour
             string data = www.text;
             if (!string.IsNullOrEmpty(data))
             {
-                JsonData jsdArray = JsonMapper.ToObject(data);
-                JsonData resultCode = jsdArray["result"];
+                JsonData json = JsonMapper.ToObject(data);
+                JsonData resultCode = json["result"];
                 if (resultCode != null && int.Parse(resultCode.ToString()) == 200)
                 {
                     // Only a successful answer is kept; a failed one is asked again on the next Show.
                     loadedOfflinekey = offlinekey;
-                    JsonData recordArray = jsdArray["data"];
+                    JsonData recordArray = json["data"];
                     if (recordArray.IsArray && recordArray.Count > 0)
                     {
                         List<UIDetailsItem.DetailsItem> DetailsData = new List<UIDetailsItem.DetailsItem>();
@@ -169,16 +169,14 @@ public class UIFriendCombatDetail : MonoBehaviour
         for (int a = 0; a < data.Count; a++)
         {
             UIDetailsItem.DetailsItem DataObj = data[a];
-            GameObject obj = null;
-            UIDetailsItem Item = null;
-            obj = GameObject.Instantiate(ItemGo);
-            Item = obj.GetComponent<UIDetailsItem>();
+            GameObject rowGo = GameObject.Instantiate(ItemGo);
+            UIDetailsItem Item = rowGo.GetComponent<UIDetailsItem>();
             DetailsItems.Add(Item);
 
-            obj.SetActive(true);
-            obj.transform.parent = grid.transform;
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
+            rowGo.SetActive(true);
+            rowGo.transform.parent = grid.transform;
+            rowGo.transform.localPosition = Vector3.zero;
+            rowGo.transform.localScale = Vector3.one;
             // The index drives the alternating row background, so it restarts at zero for each
             // load.
             Item.Bind(a, DataObj);

@@ -89,10 +89,10 @@ public class UIFriendRoom : MonoBehaviour {
 		yield return www;
 		Debug.Log ("RequestRoomList :" + www.text);
 		if(!string.IsNullOrEmpty(www.text)){
-			JsonData jsdArray = JsonMapper.ToObject(www.text);
-			string result = jsdArray["result"].ToString();
-			if(result.Equals("200")&&GameSDK.Has(jsdArray,"record")){
-				JsonData jsdList = jsdArray["record"];
+			JsonData json = JsonMapper.ToObject(www.text);
+			string result = json["result"].ToString();
+			if(result.Equals("200")&&GameSDK.Has(json,"record")){
+				JsonData jsdList = json["record"];
 				if(jsdList!=null&&jsdList.Count>0){
 					// arguments is '#'-separated: index 0 play type, 1 base score, 2 round count,
 					// 4 pay type; at least five fields are needed or indexing throws.
@@ -145,7 +145,7 @@ public class UIFriendRoom : MonoBehaviour {
 	void InitDeskItemList(int newAdd){
 		int currentNum = friendItemList.Count;
 		for (int i = 0; i < newAdd; i++) {
-			GameObject friendItemObj = Instantiate(friendItemPrefab) as GameObject;
+			GameObject friendItemObj = Instantiate(friendItemPrefab);
 			friendItemObj.transform.parent = friendScrollView.transform;
 			// Continues numbering after existing rows, 81 apart from y 56; the third row added to
 			// two sits at 56-81*2 = -106.
@@ -174,8 +174,7 @@ public class UIFriendRoom : MonoBehaviour {
 		InitDeskItemList(newAdd);
 		for(int i=0;i<friendItemList.Count;i++){
 			if(i<deskDataList.Count){
-				DeskInfo iif = deskDataList[i];
-				friendItemList[i].SetDeskInfo(iif);
+				friendItemList[i].SetDeskInfo(deskDataList[i]);
 			}else{
 				friendItemList[i].Init();
 			}
