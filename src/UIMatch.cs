@@ -281,7 +281,7 @@ public class UIMatch : MonoBehaviour {
 
 	private void InitRewardItemList(int num){
 		for(int i = 0; i < num; ++i){
-			GameObject obj = (GameObject) Instantiate(rewardItemPrefab);
+			GameObject obj = Instantiate(rewardItemPrefab);
 			obj.transform.parent = rewardView.transform;
 			// Rows sit 80 units apart starting at y 55, e.g. the third row at -105.
 			obj.transform.localPosition = new Vector3(0, 55-80*i, 0);
@@ -295,7 +295,7 @@ public class UIMatch : MonoBehaviour {
 	private void InitRankItemList(){
 		int oldcount = rankItemList.Count;
 		for(int i = 0; i < rankPageSize; ++i){
-			GameObject obj = (GameObject) Instantiate(rankItemPrefab);
+			GameObject obj = Instantiate(rankItemPrefab);
 			obj.transform.parent = rankView.transform;
 			// Row positions continue from the existing count: the 11th row sits at 50-87*10 =
 			// -820.

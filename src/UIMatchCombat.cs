@@ -206,7 +206,7 @@ public class UIMatchCombat : MonoBehaviour {
 	private void InitMatchRankList(){
 		int oldcount = recordList.Count;
 		for(int i = 0; i < pageSize; ++i){
-			GameObject obj = (GameObject) Instantiate(recordItemPrefab);
+			GameObject obj = Instantiate(recordItemPrefab);
 			obj.transform.parent = scrollView.transform;
 			// Rows are 198 units apart from y 174, e.g. the sixth at 174-198*5 = -816.
 			obj.transform.localPosition = new Vector3(0, 174-198*(oldcount+i), 0);

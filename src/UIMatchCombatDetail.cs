@@ -179,7 +179,7 @@ public class UIMatchCombatDetail : MonoBehaviour
         int count = rankItemList.Count;
         for (int i = 0; i < pageSize; i++)
         {
-            GameObject item = GameObject.Instantiate(rankItemPrefab) as GameObject;
+            GameObject item = GameObject.Instantiate(rankItemPrefab);
             item.transform.parent = scrollView.transform;
             // Rows sit 100 units apart, starting at 146. Row 0 is at 146 and row 12 is at 146 -
             // 1200 = -1054.

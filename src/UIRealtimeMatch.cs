@@ -301,7 +301,7 @@ public class UIRealtimeMatch : MonoBehaviour {
         int count = rankItemList.Count;
         for (int i = 0; i < pageSize; i++)
         {
-            GameObject item = GameObject.Instantiate(rankItemPrefab) as GameObject;
+            GameObject item = GameObject.Instantiate(rankItemPrefab);
             item.transform.parent = scrollView.transform;
             // Rows sit 87 units apart, starting at 110. Row 3 is at 110 - 261 = -151.
             item.transform.localPosition = new Vector3(0, 110 - 87 * (count + i), 0);
