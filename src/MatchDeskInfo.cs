@@ -116,7 +116,7 @@ public class MatchDeskInfo : MonoBehaviour
             {
                 MessageLogic.SendMsg_3_1((byte)RoomType.Match, Desk.Deskid, 0);
             }
-            MessageLogic.SendMsg_2_11((byte)RoomType.Match, Room.currRoomInfo.roomIndex, 0, (byte)0, (byte)0, 0);
+            MessageLogic.SendMsg_2_11((byte)RoomType.Match, Room.currRoomInfo.roomIndex, 0, 0, 0, 0);
         }
 
     }
