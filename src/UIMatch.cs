@@ -111,8 +111,7 @@ public class UIMatch : MonoBehaviour {
 	}
 
 	public void RefreshNowMatch(List<MatchEntity> matchList){
-		int count = matchList.Count;
-		if(count == 0){
+		if(matchList.Count == 0){
 			emptyTip.text = "新一轮的比赛暂未开始\n可以在战绩中查看之前的比赛战绩";
 			_matchNow.Init();
 			return;
@@ -167,10 +166,9 @@ public class UIMatch : MonoBehaviour {
 	}
 
 	public void RefreshMatchReward(List<int> beginList, List<int> endList, List<int> rewardList){
-		int count = rewardList.Count;
 		// Rows are built once per table; later calls reuse them and expect the same count.
 		if(rewardItemList.Count == 0){
-			InitRewardItemList(count);
+			InitRewardItemList(rewardList.Count);
 		}
 
 		for(int i = 0; i < rewardItemList.Count; ++i){
@@ -249,9 +247,9 @@ public class UIMatch : MonoBehaviour {
 		MessageLogic.CloseSocket();
 	}
 
-	private void TabSelect(GameObject obj){
-		bool rankSelect = obj == rankTabSprite.gameObject;
-		bool rewardSelect = obj == rewardTabSprite.gameObject;
+	private void TabSelect(GameObject tab){
+		bool rankSelect = tab == rankTabSprite.gameObject;
+		bool rewardSelect = tab == rewardTabSprite.gameObject;
 		// Clicking an active tab does nothing, which also keeps the load calls from repeating.
 		if(rankSelect && rankObj.activeSelf){
 			return;
@@ -279,14 +277,14 @@ public class UIMatch : MonoBehaviour {
 		}
 	}
 
-	private void InitRewardItemList(int num){
-		for(int i = 0; i < num; ++i){
-			GameObject obj = Instantiate(rewardItemPrefab);
-			obj.transform.parent = rewardView.transform;
+	private void InitRewardItemList(int count){
+		for(int i = 0; i < count; ++i){
+			GameObject itemObj = Instantiate(rewardItemPrefab);
+			itemObj.transform.parent = rewardView.transform;
 			// Rows sit 80 units apart starting at y 55, e.g. the third row at -105.
-			obj.transform.localPosition = new Vector3(0, 55-80*i, 0);
-			obj.transform.localScale = Vector3.one;
-			MatchRewardItem item = obj.GetComponent<MatchRewardItem>();
+			itemObj.transform.localPosition = new Vector3(0, 55-80*i, 0);
+			itemObj.transform.localScale = Vector3.one;
+			MatchRewardItem item = itemObj.GetComponent<MatchRewardItem>();
 			item.Init();
 			rewardItemList.Add(item);
 		}
@@ -295,13 +293,13 @@ public class UIMatch : MonoBehaviour {
 	private void InitRankItemList(){
 		int oldcount = rankItemList.Count;
 		for(int i = 0; i < rankPageSize; ++i){
-			GameObject obj = Instantiate(rankItemPrefab);
-			obj.transform.parent = rankView.transform;
+			GameObject itemObj = Instantiate(rankItemPrefab);
+			itemObj.transform.parent = rankView.transform;
 			// Row positions continue from the existing count: the 11th row sits at 50-87*10 =
 			// -820.
-			obj.transform.localPosition = new Vector3(0, 50-87*(i+oldcount), 0);
-			obj.transform.localScale = Vector3.one;
-			MatchRankItem item = obj.GetComponent<MatchRankItem>();
+			itemObj.transform.localPosition = new Vector3(0, 50-87*(i+oldcount), 0);
+			itemObj.transform.localScale = Vector3.one;
+			MatchRankItem item = itemObj.GetComponent<MatchRankItem>();
 			item.Init();
 			rankItemList.Add(item);
 		}
