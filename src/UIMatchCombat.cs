@@ -93,12 +93,12 @@ public class UIMatchCombat : MonoBehaviour {
 		if(string.IsNullOrEmpty(www.error)){
 			string data = www.text;
 			if(!string.IsNullOrEmpty(data)){
-				LitJson.JsonData jsdArray = LitJson.JsonMapper.ToObject(data);
-				LitJson.JsonData resultCode = jsdArray["result"];
+				LitJson.JsonData reply = LitJson.JsonMapper.ToObject(data);
+				LitJson.JsonData resultCode = reply["result"];
 				// Only a result of 200 with a non-empty data array fills rows; anything else ends
 				// at the tip check.
 				if(resultCode != null && int.Parse(resultCode.ToString()) == 200){
-					LitJson.JsonData recordArray = jsdArray["data"];
+					LitJson.JsonData recordArray = reply["data"];
 					if(recordArray.IsArray && recordArray.Count > 0){
 						List<MatchRecordData> matchCombats = new List<MatchRecordData>();
 						for(int i=0; i<recordArray.Count; i++){
@@ -147,7 +147,7 @@ public class UIMatchCombat : MonoBehaviour {
 		if(data.Count > 0){
 			// Adds pageSize rows, so a reply with more than pageSize entries would index past the
 			// list.
-			InitMatchRankList();
+			InitRecordItemList();
 		}
 		for(int i = 0; i < data.Count; ++i){
 			MatchRecordData itemData = data[i];
@@ -203,15 +203,15 @@ public class UIMatchCombat : MonoBehaviour {
 		recordList.Clear();
 	}
 	
-	private void InitMatchRankList(){
+	private void InitRecordItemList(){
 		int oldcount = recordList.Count;
 		for(int i = 0; i < pageSize; ++i){
-			GameObject obj = Instantiate(recordItemPrefab);
-			obj.transform.parent = scrollView.transform;
+			GameObject itemObj = Instantiate(recordItemPrefab);
+			itemObj.transform.parent = scrollView.transform;
 			// Rows are 198 units apart from y 174, e.g. the sixth at 174-198*5 = -816.
-			obj.transform.localPosition = new Vector3(0, 174-198*(oldcount+i), 0);
-			obj.transform.localScale = Vector3.one;
-			MatchRecordItem item = obj.GetComponent<MatchRecordItem>();
+			itemObj.transform.localPosition = new Vector3(0, 174-198*(oldcount+i), 0);
+			itemObj.transform.localScale = Vector3.one;
+			MatchRecordItem item = itemObj.GetComponent<MatchRecordItem>();
 			item.Init();
 			recordList.Add(item);
 		}
