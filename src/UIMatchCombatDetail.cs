@@ -102,13 +102,13 @@ public class UIMatchCombatDetail : MonoBehaviour
             string data = www.text;
             if (!string.IsNullOrEmpty(data))
             {
-                JsonData jsdArray = JsonMapper.ToObject(data);
-                JsonData resultCode = jsdArray["result"];
+                JsonData reply = JsonMapper.ToObject(data);
+                JsonData resultCode = reply["result"];
                 // Rows are added only when the result is 200. Any other reply leaves the list as
                 // it was.
                 if (resultCode != null && int.Parse(resultCode.ToString()) == 200)
                 {
-                    JsonData recordArray = jsdArray["data"];
+                    JsonData recordArray = reply["data"];
                     // An empty data array adds nothing and leaves IsDragLoad unchanged.
                     if (recordArray.IsArray && recordArray.Count > 0)
                     {
@@ -165,8 +165,8 @@ public class UIMatchCombatDetail : MonoBehaviour
         if (!IsDragLoad) return;
         // This is the offset needed to bring the bottom of the content back into the panel. A
         // value of 30 or less means the list has been dragged to, or past, its end.
-        Vector3 vec = scrollView.panel.CalculateConstrainOffset(scrollView.bounds.min, scrollView.bounds.min);
-        if (vec.y <= 30 && !IsLoading)
+        Vector3 constraint = scrollView.panel.CalculateConstrainOffset(scrollView.bounds.min, scrollView.bounds.min);
+        if (constraint.y <= 30 && !IsLoading)
         {
             IsLoading = true;
             currPageNo++;
