@@ -200,8 +200,8 @@ public class UIRealtimeMatch : MonoBehaviour {
     private void OnDragLoadRank()
     {
         if (!IsDragLoad) return;
-        Vector3 vec = scrollView.panel.CalculateConstrainOffset(scrollView.bounds.min, scrollView.bounds.min);
-        if (vec.y <= 30 && !IsLoading)
+        Vector3 constraint = scrollView.panel.CalculateConstrainOffset(scrollView.bounds.min, scrollView.bounds.min);
+        if (constraint.y <= 30 && !IsLoading)
         {
             IsLoading = true;
             currPageNo++;
@@ -234,8 +234,8 @@ public class UIRealtimeMatch : MonoBehaviour {
         GameRun.Self.GameJuShu = 0;
         GameRun.Self.TotalJuShu = 0;
         // All four seat flags are cleared before the desk players are removed.
-        bool[] devices = new bool[] { false, false, false, false };
-        Desk.Update_deskPlayer(devices);
+        bool[] seatEnable = new bool[] { false, false, false, false };
+        Desk.Update_deskPlayer(seatEnable);
         Desk.ClearDeskPlayers();
         UISeatManager.Self.Init();
         // The re-entry request is sent only after the table, seats and round counters have been
@@ -256,8 +256,8 @@ public class UIRealtimeMatch : MonoBehaviour {
         UIHall.Self.ShowHallView(true);
         GameRun.Self.GameJuShu = 0;
         GameRun.Self.TotalJuShu = 0;
-        bool[] devices = new bool[] { false, false, false, false };
-        Desk.Update_deskPlayer(devices);
+        bool[] seatEnable = new bool[] { false, false, false, false };
+        Desk.Update_deskPlayer(seatEnable);
         Desk.ClearDeskPlayers();
         UISeatManager.Self.Init();
     }
