@@ -42,13 +42,13 @@ public class MatchDeskInfo : MonoBehaviour
         m_tipsLabel = transform.FindChild("MatchInfo/root/tips").GetComponent<UILabel>();
 
         btnRreturnHall = transform.FindChild("MatchInfo/btnReturnHall").gameObject;
-        string tmpStr;
+        string iconName;
         for (int i = 0; i < peopleIcons.Length; i++)
         {
-            tmpStr = string.Format("{0}{1}", "Plane", i);
+            iconName = string.Format("{0}{1}", "Plane", i);
             // The icons are looked up on matchAni, so matchAni must be assigned in the inspector
             // before Awake runs.
-            peopleIcons[i] = matchAni.transform.FindChild(tmpStr).gameObject;
+            peopleIcons[i] = matchAni.transform.FindChild(iconName).gameObject;
         }
 
         matchInfo = transform.FindChild("MatchInfo").gameObject;
@@ -203,14 +203,13 @@ public class MatchDeskInfo : MonoBehaviour
         }
 
         //切换提示
-        float begTime = Time.time;
-        float NowTime = begTime;
+        float lastTipTime = Time.time;
         // This loop never ends on its own. Init stops it through matchDeskIEnum, so the coroutine
         // must be started through that field.
         while (true)
         {
             // A new tip is picked every 3 seconds. The same tip can be chosen twice in a row.
-            if (Time.time - NowTime > 3)//提示切换时间
+            if (Time.time - lastTipTime > 3)//提示切换时间
             {
                 index = UnityEngine.Random.Range(0, length);
                 if (Room.currRoomInfo.MJPlayType == 2)
@@ -222,7 +221,7 @@ public class MatchDeskInfo : MonoBehaviour
                     m_tipsLabel.text = "提示:" + tipsBlood[index];
                 }
 
-                NowTime = Time.time;
+                lastTipTime = Time.time;
             }
 
             yield return 5;
