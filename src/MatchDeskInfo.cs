@@ -156,13 +156,13 @@ public class MatchDeskInfo : MonoBehaviour
         matchInfo.transform.localPosition = new Vector3(0,0,0);
 
         
-        playtype.text = Room.currRoomInfo.MJPlayType != 2 ? GameString.cnString.playType_XueZhan : GameString.cnString.playType_Two;
+        playtype.text = Room.currRoomInfo.MJPlayType != (byte)GameMJPlayType.playMj_2 ? GameString.cnString.playType_XueZhan : GameString.cnString.playType_Two;
         dijintype.text = GameString.cnString.Sf_dijin + GameSDK.ToDecimal(Room.currRoomInfo.diJin) + "/" + GameSDK.ToDecimal(Room.currRoomInfo.diJin * 2);
 
 
         // MJPlayType 2 uses the two-player tip list. Every other type uses the Blood list.
         int length = tipsBlood.Length;
-        if (Room.currRoomInfo.MJPlayType == 2)
+        if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
             length = tipsTwo.Length;
         }
@@ -170,7 +170,7 @@ public class MatchDeskInfo : MonoBehaviour
         // Random.Range with int bounds excludes the upper one, so every tip can be picked. For
         // example, length 5 gives index 0..4.
         int index = UnityEngine.Random.Range(0, length);
-        if (Room.currRoomInfo.MJPlayType == 2)
+        if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
             m_tipsLabel.text = "提示:" + tipsTwo[index];
         }
@@ -185,7 +185,7 @@ public class MatchDeskInfo : MonoBehaviour
         // each other.
         if (matchAni.activeInHierarchy == false)
         {
-            if (Room.currRoomInfo.MJPlayType == 2)
+            if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
             {
                 peopleIcons[0].transform.localPosition = new Vector3(0.045f,0.004f,-0.025f);
                 peopleIcons[2].transform.localPosition = new Vector3(-0.054f, 0.004f, 0.025f);
@@ -212,7 +212,7 @@ public class MatchDeskInfo : MonoBehaviour
             if (Time.time - lastTipTime > 3)//提示切换时间
             {
                 index = UnityEngine.Random.Range(0, length);
-                if (Room.currRoomInfo.MJPlayType == 2)
+                if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
                 {
                     m_tipsLabel.text = "提示:" + tipsTwo[index];
                 }
