@@ -10,7 +10,7 @@ public class MatchPaiTool : MonoBehaviour
 
     public bool isShowTool;
 
-    private string str = string.Empty;
+    private string paiCodes = string.Empty;
 
     private string showstr = string.Empty;
 
@@ -44,37 +44,37 @@ public class MatchPaiTool : MonoBehaviour
                 if (GUI.Button(new Rect(Screen.width / 2 - 370 + 40 * i ,Screen.height / 2 - 120,40,40),i + "万"))
                 {
                     showstr += (i + "万" + fuhao1);
-                    str += (20 + i) + fuhao;
+                    paiCodes += (20 + i) + fuhao;
                 }
                 if (GUI.Button(new Rect(Screen.width / 2 - 370 + 40 * i, Screen.height / 2 - 60, 40, 40), i + "筒"))
                 {
                     showstr += (i + "筒" + fuhao1);
-                    str += (31 + i) + fuhao;
+                    paiCodes += (31 + i) + fuhao;
                 }
                 if (GUI.Button(new Rect(Screen.width / 2 - 370 + 40 * i, Screen.height / 2, 40, 40), i + "条"))
                 {
                     showstr += (i + "条" + fuhao1);
-                    str += (9 + i) + fuhao;
+                    paiCodes += (9 + i) + fuhao;
                 }
             }
             if (GUI.Button(new Rect(Screen.width / 2 - 370 + 150, Screen.height / 2 + 120, 40, 40), "清除"))
             {
                 showstr = string.Empty;
-                str = string.Empty;
+                paiCodes = string.Empty;
             }
             if (GUI.Button(new Rect(Screen.width / 2 - 370 + 340, Screen.height / 2 + 120, 40, 40), "配牌"))
             {
                 // The trailing separator is stripped from a copy so that Split counts tiles, not
                 // tiles plus one, and the next tile picked still starts a new code. An empty string
                 // still splits into 1 part, so it is never sent.
-                string hand = str;
+                string hand = paiCodes;
                 if (hand.Length > 0 && hand[hand.Length - 1].ToString() == "|")
                 {
                     hand = hand.Remove(hand.Length - 1);
                 }
                 Debug.Log("str  : "+hand);
-                int number = hand.Split('|').Length;
-                if (number == 13)
+                int tileCount = hand.Split('|').Length;
+                if (tileCount == 13)
                 {
                     // The length argument is cast to byte, so it only fits while the string stays
                     // under 256 characters. Thirteen codes of two digits plus 12 separators is 38.
@@ -88,7 +88,7 @@ public class MatchPaiTool : MonoBehaviour
             {
                 GameMsg.Self.SendMsg_4_1(true);
                 showstr = string.Empty;
-                str = string.Empty;
+                paiCodes = string.Empty;
                 isShowTool = false;
             }
             GUI.Box(new Rect(Screen.width / 2 - 370 + 40, Screen.height / 2 + 60, 500, 40), showstr);
