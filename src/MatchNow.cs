@@ -91,9 +91,9 @@ public class MatchNow : MonoBehaviour
             // Splits seconds into h:mm:ss, e.g. 3725 gives 01 : 02 : 05; hours are not wrapped, so
             // 100 hours prints 100.
             int h = lefttime / 3600;
-            int m = (lefttime - h * 3600);
-            int min = m / 60;
-            int s = m - (min * 60);
+            int restSeconds = (lefttime - h * 3600);
+            int min = restSeconds / 60;
+            int s = restSeconds - (min * 60);
             timeLabel.text = string.Format("{0} : {1} : {2}",
                 h.ToString().PadLeft(2, '0'), min.ToString().PadLeft(2, '0'), s.ToString().PadLeft(2, '0'));
         }
@@ -168,18 +168,18 @@ public class MatchNow : MonoBehaviour
 
     IEnumerator matchTimer(int totalTime)
     {
-        int tm = totalTime;
-        float val = 0;
+        int secondsLeft = totalTime;
+        float elapsed = 0;
         // Frame time is added up until it reaches a second, then the count drops by one. The
         // leftover is dropped, so the display runs slightly slow.
-        while (MatchId > 0 && tm > 0)
+        while (MatchId > 0 && secondsLeft > 0)
         {
-            val += Time.deltaTime;
-            if (val >= 1.0f)
+            elapsed += Time.deltaTime;
+            if (elapsed >= 1.0f)
             {
-                tm--;
-                LeftTime = tm;
-                val = 0;
+                secondsLeft--;
+                LeftTime = secondsLeft;
+                elapsed = 0;
             }
             yield return 1;
         }
