@@ -84,7 +84,7 @@ public class MatchDetail : MonoBehaviour
                          GameSDK.GetNoralTime(endTime.ToString()).ToString("yyyy/MM/dd HH:mm"));
         costLabel.text = string.Format("{0}元宝起", cost);
         // 5 and 6 have their own names; any other value shows the third name.
-        ptypeLabel.text = wanfa == 5? "半癞" : wanfa == 6 ? "无癞到底" : "一脚癞油";
+        ptypeLabel.text = wanfa == (byte)PlayType.Bandlai ? "半癞" : wanfa == (byte)PlayType.WuLai ? "无癞到底" : "一脚癞油";
         ruleLabel.text = "赛事规则：\n" + content;
     }
 
