@@ -42,13 +42,13 @@ public class MatchDeskInfo : MonoBehaviour
         m_tipsLabel = transform.FindChild("MatchInfo/root/tips").GetComponent<UILabel>();
 
         btnRreturnHall = transform.FindChild("MatchInfo/btnReturnHall").gameObject;
-        string tmpStr;
+        string iconName;
         for (int i = 0; i < peopleIcons.Length; i++)
         {
-            tmpStr = string.Format("{0}{1}", "Plane", i);
+            iconName = string.Format("{0}{1}", "Plane", i);
             // The icons are looked up on matchAni, so matchAni must be assigned in the inspector
             // before Awake runs.
-            peopleIcons[i] = matchAni.transform.FindChild(tmpStr).gameObject;
+            peopleIcons[i] = matchAni.transform.FindChild(iconName).gameObject;
         }
 
         matchInfo = transform.FindChild("MatchInfo").gameObject;
@@ -116,7 +116,7 @@ public class MatchDeskInfo : MonoBehaviour
             {
                 MessageLogic.SendMsg_3_1((byte)RoomType.Match, Desk.Deskid, 0);
             }
-            MessageLogic.SendMsg_2_11((byte)RoomType.Match, Room.currRoomInfo.roomIndex, 0, (byte)0, (byte)0, 0);
+            MessageLogic.SendMsg_2_11((byte)RoomType.Match, Room.currRoomInfo.roomIndex, 0, 0, 0, 0);
         }
 
     }
@@ -156,13 +156,13 @@ public class MatchDeskInfo : MonoBehaviour
         matchInfo.transform.localPosition = new Vector3(0,0,0);
 
         
-        playtype.text = Room.currRoomInfo.MJPlayType != 2 ? GameString.cnString.playType_XueZhan : GameString.cnString.playType_Two;
+        playtype.text = Room.currRoomInfo.MJPlayType != (byte)GameMJPlayType.playMj_2 ? GameString.cnString.playType_XueZhan : GameString.cnString.playType_Two;
         dijintype.text = GameString.cnString.Sf_dijin + GameSDK.ToDecimal(Room.currRoomInfo.diJin) + "/" + GameSDK.ToDecimal(Room.currRoomInfo.diJin * 2);
 
 
         // MJPlayType 2 uses the two-player tip list. Every other type uses the Blood list.
         int length = tipsBlood.Length;
-        if (Room.currRoomInfo.MJPlayType == 2)
+        if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
             length = tipsTwo.Length;
         }
@@ -170,7 +170,7 @@ public class MatchDeskInfo : MonoBehaviour
         // Random.Range with int bounds excludes the upper one, so every tip can be picked. For
         // example, length 5 gives index 0..4.
         int index = UnityEngine.Random.Range(0, length);
-        if (Room.currRoomInfo.MJPlayType == 2)
+        if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
         {
             m_tipsLabel.text = "提示:" + tipsTwo[index];
         }
@@ -185,7 +185,7 @@ public class MatchDeskInfo : MonoBehaviour
         // each other.
         if (matchAni.activeInHierarchy == false)
         {
-            if (Room.currRoomInfo.MJPlayType == 2)
+            if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
             {
                 peopleIcons[0].transform.localPosition = new Vector3(0.045f,0.004f,-0.025f);
                 peopleIcons[2].transform.localPosition = new Vector3(-0.054f, 0.004f, 0.025f);
@@ -203,17 +203,16 @@ public class MatchDeskInfo : MonoBehaviour
         }
 
         //切换提示
-        float begTime = Time.time;
-        float NowTime = begTime;
+        float lastTipTime = Time.time;
         // This loop never ends on its own. Init stops it through matchDeskIEnum, so the coroutine
         // must be started through that field.
         while (true)
         {
             // A new tip is picked every 3 seconds. The same tip can be chosen twice in a row.
-            if (Time.time - NowTime > 3)//提示切换时间
+            if (Time.time - lastTipTime > 3)//提示切换时间
             {
                 index = UnityEngine.Random.Range(0, length);
-                if (Room.currRoomInfo.MJPlayType == 2)
+                if (Room.currRoomInfo.MJPlayType == (byte)GameMJPlayType.playMj_2)
                 {
                     m_tipsLabel.text = "提示:" + tipsTwo[index];
                 }
@@ -222,7 +221,7 @@ public class MatchDeskInfo : MonoBehaviour
                     m_tipsLabel.text = "提示:" + tipsBlood[index];
                 }
 
-                NowTime = Time.time;
+                lastTipTime = Time.time;
             }
 
             yield return 5;
