@@ -1,5 +1,5 @@
 // The host's part: the objects and components the game's one Unity scene holds, with the inspector
-// fields set as the scene and prefabs would set them (specs/startup.md §5.2-5.3). Nothing wakes before
+// fields set as the scene and prefabs would set them. Nothing wakes before
 // the first EngineHost.Tick, then Awake runs in creation order, so MessageLogic is created first.
 using System;
 using UnityEngine;
