@@ -1,4 +1,4 @@
-// Stand-in for the game's web servers: HTTPS on 127.0.0.1 ports 443, 800, 850 and 9089 with a
+// Stand-in for the game's web servers: HTTPS on ports 443, 800, 850 and 9089 of StandInServer.Address with a
 // self-signed certificate made at start; a request for <path> answers the file <dir>/<path> (or
 // <path>.json), else 404. One request per connection (Connection: close).
 using System;
