@@ -29,7 +29,7 @@ public class MatchTests
     // J20: the match button logs in again with the match game id; the current match, its countdown
     // and the ranking show; back logs in with the game id and shows the main hall.
     [Fact]
-    public void J20_MatchHallShowsCurrentMatchCountdownAndRanking()
+    public void MatchHallShowsCurrentMatchCountdownAndRanking()
     {
         using (Harness h = new Harness(List + HallRank))
         {
@@ -72,7 +72,7 @@ public class MatchTests
 
     // J20: the detail pop-up and the prize table of the current match.
     [Fact]
-    public void J20_MatchDetailAndPrizeTable()
+    public void MatchDetailAndPrizeTable()
     {
         using (Harness h = new Harness(List + "on 2_201\nsend 2 201 s36:周末元宝赛 i:1781000000 i:1781007200 i:5 b:5 s128:每局结算积分\n"
             + "on 2_202\nsend 2 202 b:2 i:1 i:1 i:100 i:2 i:10 i:20\n"))
@@ -104,7 +104,7 @@ public class MatchTests
     // J20: a match not yet running takes no sign-up; the countdown's end reloads the list; an empty
     // list shows the empty tip.
     [Fact]
-    public void J20_CountdownEndReloadsAndEmptyListShowsTip()
+    public void CountdownEndReloadsAndEmptyListShowsTip()
     {
         using (Harness h = new Harness())
         {
@@ -126,7 +126,7 @@ public class MatchTests
     // shows the waiting screen; leaving the queue sends 2_11 (type RoomType.Match, the room index),
     // no 3_1 without a desk, and the reply brings back the match hall.
     [Fact]
-    public void J21_SignUpWaitsForMatchmakingAndLeavesTheQueue()
+    public void SignUpWaitsForMatchmakingAndLeavesTheQueue()
     {
         using (Harness h = new Harness(List + SignUp + "on 2_11\nsend 2 11 b:2 b:0\n"))
         {
@@ -155,7 +155,7 @@ public class MatchTests
     // J21: at the entry limit sign-up stops at a notice; a sign-up the server refuses shows its error
     // and stays in the match hall.
     [Fact]
-    public void J21_SignUpRefusedAtTheEntryLimitOrByTheServer()
+    public void SignUpRefusedAtTheEntryLimitOrByTheServer()
     {
         using (Harness h = new Harness("on 2_204\nsend 2 204 b:1 b:12\n"))
         {
@@ -183,7 +183,7 @@ public class MatchTests
     // the result push shows my scores and, with entries left, the next session (2_204 type 1); at
     // the last entry only "back", which returns to the match hall.
     [Fact]
-    public void J22_InMatchRankingResultNextSessionAndBack()
+    public void InMatchRankingResultNextSessionAndBack()
     {
         using (Harness h = new Harness(List + SignUp))
         {
@@ -232,7 +232,7 @@ public class MatchTests
     // J22: auto-play pushed by the server shows the robot button, which cancels it (4_5 2); quitting
     // from the top menu ("退出比赛", with the refund notice) sends 2_204 type 2 and returns to the hall.
     [Fact]
-    public void J22_CancelAutoPlayAndQuitTheMatch()
+    public void CancelAutoPlayAndQuitTheMatch()
     {
         using (Harness h = new Harness(List + "on 2_204\nsend 2 204 b:2 b:0\n"))
         {

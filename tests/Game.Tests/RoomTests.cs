@@ -47,7 +47,7 @@ public class RoomTests
     // J14: the room list shows the server's tables; invite shares the room; a later poll shows a full room,
     // whose observe button sends 2_106; a touch on the second row joins that room.
     [Fact]
-    public void J14_RoomListInviteAndObserve()
+    public void RoomListInviteAndObserve()
     {
         using (Harness h = new Harness())
         {
@@ -77,7 +77,7 @@ public class RoomTests
     // J15: the create form shows the server's rules; a cost above the balance (10) is refused with a box; the
     // chosen rules go to createTable, whose key is joined.
     [Fact]
-    public void J15_CreateRoomWithChosenRules()
+    public void CreateRoomWithChosenRules()
     {
         using (Harness h = new Harness("on 2_106\nsend 2 106 b:0" + DeskBlock("246810", 1, Four[1]) + "\n"))
         {
@@ -113,7 +113,7 @@ public class RoomTests
     // J16: six digits and OK send 2_106; a bad number shows the join panel's error (a box once the panel is
     // closed), other codes the error box, a short balance the create-desk tips.
     [Fact]
-    public void J16_JoinByNumberAndItsErrors()
+    public void JoinByNumberAndItsErrors()
     {
         using (Harness h = new Harness("on 2_106\nsend 2 106 b:17\n"))
         {
@@ -145,7 +145,7 @@ public class RoomTests
 
     // J23: the join reply shows the table with the others' nicks and asks for 4_60; 4_60 fills the header.
     [Fact]
-    public void J23_EnterTableShowsPlayersAndHeader()
+    public void EnterTableShowsPlayersAndHeader()
     {
         using (Harness h = Seated(Four))
         {
@@ -162,7 +162,7 @@ public class RoomTests
     // J23: after the link drops at the table, the client logs in again; inDesk=1 and the desk (3_1) lead to
     // 4_60, and the snapshot passes the reconnect filter.
     [Fact]
-    public void J23_ResumeAfterDisconnect()
+    public void ResumeAfterDisconnect()
     {
         using (Harness h = Seated(Four))
         {
@@ -183,7 +183,7 @@ public class RoomTests
 
     // J29: the invite button of a table short of players shares its room, rounds, payer and base score.
     [Fact]
-    public void J29_InviteFriendsFromTheTable()
+    public void InviteFriendsFromTheTable()
     {
         using (Harness h = Seated(Four[0], Four[1]))
         {
@@ -195,7 +195,7 @@ public class RoomTests
     // J33: disband sends 3_72; the server's 3_72 shows the vote, agree sends 3_73, 3_73 pushes mark the
     // players, a refusal closes the vote with its reason.
     [Fact]
-    public void J33_DisbandApplyAndVote()
+    public void DisbandApplyAndVote()
     {
         using (Harness h = Seated(Four))
         {
@@ -224,7 +224,7 @@ public class RoomTests
 
     // J34: leaving sends not-ready (4_1) and 2_108; its reply brings back the hall with no desk.
     [Fact]
-    public void J34_LeaveRoom()
+    public void LeaveRoom()
     {
         using (Harness h = Seated(Four))
         {
@@ -243,7 +243,7 @@ public class RoomTests
     // J35: an observer (seat 255) gets 4_62 (seat 3 to act), turns the view to the opposite player (seat 3's
     // panel keeps the turn light beside the empty seat 1), and sits down with 2_107.
     [Fact]
-    public void J35_ObserveRotateAndSitDown()
+    public void ObserveRotateAndSitDown()
     {
         using (Harness h = new Harness("on 2_107\nsend 2 107 b:0" + DeskBlock("123456", 1, Four) + "\n"))
         {

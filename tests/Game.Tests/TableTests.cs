@@ -86,7 +86,7 @@ public class TableTests
     // J25: deal (4_10, answered 4_10 after the animation), start of turn (4_20), discard by touching
     // a tile (4_21), peng on another's discard via the button, then the server's auto-discard (4_90).
     [Fact]
-    public void J25_PlaysAHand()
+    public void PlaysAHand()
     {
         using (Harness h = Seated())
         {
@@ -132,7 +132,7 @@ public class TableTests
     [InlineData("no gang on an empty wall (draw)", "4 20 b:0 i:0 b:12 i:0 b:0", "", "", "")]
     [InlineData("no hu without the server's flag", "4 20 b:0 i:0 b:34 i:50 b:0", "", "", "")]
     [InlineData("hu with the server's flag", "4 20 b:0 i:0 b:34 i:50 b:1", "HU:34", "hu/Btn", "000f2200")]
-    public void Issue7_Rules(string rule, string steps, string ops, string action, string sent)
+    public void Rules(string rule, string steps, string ops, string action, string sent)
     {
         using (Harness h = Seated())
         {
@@ -173,7 +173,7 @@ public class TableTests
     // Issue 7 / J23: a reconnect (4_60) on my turn rebuilds the same hand, sorted with the laizi
     // first and the last drawn tile apart, and offers the an gang it holds.
     [Fact]
-    public void Issue7_ReconnectRebuildsTheHand()
+    public void ReconnectRebuildsTheHand()
     {
         using (Harness h = Seated())
         {
@@ -190,7 +190,7 @@ public class TableTests
     // the next hinted tile, the list moves with it); dragging it off the hand
     // discards it and leaves the Hutips button. The laizi icon opens its tip.
     [Fact]
-    public void J26_WinningTileHintsAndLaiziInfo()
+    public void WinningTileHintsAndLaiziInfo()
     {
         using (Harness h = Seated())
         {
@@ -227,7 +227,7 @@ public class TableTests
     // lose point (off its player node); the round end lays the hands down and answers 4_16,
     // the leftover wall answers 4_49; the scores (4_50) open the settlement whose 下一局 sends ready.
     [Fact]
-    public void J27_J24_RoundSettlementAndNextRound()
+    public void RoundSettlementAndNextRound()
     {
         using (Harness h = Seated())
         {
@@ -271,7 +271,7 @@ public class TableTests
     // J28: the last round's scores (4_50 type 1) lead to the room's final settlement: players,
     // totals, 大赢家 and 土豪 marks; it is shared as a picture and left for the hall.
     [Fact]
-    public void J28_RoomSettlementShareAndBackToHall()
+    public void RoomSettlementShareAndBackToHall()
     {
         using (Harness h = Seated())
         {
@@ -300,7 +300,7 @@ public class TableTests
     // Issue 10: a pause from the server (4_85) reaches StopGame: the notice shows and my tiles lock;
     // the resume notice closes after 2 s.
     [Fact]
-    public void Issue10_PauseNoticeShows()
+    public void PauseNoticeShows()
     {
         using (Harness h = Seated())
         {
@@ -320,7 +320,7 @@ public class TableTests
     // J36: the on-device log file keeps every log line, here the Bugly report of a broken version
     // answer.
     [Fact]
-    public void J36_LogFileKeepsTheBuglyReport()
+    public void LogFileKeepsTheBuglyReport()
     {
         using (Harness h = new Harness(login: false, version: "{\"result\":200}"))
         {
@@ -331,7 +331,7 @@ public class TableTests
     // J36: the test-hand tool (配牌器, shown by its inspector flag in a developer build) sends the 13
     // picked tiles as 4_1 opt 90, then gets ready.
     [Fact]
-    public void J36_TestHandToolSendsTheHand()
+    public void TestHandToolSendsTheHand()
     {
         using (Harness h = Seated())
         {

@@ -31,7 +31,7 @@ public class WebTests
     // J7: the announcement rolls across the hall's top strip (server broadcasts: ChatTests); the
     // system message fills its item, its sign being the MD5 the server computes (issue 6, GameMath).
     [Fact]
-    public void J7_AnnouncementRollsAndSystemMessageShows()
+    public void AnnouncementRollsAndSystemMessageShows()
     {
         using (Harness h = new Harness(web: w => w.Web("Poker/Majiang/getScrollMsg.json",
             """{"result":200,"data":[{"context":"新春活动开始啦"}]}""")))
@@ -54,7 +54,7 @@ public class WebTests
     // J11: each answer code of insertAgent shows its message; a malformed code is refused before
     // any request; success locks the input on the bound code. Then an agent application is sent.
     [Fact]
-    public void J11_BindInviterCodeAndApplyForAgent()
+    public void BindInviterCodeAndApplyForAgent()
     {
         using (Harness h = new Harness())
         {
@@ -104,7 +104,7 @@ public class WebTests
     // the Android stand-in never reports it paid, so after the 30 s wait the client asks 2_109 and
     // shows the count the server answers.
     [Fact]
-    public void J12_RechargeListsGoodsAndRecordsAndBuyingCreditsNothing()
+    public void RechargeListsGoodsAndRecordsAndBuyingCreditsNothing()
     {
         using (Harness h = new Harness("on 2_109\nsend 2 109 l:8\n"))
         {
@@ -164,7 +164,7 @@ public class WebTests
     // Issue 31: the win list, hidden (the room tab) while it loads, is asked again when shown; a late
     // answer is drawn only on its own tab; the third tab shows no rows.
     [Fact]
-    public void J13_FriendLeaderboardShowsRows()
+    public void FriendLeaderboardShowsRows()
     {
         string data = string.Join(",", "甲乙丙丁".Select((n, i) => $$"""{"uid":{{10002 + i}},"nick":"{{n}}","pcode":{{(i == 0 ? 10234 : 0)}},"num":{{30 - i}}}"""));
         using (Harness h = new Harness())
@@ -295,7 +295,7 @@ public class WebTests
     // replay code is shared and copied, the room's result card is drawn for sharing, and the
     // round's replay plays (issue 6: ProtobufWrap.Deserialize).
     [Fact]
-    public void J17_J18_CombatRecordDetailsShareAndReplay()
+    public void CombatRecordDetailsShareAndReplay()
     {
         using (Harness h = new Harness())
         {
@@ -354,7 +354,7 @@ public class WebTests
     // J18: a replay by code: an unknown code (empty answer) says so, a known one plays, its gang step
     // without recorded coin changes too.
     [Fact]
-    public void J18_ReplayByCode()
+    public void ReplayByCode()
     {
         using (Harness h = new Harness())
         {
@@ -391,7 +391,7 @@ public class WebTests
 
     // J19: the match tab lists the player's matches; a row's details list the ranking.
     [Fact]
-    public void J19_MatchRecordAndRanking()
+    public void MatchRecordAndRanking()
     {
         using (Harness h = new Harness())
         {
