@@ -29,7 +29,7 @@ public class ChatTests
 
     static readonly string NoText = Harness.Hex("", 128);
 
-    // J30: a phrase and an expression from the chat window go out as 3_10 (3,3) and (3,1); the same
+    // A phrase and an expression from the chat window go out as 3_10 (3,3) and (3,1); the same
     // broadcasts from seat 1 show the phrase's bubble (3 s) and the expression at that seat.
     [Fact]
     public void QuickPhrasesAndExpressions()
@@ -57,7 +57,7 @@ public class ChatTests
         }
     }
 
-    // J31: seat 1's card shows the player; a prop thrown from it goes out as 3_10 (3, 4, tool, uid, site);
+    // Seat 1's card shows the player; a prop thrown from it goes out as 3_10 (3, 4, tool, uid, site);
     // the tool broadcast flies the prop from the sender's seat and removes it after about 3 s.
     [Fact]
     public void PlayerCardAndProps()
@@ -85,7 +85,7 @@ public class ChatTests
         }
     }
 
-    // J32: holding the voice button records, releasing on it sends the clip and plays it at my seat;
+    // Holding the voice button records, releasing on it sends the clip and plays it at my seat;
     // another player's clip plays at their seat and their card's voice button replays it.
     [Fact]
     public void VoiceChat()
@@ -111,7 +111,7 @@ public class ChatTests
         }
     }
 
-    // J7, event_RollChat: a broadcast of type 1 scrolls on the hall's line; other types do not.
+    // event_RollChat: a broadcast of type 1 scrolls on the hall's line; other types do not.
     [Fact]
     public void BroadcastScrollsInTheHall()
     {

@@ -1,5 +1,5 @@
 // The login screen and the hall: version check, WeChat login, invitation link, log-out and exit,
-// profile card, menu panels, settings, share, gold-coin button; and the start itself (issues 11, 13).
+// profile card, menu panels, settings, share, gold-coin button; and the start itself.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,7 +41,7 @@ public class LoginHallTests
     static string LaiziBack() =>
         UILaizi.Instance.transform.Find("Center/laizi/render").GetComponent<MeshFilter>().mesh?.name;
 
-    // J1, J3, J6 and issues 13, 11: the version check passes, the stored visitor account logs in and the hall
+    // The version check passes, the stored visitor account logs in and the hall
     // shows the player; every singleton the screens reach is set after the start and nothing is logged as an
     // error; the data files give the version label, the game id sent, the robot names and the game texts.
     [Fact]
@@ -77,7 +77,7 @@ public class LoginHallTests
         }
     }
 
-    // J1: a newer version with push on asks to update: forced = one button that opens the download and exits,
+    // A newer version with push on asks to update: forced = one button that opens the download and exits,
     // optional = 确认更新 / 暂不更新, where 暂不更新 goes on to the login. Push off, or an older server version
     // (review mode: ActiveApplePay), goes straight on.
     [Theory]
@@ -115,7 +115,7 @@ public class LoginHallTests
         }
     }
 
-    // J1: when the version request fails, the retry box asks again; a good answer then goes on to the login.
+    // When the version request fails, the retry box asks again; a good answer then goes on to the login.
     [Fact]
     public void VersionCheckFailureOffersRetry()
     {
@@ -131,7 +131,7 @@ public class LoginHallTests
         }
     }
 
-    // J2: the agreement opens and closes; with the terms unticked login is refused; ticked, WeChat signs in,
+    // The agreement opens and closes; with the terms unticked login is refused; ticked, WeChat signs in,
     // wechatlogin (9089) returns the account, which logs in over TCP and is kept for the next start.
     [Fact]
     public void WeChatLoginAfterTickingTheTerms()
@@ -165,7 +165,7 @@ public class LoginHallTests
         }
     }
 
-    // J4: the app opened by an invitation link before login: WeChat login starts by itself, the hall joins the
+    // The app opened by an invitation link before login: WeChat login starts by itself, the hall joins the
     // link's room (2_106), and after the reply a second return to the hall does not send it again.
     [Fact]
     public void InvitationLinkJoinsTheRoomOnce()
@@ -186,7 +186,7 @@ public class LoginHallTests
         }
     }
 
-    // J5: 退出登录 in the hall settings brings back the login view, drops the link and forgets the account.
+    // 退出登录 in the hall settings brings back the login view, drops the link and forgets the account.
     [Fact]
     public void LogOffReturnsToTheLoginView()
     {
@@ -204,7 +204,7 @@ public class LoginHallTests
         }
     }
 
-    // J5: 返回 in the hall menu asks first; 取消 keeps the game, 确定 drops the link and exits through Android.
+    // 返回 in the hall menu asks first; 取消 keeps the game, 确定 drops the link and exits through Android.
     [Fact]
     public void ExitAsksThenExits()
     {
@@ -225,8 +225,8 @@ public class LoginHallTests
         }
     }
 
-    // J6 and issue 23: the hall avatar opens the profile card: the login reply's data and the city of the native
-    // location, which goes to the server as 4_57 (longitude, latitude, city) on entering a desk. Issue 30: the
+    // The hall avatar opens the profile card: the login reply's data and the city of the native
+    // location, which goes to the server as 4_57 (longitude, latitude, city) on entering a desk. The
     // card opened while the hall still loads the same avatar gets it too (here the default: the server has
     // none); closed while its own load runs, the card loads the avatar again when opened next.
     [Fact]
@@ -256,7 +256,7 @@ public class LoginHallTests
         }
     }
 
-    // J8: the hall menu opens the room-card rules and customer service panels (each closes) and the FAQ page.
+    // The hall menu opens the room-card rules and customer service panels (each closes) and the FAQ page.
     [Fact]
     public void MenuOpensRulesServiceAndFaq()
     {
@@ -276,7 +276,7 @@ public class LoginHallTests
         }
     }
 
-    // J9: in the hall settings the speaker icons and sliders switch music and effects: saved, the sound sources
+    // In the hall settings the speaker icons and sliders switch music and effects: saved, the sound sources
     // follow (OnGameSoundSet → SoundHelper), and the panel shows the saved state when opened again.
     [Fact]
     public void HallSettingsSetMusicAndEffects()
@@ -307,7 +307,7 @@ public class LoginHallTests
         }
     }
 
-    // J9 and issue 10: at the table (entered from a link opened in the hall, J4) the settings pick the table
+    // At the table (entered from a link opened in the hall) the settings pick the table
     // colour and the tile back: the cloth and the laizi tile (UILaizi) follow, and after a restart UILaizi still
     // shows the chosen back.
     [Fact]
@@ -332,7 +332,7 @@ public class LoginHallTests
         }
     }
 
-    // J10: the share panel shares the game's page to WeChat friends and Moments; ShareSDK answers success.
+    // The share panel shares the game's page to WeChat friends and Moments; ShareSDK answers success.
     [Fact]
     public void ShareTheGame()
     {
@@ -358,7 +358,7 @@ public class LoginHallTests
         }
     }
 
-    // J37: the gold-coin field button only plays the click sound.
+    // The gold-coin field button only plays the click sound.
     [Fact]
     public void GoldButtonOnlyClicks()
     {

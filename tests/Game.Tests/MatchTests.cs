@@ -26,7 +26,7 @@ public class MatchTests
         h.RunUntil(() => h.Label(M + "NowMatch/title") != "元宝赛");
     }
 
-    // J20: the match button logs in again with the match game id; the current match, its countdown
+    // The match button logs in again with the match game id; the current match, its countdown
     // and the ranking show; back logs in with the game id and shows the main hall.
     [Fact]
     public void MatchHallShowsCurrentMatchCountdownAndRanking()
@@ -70,7 +70,7 @@ public class MatchTests
         }
     }
 
-    // J20: the detail pop-up and the prize table of the current match.
+    // The detail pop-up and the prize table of the current match.
     [Fact]
     public void MatchDetailAndPrizeTable()
     {
@@ -101,7 +101,7 @@ public class MatchTests
         }
     }
 
-    // J20: a match not yet running takes no sign-up; the countdown's end reloads the list; an empty
+    // A match not yet running takes no sign-up; the countdown's end reloads the list; an empty
     // list shows the empty tip.
     [Fact]
     public void CountdownEndReloadsAndEmptyListShowsTip()
@@ -122,7 +122,7 @@ public class MatchTests
         }
     }
 
-    // J21: sign-up goes through a confirm box (2_204 type 1); the accepted reply hides the hall and
+    // Sign-up goes through a confirm box (2_204 type 1); the accepted reply hides the hall and
     // shows the waiting screen; leaving the queue sends 2_11 (type RoomType.Match, the room index),
     // no 3_1 without a desk, and the reply brings back the match hall.
     [Fact]
@@ -152,7 +152,7 @@ public class MatchTests
         }
     }
 
-    // J21: at the entry limit sign-up stops at a notice; a sign-up the server refuses shows its error
+    // At the entry limit sign-up stops at a notice; a sign-up the server refuses shows its error
     // and stays in the match hall.
     [Fact]
     public void SignUpRefusedAtTheEntryLimitOrByTheServer()
@@ -179,7 +179,7 @@ public class MatchTests
         }
     }
 
-    // J22: the matched desk ends the wait and shows the in-match panel; its ranking asks 2_203 type 2;
+    // The matched desk ends the wait and shows the in-match panel; its ranking asks 2_203 type 2;
     // the result push shows my scores and, with entries left, the next session (2_204 type 1); at
     // the last entry only "back", which returns to the match hall.
     [Fact]
@@ -229,7 +229,7 @@ public class MatchTests
         }
     }
 
-    // J22: auto-play pushed by the server shows the robot button, which cancels it (4_5 2); quitting
+    // Auto-play pushed by the server shows the robot button, which cancels it (4_5 2); quitting
     // from the top menu ("退出比赛", with the refund notice) sends 2_204 type 2 and returns to the hall.
     [Fact]
     public void CancelAutoPlayAndQuitTheMatch()

@@ -87,7 +87,7 @@ public class ProtocolTests
         return h;
     }
 
-    // Issue 5: a GameMsg sender's frame (header with uid/token, fields); frames from the peer come out of
+    // A GameMsg sender's frame (header with uid/token, fields); frames from the peer come out of
     // pre_Decode in order, 5 a call, fields readable in order; the peer closing raises event_Socket_Close.
     [Fact]
     public void FramesBothWaysAndTheCloseEvent()
@@ -123,7 +123,7 @@ public class ProtocolTests
         }
     }
 
-    // Issue 5, 8: a refused connection leaves the client unconnected with the failure box; its button
+    // A refused connection leaves the client unconnected with the failure box; its button
     // gives the login button back.
     [Fact]
     public void RefusedConnectionShowsTheFailureBox()
@@ -139,7 +139,7 @@ public class ProtocolTests
         }
     }
 
-    // J3, issue 8: the login request (account, password, game id); the reply fills Desk.Me, raises
+    // The login request (account, password, game id); the reply fills Desk.Me, raises
     // event_LoginGame and sets the uid/token of later headers; a closed link connects and logs in again.
     [Fact]
     public void LoginSetsTheHeadersAndReconnectsAfterAClose()
@@ -167,7 +167,7 @@ public class ProtocolTests
         }
     }
 
-    // Issue 8: a failed login (ret = ErrCode 7) shows the error text and gives the login button back.
+    // A failed login (ret = ErrCode 7) shows the error text and gives the login button back.
     [Fact]
     public void FailedLoginShowsTheErrorAndTheLoginButton()
     {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Private rooms: list, create, join, enter/resume, invite, disband, leave, observe (J14-J16, J23, J29, J33-J35).
+// Private rooms: list, create, join, enter/resume, invite, disband, leave, observe.
 public class RoomTests
 {
     const string Main = "UI Root/UIHall/Center/Main/";
@@ -44,7 +44,7 @@ public class RoomTests
         return h;
     }
 
-    // J14: the room list shows the server's tables; invite shares the room; a later poll shows a full room,
+    // The room list shows the server's tables; invite shares the room; a later poll shows a full room,
     // whose observe button sends 2_106; a touch on the second row joins that room.
     [Fact]
     public void RoomListInviteAndObserve()
@@ -74,7 +74,7 @@ public class RoomTests
         }
     }
 
-    // J15: the create form shows the server's rules; a cost above the balance (10) is refused with a box; the
+    // The create form shows the server's rules; a cost above the balance (10) is refused with a box; the
     // chosen rules go to createTable, whose key is joined.
     [Fact]
     public void CreateRoomWithChosenRules()
@@ -110,7 +110,7 @@ public class RoomTests
         }
     }
 
-    // J16: six digits and OK send 2_106; a bad number shows the join panel's error (a box once the panel is
+    // Six digits and OK send 2_106; a bad number shows the join panel's error (a box once the panel is
     // closed), other codes the error box, a short balance the create-desk tips.
     [Fact]
     public void JoinByNumberAndItsErrors()
@@ -143,7 +143,7 @@ public class RoomTests
         }
     }
 
-    // J23: the join reply shows the table with the others' nicks and asks for 4_60; 4_60 fills the header.
+    // The join reply shows the table with the others' nicks and asks for 4_60; 4_60 fills the header.
     [Fact]
     public void EnterTableShowsPlayersAndHeader()
     {
@@ -159,7 +159,7 @@ public class RoomTests
         }
     }
 
-    // J23: after the link drops at the table, the client logs in again; inDesk=1 and the desk (3_1) lead to
+    // After the link drops at the table, the client logs in again; inDesk=1 and the desk (3_1) lead to
     // 4_60, and the snapshot passes the reconnect filter.
     [Fact]
     public void ResumeAfterDisconnect()
@@ -181,7 +181,7 @@ public class RoomTests
         }
     }
 
-    // J29: the invite button of a table short of players shares its room, rounds, payer and base score.
+    // The invite button of a table short of players shares its room, rounds, payer and base score.
     [Fact]
     public void InviteFriendsFromTheTable()
     {
@@ -192,7 +192,7 @@ public class RoomTests
         }
     }
 
-    // J33: disband sends 3_72; the server's 3_72 shows the vote, agree sends 3_73, 3_73 pushes mark the
+    // Disband sends 3_72; the server's 3_72 shows the vote, agree sends 3_73, 3_73 pushes mark the
     // players, a refusal closes the vote with its reason.
     [Fact]
     public void DisbandApplyAndVote()
@@ -222,7 +222,7 @@ public class RoomTests
         }
     }
 
-    // J34: leaving sends not-ready (4_1) and 2_108; its reply brings back the hall with no desk.
+    // Leaving sends not-ready (4_1) and 2_108; its reply brings back the hall with no desk.
     [Fact]
     public void LeaveRoom()
     {
@@ -240,7 +240,7 @@ public class RoomTests
         }
     }
 
-    // J35: an observer (seat 255) gets 4_62 (seat 3 to act), turns the view to the opposite player (seat 3's
+    // An observer (seat 255) gets 4_62 (seat 3 to act), turns the view to the opposite player (seat 3's
     // panel keeps the turn light beside the empty seat 1), and sits down with 2_107.
     [Fact]
     public void ObserveRotateAndSitDown()
@@ -273,7 +273,7 @@ public class RoomTests
         }
     }
 
-    // Issue 9: the room-card reply to 2_109 sets the balance and the hall's label.
+    // The room-card reply to 2_109 sets the balance and the hall's label.
     [Fact]
     public void RoomCardReplyUpdatesHall()
     {

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The table (J24-J28, J36) and the hand rules (issue 7), driven through cmd 4 messages from the
+// The table and the hand rules, driven through cmd 4 messages from the
 // stand-in server. Tile values: 10..18 条, 21..29 万, 32..40 筒; laizi 25 and pizi 24 throughout.
 public class TableTests
 {
@@ -83,7 +83,7 @@ public class TableTests
         }
     }
 
-    // J25: deal (4_10, answered 4_10 after the animation), start of turn (4_20), discard by touching
+    // Deal (4_10, answered 4_10 after the animation), start of turn (4_20), discard by touching
     // a tile (4_21), peng on another's discard via the button, then the server's auto-discard (4_90).
     [Fact]
     public void PlaysAHand()
@@ -119,7 +119,7 @@ public class TableTests
         }
     }
 
-    // Issue 7: the claim and self-draw rules, each from a rebuilt hand (4_60, seat 1 to act).
+    // The claim and self-draw rules, each from a rebuilt hand (4_60, seat 1 to act).
     // Steps: server pushes ("4 21 ...") or touches on my tiles ("tap N"); then the offered operations
     // and the buttons they show; last the action taken (button or tap) and the 4_21 it sends.
     [Theory]
@@ -170,7 +170,7 @@ public class TableTests
         }
     }
 
-    // Issue 7 / J23: a reconnect (4_60) on my turn rebuilds the same hand, sorted with the laizi
+    // A reconnect (4_60) on my turn rebuilds the same hand, sorted with the laizi
     // first and the last drawn tile apart, and offers the an gang it holds.
     [Fact]
     public void ReconnectRebuildsTheHand()
@@ -185,7 +185,7 @@ public class TableTests
         }
     }
 
-    // J26: the hints of 4_25 (sent before my draw) mark the tiles that lead to a ready hand;
+    // The hints of 4_25 (sent before my draw) mark the tiles that lead to a ready hand;
     // a finger resting on one lists its winning tiles with the counts left, beside that tile (moved onto
     // the next hinted tile, the list moves with it); dragging it off the hand
     // discards it and leaves the Hutips button. The laizi icon opens its tip.
@@ -223,7 +223,7 @@ public class TableTests
         }
     }
 
-    // J27 + J24: a gang payment pops up (4_15) and the payer's coins scatter 10-20 units around its
+    // A gang payment pops up (4_15) and the payer's coins scatter 10-20 units around its
     // lose point (off its player node); the round end lays the hands down and answers 4_16,
     // the leftover wall answers 4_49; the scores (4_50) open the settlement whose 下一局 sends ready.
     [Fact]
@@ -268,7 +268,7 @@ public class TableTests
         }
     }
 
-    // J28: the last round's scores (4_50 type 1) lead to the room's final settlement: players,
+    // The last round's scores (4_50 type 1) lead to the room's final settlement: players,
     // totals, 大赢家 and 土豪 marks; it is shared as a picture and left for the hall.
     [Fact]
     public void RoomSettlementShareAndBackToHall()
@@ -297,7 +297,7 @@ public class TableTests
         }
     }
 
-    // Issue 10: a pause from the server (4_85) reaches StopGame: the notice shows and my tiles lock;
+    // A pause from the server (4_85) reaches StopGame: the notice shows and my tiles lock;
     // the resume notice closes after 2 s.
     [Fact]
     public void PauseNoticeShows()
@@ -317,7 +317,7 @@ public class TableTests
         }
     }
 
-    // J36: the on-device log file keeps every log line, here the Bugly report of a broken version
+    // The on-device log file keeps every log line, here the Bugly report of a broken version
     // answer.
     [Fact]
     public void LogFileKeepsTheBuglyReport()
@@ -328,7 +328,7 @@ public class TableTests
         }
     }
 
-    // J36: the test-hand tool (配牌器, shown by its inspector flag in a developer build) sends the 13
+    // The test-hand tool (配牌器, shown by its inspector flag in a developer build) sends the 13
     // picked tiles as 4_1 opt 90, then gets ready.
     [Fact]
     public void TestHandToolSendsTheHand()

@@ -7,7 +7,7 @@ using proto.mjvideo;
 using Xunit;
 using static Harness;
 
-// The hall's web jobs: the stand-in web server answers the files each test writes.
+// The hall's web requests: the stand-in web server answers the files each test writes.
 public class WebTests
 {
     const string Combat = "UI Root/UICombat/contents/friendCon/";
@@ -28,8 +28,8 @@ public class WebTests
         return HttpUtility.ParseQueryString(form ? line.Substring(f + 6) : line.Substring(q + 7, f - q - 7));
     }
 
-    // J7: the announcement rolls across the hall's top strip (server broadcasts: ChatTests); the
-    // system message fills its item, its sign being the MD5 the server computes (issue 6, GameMath).
+    // The announcement rolls across the hall's top strip (server broadcasts: ChatTests); the
+    // system message fills its item, its sign being the MD5 the server computes (GameMath).
     [Fact]
     public void AnnouncementRollsAndSystemMessageShows()
     {
@@ -51,7 +51,7 @@ public class WebTests
         }
     }
 
-    // J11: each answer code of insertAgent shows its message; a malformed code is refused before
+    // Each answer code of insertAgent shows its message; a malformed code is refused before
     // any request; success locks the input on the bound code. Then an agent application is sent.
     [Fact]
     public void BindInviterCodeAndApplyForAgent()
@@ -100,7 +100,7 @@ public class WebTests
         }
     }
 
-    // J12: the shop lists the goods and the payment history; buying sends the signed WeChat order,
+    // The shop lists the goods and the payment history; buying sends the signed WeChat order,
     // the Android stand-in never reports it paid, so after the 30 s wait the client asks 2_109 and
     // shows the count the server answers.
     [Fact]
@@ -143,10 +143,10 @@ public class WebTests
             h.RunUntil(() => h.Label("UI Root/UIHall/Left/Yuanbao") == "8");
             Assert.False(h.Shown("UI Root/UIFrmProgress"));
 
-            // Issue 23: the phone's pay result (here cancelled) asks 2_109 at once and takes the spinner down.
+            // The phone's pay result (here cancelled) asks 2_109 at once and takes the spinner down.
             h.Do("click UI Root/UIHall/Left/btnAdd");
             h.RunUntil(() => h.Shown(good + "Button"));
-            // Issue 31: the reopened shop fills the history rows it kept from the top.
+            // The reopened shop fills the history rows it kept from the top.
             string first = "UI Root/UIRechage/Content2/ScrollView/Grid/Item2(Clone)";
             h.Shows(first + "/No", "T0");
             Assert.Equal(0, h.Find(first).transform.localPosition.y);
@@ -160,8 +160,8 @@ public class WebTests
         }
     }
 
-    // J13: the friend leaderboard (win tab by default) shows the ranked rows; the wealth tab asks type 2.
-    // Issue 31: the win list, hidden (the room tab) while it loads, is asked again when shown; a late
+    // The friend leaderboard (win tab by default) shows the ranked rows; the wealth tab asks type 2.
+    // The win list, hidden (the room tab) while it loads, is asked again when shown; a late
     // answer is drawn only on its own tab; the third tab shows no rows.
     [Fact]
     public void FriendLeaderboardShowsRows()
@@ -260,7 +260,7 @@ public class WebTests
         }
     }
 
-    // J18: the replay table shows the record's room, players and dealt hands, then plays to the end.
+    // The replay table shows the record's room, players and dealt hands, then plays to the end.
     static void AssertReplayPlays(Harness h)
     {
         h.RunUntil(() => h.Shown("UI Root/TableInfo/topLeft/roomInfo/Tabkey"));
@@ -291,16 +291,16 @@ public class WebTests
         Assert.DoesNotContain(h.Server.Received, l => l.StartsWith("recv 4_"));
     }
 
-    // J17, J18: the record lists the room with its players; its details list the rounds, a round's
+    // The record lists the room with its players; its details list the rounds, a round's
     // replay code is shared and copied, the room's result card is drawn for sharing, and the
-    // round's replay plays (issue 6: ProtobufWrap.Deserialize).
+    // round's replay plays (ProtobufWrap.Deserialize).
     [Fact]
     public void CombatRecordDetailsShareAndReplay()
     {
         using (Harness h = new Harness())
         {
             SetupCombat(h);
-            // Issue 31: the record, hidden (the match tab) while its first page loads, asks again when shown.
+            // The record, hidden (the match tab) while its first page loads, asks again when shown.
             h.Do("click UI Root/UICombat/background/BtnClose");
             h.Frames(0.1f);
             h.Do("click UI Root/UIHall/Right/BtnRecord");
@@ -319,7 +319,7 @@ public class WebTests
             h.RunUntil(() => Logged(log, "ShareSDK share to WeChat", "hhmjShare.png"));
             Assert.True(File.Exists(Path.Combine(h.Data, "hhmjShare.png")));
 
-            // Issue 31: the rounds, failed (no answer) or closed while loading, are asked again on the next open.
+            // The rounds, failed (no answer) or closed while loading, are asked again on the next open.
             string details = Path.Combine(h.WebDir, "Poker/Majiang/getCombatDetail.json");
             File.Move(details, details + ".off");
             h.Do("click " + row + "Detail");
@@ -351,7 +351,7 @@ public class WebTests
         }
     }
 
-    // J18: a replay by code: an unknown code (empty answer) says so, a known one plays, its gang step
+    // A replay by code: an unknown code (empty answer) says so, a known one plays, its gang step
     // without recorded coin changes too.
     [Fact]
     public void ReplayByCode()
@@ -363,7 +363,7 @@ public class WebTests
             h.Do("click " + Combat + "Left/BtnCheckJuhao");
             h.Do("click " + check + "btnOK");
             h.Shows(check + "Tips", "请输入回放码!");
-            // Issue 31: an answer that comes after the loading has timed out loads nothing (the retry
+            // An answer that comes after the loading has timed out loads nothing (the retry
             // below is answered).
             string play = Path.Combine(h.WebDir, "game/webtool/req/getplayinfo.php");
             File.Delete(play);
@@ -389,7 +389,7 @@ public class WebTests
         }
     }
 
-    // J19: the match tab lists the player's matches; a row's details list the ranking.
+    // The match tab lists the player's matches; a row's details list the ranking.
     [Fact]
     public void MatchRecordAndRanking()
     {
