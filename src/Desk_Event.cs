@@ -1,4 +1,4 @@
-// MessageLogic.event_Desk codes, apart from the 2/3 that Desk.event_Desk raises (Desk.cs:195-203).
+// MessageLogic.event_Desk codes, apart from the 2/3 that Desk.event_Desk raises (Desk.Update_deskPlayer).
 public enum Desk_Event
 {
     Event_Init = 10,

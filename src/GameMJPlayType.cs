@@ -1,4 +1,4 @@
-// 2 = 二人麻将, as the literal at DachuPai.cs:60.
+// 2 = 二人麻将, the two-player layout.
 public enum GameMJPlayType
 {
     playMj_2 = 2,

@@ -1,4 +1,4 @@
-// 道具 id: the N of the card's ItemN (UIPlayerInfoCard.cs:100-106,182).
+// 道具 id: the N of the card's ItemN (UIPlayerInfoCard.Init, OnClickTools).
 public enum GameTool
 {
     CHICKEN = 1,

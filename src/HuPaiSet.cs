@@ -1,4 +1,4 @@
-// 胡牌表现 setting, cast from PlayerPrefs (GameRun.cs:1905); no member is named in the code.
+// 胡牌表现 setting, cast from PlayerPrefs (GameRun.ApplyGameSetting); no member is named in the code.
 public enum HuPaiSet
 {
 }

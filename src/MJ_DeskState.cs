@@ -1,5 +1,5 @@
-// 桌子状态 (the byte CurrDeskState): 10 before a round (GlobalConstant.cs:40), 11 waiting for ready,
-// 12..19 a hand in progress (ShowUserReadyState.cs:40, UIFrmTop.cs:124), 20 hand over (GameMsg.cs:1075).
+// 桌子状态 (the byte CurrDeskState): 10 before a round (GlobalConstant), 11 waiting for ready,
+// 12..19 a hand in progress (ShowUserReadyState, UIFrmTop), 20 hand over (GameMsg.DealMsg_4_49).
 public enum MJ_DeskState
 {
     D_STATE_STAY = 10,

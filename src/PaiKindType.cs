@@ -1,4 +1,4 @@
-// 4_21 paiType: 1 = the pizi meld took the last discard (as currPizigState == 1, GameRun.cs:1493).
+// 4_21 paiType: 1 = the pizi meld took the last discard (as currPizigState == 1 in GameRun.G_ReConnect).
 public enum PaiKindType
 {
     KIND_PZ_1FT = 1,

@@ -1,7 +1,7 @@
 // 牌操作码 (a byte on the wire: 4_20, 4_21, the 4-byte reconnect/observer records and the replay opt).
-// Fixed by the code: NULL=0 (empty record), CHUPAI=3 (GameRun.cs:883), MOPAI=20 (ReplayCtrl.cs:479),
-// the gangs {8,9,10,12} (ReplayCtrl.cs:489-532), LAIZIG=12 (4_50 slot type, GameMsg.cs:1128).
-// FAPAI equals NULL so that replay draws take G_Qipai's head-draw path (GameRun.cs:847-862).
+// Fixed by the code: NULL=0 (empty record), CHUPAI=3 (GameRun.G_Qipai), MOPAI=20 (ReplayCtrl.GetAllDeskPai),
+// the gangs {8,9,10,12} (ReplayCtrl.GetAllDeskPai), LAIZIG=12 (4_50 slot type, GameMsg.DealMsg_4_50).
+// FAPAI equals NULL so that replay draws take G_Qipai's head-draw path.
 public enum PaiOper
 {
     OPER_NULL = 0,

@@ -1,4 +1,4 @@
-// 玩法 (GameSDK.cs:515-517, FriendRoomItem.cs:62-75).
+// 玩法 (GameSDK.GetGamePlay, FriendRoomItem.PlayType).
 public enum PlayType
 {
     YiJiaoLaiYou = 4,

@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// 骰子: the two dice "touzi0"/"touzi1" in the middle of the table. ShowTouZi shows or hides
-/// them (the table's number display takes their place, MatchDeskInfo.cs:127-146); Play rolls them
+/// them (the table's number display takes their place, MatchDeskInfo.StartMatchDesk); Play rolls them
 /// for time seconds and leaves the two points face up.
 /// </summary>
 public class Saizi : MonoBehaviour

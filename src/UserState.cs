@@ -5,7 +5,7 @@ using UnityEngine;
 /// userState0 to userState3 under this transform.
 /// </summary>
 public class UserState : MonoBehaviour {
-    // 4_60 waitfor (GameRun.cs:1553-1620): another seat acts, I act, a seat answers the last record.
+    // 4_60 waitfor (GameRun.G_ReConnect): another seat acts, I act, a seat answers the last record.
     public const byte WAITTING = 0;
     public const byte GETUP = 1;
     public const byte GETUP_BG = 2;

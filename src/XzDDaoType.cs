@@ -1,4 +1,4 @@
-// 4_16 opt1: 1 somebody won, 3 荒庄 (GameMsg.cs:697-758).
+// 4_16 opt1: 1 somebody won, 3 荒庄 (GameMsg.DealMsg_4_16).
 public enum XzDDaoType
 {
     XZDD_LosePut = 1,

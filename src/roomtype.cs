@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class RoomType
 {
-    // 房间类型 2 = 比赛房 (GameMsg.cs:1617), the leave-room action byte of a match desk.
+    // 房间类型 2 = 比赛房 (GameMsg.DealMsg_4_60), the leave-room action byte of a match desk.
     public const byte Match = 2;
 
     public List<Limit_RoomCoin> LimitCoin = new List<Limit_RoomCoin>();
