@@ -308,7 +308,7 @@ public class ExpressionUtil : MonoBehaviour {
 		if(clickToolId == 0){
 		}else 
 			if(!Desk.Me.IsOb && !ReplayCtrl.Self.IsReplay){
-			MessageLogic.SendMsg_3_10((byte)ChatType.equickchat,4,0,Desk.Players[Playerindex].m_Uid,Desk.Players[Playerindex].Siteid,clickToolId.ToString());
+			MessageLogic.SendMsg_3_10((byte)MsgType.Send_Buy_Tool_Message__None,(byte)SendBuyToolMesOpt.SEND_BUY_TOOL_MES_OPT__ALL_SEND_BUY_TOOL_REQ,0,Desk.Players[Playerindex].m_Uid,Desk.Players[Playerindex].Siteid,clickToolId.ToString());
 		}
 	}
 }

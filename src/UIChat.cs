@@ -204,7 +204,7 @@ public class UIChat : MonoBehaviour
 
     void SendTool(int type1, int type2, int toolId, int sendSiteId, int toSiteId)
     {
-        if (type1 != (int)ChatType.equickchat || type2 != 4) return;
+        if (type1 != (int)MsgType.Send_Buy_Tool_Message__None || type2 != (int)SendBuyToolMesOpt.SEND_BUY_TOOL_MES_OPT__ALL_SEND_BUY_TOOL_REQ) return;
         byte orgIndex = Desk.GetPlayerIndexBySiteId((byte)sendSiteId);
         byte targetIndex = Desk.GetPlayerIndexBySiteId((byte)toSiteId);
         byte toolSendIndex = orgIndex;

@@ -93,12 +93,12 @@ public class UIMatchCombat : MonoBehaviour {
 		if(string.IsNullOrEmpty(www.error)){
 			string data = www.text;
 			if(!string.IsNullOrEmpty(data)){
-				LitJson.JsonData reply = LitJson.JsonMapper.ToObject(data);
-				LitJson.JsonData resultCode = reply["result"];
+				LitJson.JsonData json = LitJson.JsonMapper.ToObject(data);
+				LitJson.JsonData resultCode = json["result"];
 				// Only a result of 200 with a non-empty data array fills rows; anything else ends
 				// at the tip check.
 				if(resultCode != null && int.Parse(resultCode.ToString()) == 200){
-					LitJson.JsonData recordArray = reply["data"];
+					LitJson.JsonData recordArray = json["data"];
 					if(recordArray.IsArray && recordArray.Count > 0){
 						List<MatchRecordData> matchCombats = new List<MatchRecordData>();
 						for(int i=0; i<recordArray.Count; i++){

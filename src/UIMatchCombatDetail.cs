@@ -102,13 +102,13 @@ public class UIMatchCombatDetail : MonoBehaviour
             string data = www.text;
             if (!string.IsNullOrEmpty(data))
             {
-                JsonData reply = JsonMapper.ToObject(data);
-                JsonData resultCode = reply["result"];
+                JsonData json = JsonMapper.ToObject(data);
+                JsonData resultCode = json["result"];
                 // Rows are added only when the result is 200. Any other reply leaves the list as
                 // it was.
                 if (resultCode != null && int.Parse(resultCode.ToString()) == 200)
                 {
-                    JsonData recordArray = reply["data"];
+                    JsonData recordArray = json["data"];
                     // An empty data array adds nothing and leaves IsDragLoad unchanged.
                     if (recordArray.IsArray && recordArray.Count > 0)
                     {

@@ -132,7 +132,7 @@ public class TableTests
     [InlineData("no gang on an empty wall (draw)", "4 20 b:0 i:0 b:12 i:0 b:0", "", "", "")]
     [InlineData("no hu without the server's flag", "4 20 b:0 i:0 b:34 i:50 b:0", "", "", "")]
     [InlineData("hu with the server's flag", "4 20 b:0 i:0 b:34 i:50 b:1", "HU:34", "hu/Btn", "000f2200")]
-    public void Rules(string rule, string steps, string ops, string action, string sent)
+    public void ClaimAndSelfDrawRules(string rule, string steps, string ops, string action, string sent)
     {
         using (Harness h = Seated())
         {
